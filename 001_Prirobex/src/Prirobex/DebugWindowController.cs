@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Prirobex
+{
+	/// <summary>
+	/// デバッグウィンドウのコントローラ.
+	/// </summary>
+	public class DebugWindowController : Image
+	{
+	}
+}

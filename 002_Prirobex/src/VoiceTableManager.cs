@@ -1,0 +1,6 @@
+using Prirobex;
+
+public class VoiceTableManager : VoiceTable {
+	/*---- temp public member ----*/
+    public static VoiceTable.ID debugCurrentID_		= 0;
+}
