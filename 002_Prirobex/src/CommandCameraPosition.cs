@@ -35,7 +35,7 @@ public class CommandCameraPosition : CommandBase
 			if (!string.IsNullOrEmpty(vecStr)) {
 				// pos or rot given as comma-separated values, e.g. "0,1.5,-2"; missing or empty
 				// values become Vector3.zero.
-				return StringUtility.SplitCSV<Vector3>(vecStr);
+				return (Vector3)StringUtility.SplitCSV<Vector3>(vecStr);
 			}
 		}
 		return Vector3.zero;

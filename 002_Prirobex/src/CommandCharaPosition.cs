@@ -34,7 +34,7 @@ public class CommandCharaPosition : CommandBase
 			var vecStr = element.GetValue(key) as string;
 			if (!string.IsNullOrEmpty(vecStr)) {
 				// Missing or empty pos or rot values become Vector3.zero.
-				return StringUtility.SplitCSV<Vector3>(vecStr);
+				return (Vector3)StringUtility.SplitCSV<Vector3>(vecStr);
 			}
 		}
 		return Vector3.zero;

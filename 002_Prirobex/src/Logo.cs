@@ -27,7 +27,7 @@ public class Logo : SceneBase
 		else {
 			// A tap skips the current logo at once; otherwise the logo waits until its state's
 			// normalized time reaches 1.
-			if(MgrInput.GetButtonDown(MgrInput.ButtonType.LBUTTON)) {
+			if(MgrInput.GetButtonDown(MgrInput.ButtonType.Fire1)) {
 				anim[current].Stop();
 				anim[current].gameObject.SetActive(false);
 			}

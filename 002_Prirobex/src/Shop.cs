@@ -61,7 +61,7 @@ public class Shop : SceneBase
 	}
 
 	public void ButtonSE() {
-		MgrSE.Instance.Play((int)SETable.ID.UI_BOX003, 0.0f);
+		MgrSE.Instance.Play((int)SETable.ID.SE_CLICK, 0.0f);
 	}
 
 	public void Buy() {
@@ -71,7 +71,7 @@ public class Shop : SceneBase
 		// passes validation; any other outcome shows the failure text.
 		inst.Buy((int)SceneShop.SELECT.YES, (PurchaseController.eStatus status, PurchaseController.PurchaseData data) => {
 			Debug.LogConsole("Buy status:"+status);
-			if (status == PurchaseController.eStatus.SUCCEEDED) {
+			if (status == PurchaseController.eStatus.Success) {
 				if (VerifyReceipt(data)) {
 					// 購入記録を取る
 					UserData.Instance.LocalSaveBlock.SetFlag((int)UserData.SaveKey.Rea);
@@ -126,7 +126,7 @@ public class Shop : SceneBase
 		inst.Restore((PurchaseController.eStatus status, PurchaseController.PurchaseData data) => {
 			Debug.LogConsole("Restore status:"+status);
 			dialog.Show(true);
-			if (status == PurchaseController.eStatus.SUCCEEDED) {
+			if (status == PurchaseController.eStatus.Success) {
 				RestoreConsume();
 				dialog.SetText(MgrLocalization.Instance.Get("RestoreResult"), MgrLocalization.Instance.Get("RestoreSuccess"));
 			}
@@ -193,4 +193,11 @@ public class Shop : SceneBase
 		return false;
 	}
 
+}
+
+/// <summary>
+/// The Shop scene's selection: YES is the one SKU and its button.
+/// </summary>
+public static class SceneShop {
+	public enum SELECT { YES = 0 }
 }

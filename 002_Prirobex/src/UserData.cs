@@ -8,6 +8,11 @@ using Prirobex;
 /// </summary>
 public class UserData : Prirobex.SingletonMonoBehaviour<UserData>
 {
+    /// <summary>
+    /// Save slot, and flag of SaveBlock.Flag.ReaScenarioUnlock, of the purchased scenario.
+    /// </summary>
+    public enum SaveKey { Rea = 0 }
+
     private SaveBlock saveBlock_;
     private int favorValue_;
 

@@ -281,7 +281,7 @@ namespace Prirobex
 		/// </summary>
 		private bool IsCurrentTextLineOver()
 		{
-			string[] textLines = CurrentText.Split( StringUtility.LINE_FEED_CODE_SPLIT_KEYS );
+			string[] textLines = CurrentText.Split( StringUtility.LINE_FEED_CODE_SPLIT_KEYS, StringSplitOptions.None );
 			// Split pieces minus one is the number of line feeds, so with a limit of 3 the text
 			// counts as over once it holds three line feeds.
 			return ( LineMaxSize <= textLines.Length - 1 );

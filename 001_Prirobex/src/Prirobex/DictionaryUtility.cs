@@ -6,8 +6,8 @@ namespace Prirobex {
 	/// <summary>
 	/// Dictionaryのコレクション
 	/// </summary>
-	public sealed class DictionaryUtility {
-		public static string ToString(object obj, string key, string defaultRet = "") {
+	public static class DictionaryUtility {
+		public static string ToString(this object obj, string key, string defaultRet = "") {
 			var dict = obj as JsonObject;
 			return ToStringImpl(dict, key, defaultRet);
 		}

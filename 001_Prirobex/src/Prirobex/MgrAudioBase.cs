@@ -197,10 +197,10 @@ namespace Prirobex {
         newController.MaxVolume = this.Volume;
         newController.Mute = this.Mute;
         newController.Play3D(
-          clip:audioClip,
+          audioClip:audioClip,
           fadeinSec:fadeinSec,
           fadeoutSec:fadeoutSec,
-          settings:(settings != null)? settings : this.audio3dSettings_        
+          defaultSettings:(settings != null)? settings : this.audio3dSettings_        
         );
         var result = new WeakReference(newController);
         return result;
@@ -209,7 +209,7 @@ namespace Prirobex {
     }
 
     public virtual WeakReference Play3D(string path, float fadeinSec = 0f, float fadeoutSec = 0f, Audio3DSettings settings=null) {
-      int key = MgrBase<T>.GetKey(path);
+      int key = GetKey(path);
       return Play3D(key, fadeinSec, fadeoutSec, settings);
     }
 
@@ -228,7 +228,7 @@ namespace Prirobex {
         newController.MaxVolume = this.Volume;
         newController.Mute = this.Mute;
         newController.Play(
-          clip:audioClip,
+          audioClip:audioClip,
           fadeinSec:fadeinSec,
           fadeoutSec:fadeoutSec
         );
@@ -239,7 +239,7 @@ namespace Prirobex {
     }
 
     public virtual WeakReference Play(string path, float fadeinSec = 0f, float fadeoutSec = 0f) {
-      int key = MgrBase<T>.GetKey(path);
+      int key = GetKey(path);
       return Play(key, fadeinSec, fadeoutSec, null);
     }
 

@@ -293,7 +293,7 @@ namespace Prirobex
 			OnUpdate();
 		}
 
-		protected void OnDestory() {
+		protected void OnDestroy() {
 			OnFinalize();
 			registerDict_ = null;
 		}

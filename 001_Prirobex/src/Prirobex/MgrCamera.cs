@@ -76,7 +76,7 @@ namespace Prirobex
 		//==========================================
 		// パブリック関数定義
 		//==========================================
-		public void InitializeOnce( bool enable3d, bool enable2d ) {
+		public void InitializeOnce( bool enable3d = true, bool enable2d = true ) {
 			this.threeDCamera_.gameObject.SetActive( enable3d );
 			this.uiCamera_.gameObject.SetActive( enable2d );
 		}

@@ -42,7 +42,7 @@ namespace Prirobex {
         public static bool operator !=( DialogInformation infoA, DialogInformation infoB ) {
             if ( false == String.Equals( infoA.title_, infoB.title_ ) ||
                 false == String.Equals( infoA.description_, infoB.description_ ) ||
-                false == Object.Equals( infoA.buttonTexts_, infoB.buttonTexts_ ) ) {
+                false == object.Equals( infoA.buttonTexts_, infoB.buttonTexts_ ) ) {
                 return true;
             }
 

@@ -274,6 +274,9 @@ namespace Prirobex
             Next = level;
         }
 
+        /// <summary>Sets the next scene by its table ID, whose value is the key Regist gave it.</summary>
+        public void SetNext(System.Enum id) { SetNext(System.Convert.ToInt32(id)); }
+
         //------------------------------------------------------
         /// <summary>
         /// アンロード処理

@@ -2,7 +2,6 @@ namespace Prirobex
 {
     using UnityEngine;
     using UnityEngine.UI;
-    using Debug = Prirobex.Debug;
 
     /// <summary>
     /// ステージ管理.

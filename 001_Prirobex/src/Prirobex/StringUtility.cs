@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Prirobex
 {
-    public class StringUtility
+    public static class StringUtility
     {
         public static readonly string[] CSV_SPLIT_KEYS = { "," };
         public static readonly string[] LINE_FEED_CODE_SPLIT_KEYS = { "\r\n", "\r", "\n" };
@@ -124,7 +124,7 @@ namespace Prirobex
         /// </summary>
         /// <param name="path">対象となるファイルパス</param>
         /// <returns>置換されたファイルパス</returns>
-        public static string ReplaceLocalDir( string path )
+        public static string ReplaceLocalDir( this string path )
         {
             int findIndex = path.IndexOf( StringUtility.REPLACE_LOCAL_PATH );
             if( 0 <= findIndex ) {

@@ -338,11 +338,11 @@ namespace Prirobex
 		/// <param name="time">かかる時間[秒].</param>
 		protected void SetupFade(FadeType type, float time)
 		{
-			if(type == FadeType.NONE)
+			if(type == FadeType.INVALID)
 			{
 				// ログ出力.
 				Debug.SysLogWarning(string.Format("type:{0} is invalid!!", type));
-				// A NONE type leaves any running fade untouched.
+				// An INVALID type leaves any running fade untouched.
 				return;
 			}
 

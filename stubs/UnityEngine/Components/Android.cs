@@ -1,0 +1,137 @@
+// Part of the plain stand-in of the Unity engine: the handheld device and the Java bridge of Android.
+using System;
+
+namespace UnityEngine
+{
+	/// <summary>How a full-screen movie shows its controls.</summary>
+	public enum FullScreenMovieControlMode
+	{
+		Full,
+		Minimal,
+		CancelOnInput,
+		Hidden,
+	}
+
+	/// <summary>How a full-screen movie fits the screen.</summary>
+	public enum FullScreenMovieScalingMode
+	{
+		None,
+		AspectFit,
+		AspectFill,
+		Fill,
+	}
+
+	/// <summary>The handheld device. The stand-in has no screen to play a movie on.</summary>
+	public static class Handheld
+	{
+		/// <summary>Plays a movie full screen until it ends; here it ends at once. Returns true.</summary>
+		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
+		{
+			return true;
+		}
+	}
+
+	/// <summary>Thrown by the Java bridge for a Java class or method that does not exist.</summary>
+	public class AndroidJavaException : Exception
+	{
+		public AndroidJavaException(string message) : base(message)
+		{
+		}
+	}
+
+	/// <summary>
+	/// A reference to a Java object. The stand-in runs no Java machine: no Java class exists, so
+	/// reaching one throws <see cref="AndroidJavaException"/>.
+	/// </summary>
+	public class AndroidJavaObject : IDisposable
+	{
+		/// <summary>The Java class name of the object.</summary>
+		protected readonly string className_;
+
+		/// <summary>Creates an object of the Java class; throws, as the class is not found.</summary>
+		public AndroidJavaObject(string className, params object[] args)
+		{
+			className_ = className;
+			throw ClassNotFound(className);
+		}
+
+		/// <summary>Only for <see cref="AndroidJavaClass"/>, which checks the class itself.</summary>
+		protected AndroidJavaObject()
+		{
+		}
+
+		/// <summary>The exception for a Java class that does not exist.</summary>
+		protected static AndroidJavaException ClassNotFound(string className)
+		{
+			return new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
+		}
+
+		/// <summary>The exception for a Java method or field that does not exist.</summary>
+		protected AndroidJavaException MemberNotFound(string name)
+		{
+			return new AndroidJavaException("java.lang.NoSuchMethodError: " + className_ + "." + name);
+		}
+
+		/// <summary>Calls a Java method that returns nothing.</summary>
+		public void Call(string methodName, params object[] args)
+		{
+			throw MemberNotFound(methodName);
+		}
+
+		/// <summary>Calls a Java method that returns a value.</summary>
+		public ReturnType Call<ReturnType>(string methodName, params object[] args)
+		{
+			throw MemberNotFound(methodName);
+		}
+
+		/// <summary>Calls a static Java method that returns nothing.</summary>
+		public void CallStatic(string methodName, params object[] args)
+		{
+			throw MemberNotFound(methodName);
+		}
+
+		/// <summary>Calls a static Java method that returns a value.</summary>
+		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
+		{
+			throw MemberNotFound(methodName);
+		}
+
+		/// <summary>Reads a Java field.</summary>
+		public FieldType Get<FieldType>(string fieldName)
+		{
+			throw MemberNotFound(fieldName);
+		}
+
+		/// <summary>Reads a static Java field.</summary>
+		public FieldType GetStatic<FieldType>(string fieldName)
+		{
+			throw MemberNotFound(fieldName);
+		}
+
+		/// <summary>Releases the Java reference.</summary>
+		public void Dispose()
+		{
+		}
+	}
+
+	/// <summary>A reference to a Java class, for its static members; throws, as the class is not found.</summary>
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className)
+		{
+			throw ClassNotFound(className);
+		}
+	}
+
+	/// <summary>A C# object that stands for an implementation of a Java interface.</summary>
+	public class AndroidJavaProxy
+	{
+		/// <summary>The Java interface implemented.</summary>
+		public readonly string javaInterface;
+
+		public AndroidJavaProxy(string javaInterface)
+		{
+			this.javaInterface = javaInterface;
+		}
+	}
+}
