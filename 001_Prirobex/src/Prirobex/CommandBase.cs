@@ -16,7 +16,7 @@ namespace Prirobex
 		    string tagName = GetTagName();
 		    if( string.IsNullOrEmpty( tagName ) )
 			{
-				return 0;
+				return string.Empty.GetHashCode();
 			}
 			return tagName.GetHashCode();
 		}

@@ -21,6 +21,10 @@ namespace UnityEngine
 		internal int waitFrame_;
 		/// <summary>For WaitForSeconds: the game time to resume at.</summary>
 		internal float resumeTime_;
+
+		internal Coroutine()
+		{
+		}
 	}
 
 	/// <summary>Waits the given seconds of game time.</summary>

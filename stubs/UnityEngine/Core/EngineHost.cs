@@ -20,6 +20,9 @@ namespace UnityEngine
 	{
 		private enum Phase { Fixed, Update, EndOfFrame }
 
+		/// <summary>Slack for comparing game times, so that a wait of whole frames is not put off by rounding.</summary>
+		private const float TimeTolerance = 1e-4f;
+
 		private sealed class Invocation
 		{
 			internal MonoBehaviour owner;
@@ -121,7 +124,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Destroys every object (with OnDisable/OnDestroy) and forgets all state, scenes and log handlers.</summary>
+		/// <summary>Destroys every object (with OnDisable/OnDestroy) and forgets all state: scenes, log handlers, input, loaded assets and player prefs read.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in gameObjects_.ToArray()) {
@@ -143,6 +146,10 @@ namespace UnityEngine
 			inFrame_ = false;
 			Time.frameCount = 0;
 			Time.time = 0f;
+			Input.Reset();
+			PlayerPrefs.Reset();
+			// Setting the folder again forgets the loaded assets.
+			Resources.Root = Resources.Root;
 		}
 
 		//====================================================
@@ -417,7 +424,7 @@ namespace UnityEngine
 				return ((AsyncOperation)wait).isDone;
 			}
 			if (wait is WaitForSeconds) {
-				return coroutine.waitFrame_ < Time.frameCount && coroutine.resumeTime_ <= Time.time;
+				return coroutine.waitFrame_ < Time.frameCount && coroutine.resumeTime_ <= Time.time + TimeTolerance;
 			}
 			return coroutine.waitFrame_ < Time.frameCount;
 		}
@@ -439,7 +446,7 @@ namespace UnityEngine
 		private static void RunInvocations()
 		{
 			foreach (Invocation invocation in invocations_.ToArray()) {
-				if (invocation.time > Time.time || !invocations_.Remove(invocation)) {
+				if (invocation.time > Time.time + TimeTolerance || !invocations_.Remove(invocation)) {
 					continue;
 				}
 				MethodInfo method = FindMethod(invocation.owner.GetType(), invocation.methodName, 0);
