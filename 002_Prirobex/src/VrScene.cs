@@ -254,6 +254,7 @@ public class VrScene : SceneBase
     public void CommuStart()
     {
         CommandCommuWait.commuWait = false;
+        CommandWaitCustom.WaitSkip = CommandSkip.skipEnable;
         config.Close();
     }
 

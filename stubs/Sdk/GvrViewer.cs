@@ -54,3 +54,15 @@ public class GvrViewer
 		Console.WriteLine("[sdk] GvrViewer.Recenter");
 	}
 }
+
+/// <summary>
+/// The VR head: each frame it turns its object (the VR camera) to the head rotation that the
+/// viewer holds.
+/// </summary>
+public class GvrHead : MonoBehaviour
+{
+	void Update()
+	{
+		transform.localRotation = GvrViewer.Instance.HeadRotation;
+	}
+}

@@ -96,9 +96,7 @@ namespace Prirobex
 				// 保存を予約しておく
 				blockList_ [index].ReserveSave (true);
 				// SaveSlotLengthをセーブしておく
-				if (DEFAULT_SLOT_SIZE < slotSize_) {
-					// The slot count is stored only when it is above the default of 1, so LoadAll
-					// finds no count when only one slot is configured.
+				if (0 < slotSize_) {
 					PlayerPrefs.SetInt (keySaveSlotSize, slotSize_);
 				}
 			}
