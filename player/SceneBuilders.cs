@@ -13,8 +13,7 @@ public static class SceneBuilders
 	{
 		EngineHost.RegisterScene("Logo", BuildLogo);
 		EngineHost.RegisterScene("Title", BuildTitle);
-		// The Shop scene's content comes with its own issue.
-		EngineHost.RegisterScene("Shop", BuildEmpty);
+		EngineHost.RegisterScene("Shop", ShopSceneBuilder.Build);
 		EngineHost.RegisterScene("VR", VrSceneBuilder.Build);
 	}
 

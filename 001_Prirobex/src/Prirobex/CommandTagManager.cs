@@ -376,7 +376,7 @@ namespace Prirobex
 					string elementName = string.Empty;
 					// Unlike Runnable, the tag name is not cut from the line here, so the caller
 					// must pass a line that already starts after the tag.
-					while( true )
+					while( false == TextAssetAnalysis.IsAnalysisTagEnd( line ) )
 					{
 						elementName = TextAssetAnalysis.GetElementName( ref line );
 						if( true == string.IsNullOrEmpty( elementName ) )

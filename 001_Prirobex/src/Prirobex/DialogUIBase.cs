@@ -67,9 +67,7 @@ namespace Prirobex
 				// イベントの登録.
 				if(i < actionArray.Length)
 				{
-					// The event is added to target button i inside each controller, not to all of
-					// its targets.
-					this.buttons_[i].AddEvent(actionArray[i], i);
+					this.buttons_[i].AddEvent(actionArray[i]);
 				}
 			}
 		}

@@ -153,8 +153,7 @@ public class MgrInput : MgrBase<MgrInput>
 	{
 		get
 		{
-			Debug.SysLogWarning("IsLock Unimplemented");
-			return false;
+			return lock_;
 		}
 	}
 	public static bool AnyKey
@@ -222,6 +221,7 @@ public class MgrInput : MgrBase<MgrInput>
     };
 
 	static int currentFingerId_ = -1;
+	static bool lock_ = false;
 
     /// <summary>
     /// Follows one finger: it keeps the tracked fingerId while that finger is present, otherwise it
@@ -269,12 +269,12 @@ public class MgrInput : MgrBase<MgrInput>
 
 	public static void Lock()
 	{
-		Debug.SysLogWarning("Lock Unimplemented");
+		lock_ = true;
 	}
 
 	public static void Unlock()
 	{
-		Debug.SysLogWarning("Unlock Unimplemented");
+		lock_ = false;
 	}
 
 	
@@ -519,6 +519,7 @@ public class MgrInput : MgrBase<MgrInput>
 
 	protected override void OnUpdate()
 	{
+		if (lock_) return;
 		UpdateInputGesture();
 	}
 

@@ -676,6 +676,8 @@ namespace Prirobex
 		public void InitializeOnce(ConfigBase config, CommandBase[] useCommandArray)
 		{
 			config_ = config;
+			AutoPlayTime = config.TryParse<float>(ConfigBase.KEY_AUTO_TIME);
+			SkipPlayTime = config.TryParse<float>(ConfigBase.KEY_SKIP_TIME);
 			if(CmdTagMgr != null)
 			{
 				CmdTagMgr.InitializeOnce(useCommandArray);

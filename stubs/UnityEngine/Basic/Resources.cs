@@ -9,8 +9,9 @@ namespace UnityEngine
 	/// Loads assets by path without extension from the resources folder set at the host's start
 	/// (Root). The file's extension gives the asset: .txt/.json/.bytes/.csv → TextAsset,
 	/// .wav → AudioClip (length from the RIFF header), .png → Texture2D or Sprite (size from the
-	/// PNG header), .prefab → a GameObject template (see PrefabLoader). Each asset is loaded once
-	/// and kept; a path with no fitting file gives null.
+	/// PNG header), .anim → AnimationClip (JSON: its length), .renderTexture → RenderTexture (JSON:
+	/// its width and height), .prefab → a GameObject template (see PrefabLoader). Each asset is
+	/// loaded once and kept; a path with no fitting file gives null.
 	/// </summary>
 	public static class Resources
 	{
@@ -119,8 +120,28 @@ namespace UnityEngine
 				return requested == typeof(Sprite) ? typeof(Sprite) : typeof(Texture2D);
 			case ".prefab":
 				return typeof(GameObject);
+			case ".anim":
+				return typeof(AnimationClip);
+			case ".rendertexture":
+				return typeof(RenderTexture);
 			}
 			return null;
+		}
+
+		/// <summary>The asset of the type made from a file outside the folder (an asset bundle's), by its extension, or null; it is not kept.</summary>
+		internal static Object LoadFile(string file, Type systemTypeInstance)
+		{
+			Type assetType = AssetType(Path.GetExtension(file).ToLowerInvariant(), systemTypeInstance);
+			if (assetType == null || !systemTypeInstance.IsAssignableFrom(assetType)) {
+				return null;
+			}
+			EngineHost.buildingAsset_++;
+			try {
+				return LoadFile(file, assetType, Path.GetFileNameWithoutExtension(file));
+			}
+			finally {
+				EngineHost.buildingAsset_--;
+			}
 		}
 
 		private static Object LoadFile(string file, Type assetType, string name)
@@ -137,6 +158,9 @@ namespace UnityEngine
 			if (assetType == typeof(Texture2D)) {
 				return LoadPng(file, name);
 			}
+			if (assetType == typeof(AnimationClip) || assetType == typeof(RenderTexture)) {
+				return LoadDescribed(file, assetType, name);
+			}
 			Texture2D texture = (Texture2D)Cached(file, typeof(Texture2D), name);
 			if (texture == null) {
 				return null;
@@ -144,6 +168,18 @@ namespace UnityEngine
 			Sprite sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 			sprite.name = name;
 			return sprite;
+		}
+
+		/// <summary>An AnimationClip ({ "length": seconds }) or a RenderTexture ({ "width": w, "height": h }) from its JSON file.</summary>
+		private static Object LoadDescribed(string file, Type assetType, string name)
+		{
+			using (System.Text.Json.JsonDocument document = System.Text.Json.JsonDocument.Parse(File.ReadAllText(file))) {
+				System.Text.Json.JsonElement root = document.RootElement;
+				if (assetType == typeof(AnimationClip)) {
+					return new AnimationClip { name = name, length = root.GetProperty("length").GetSingle() };
+				}
+				return new RenderTexture { name = name, width = root.GetProperty("width").GetInt32(), height = root.GetProperty("height").GetInt32() };
+			}
 		}
 
 		/// <summary>An AudioClip as long as the RIFF/WAVE file's data, or null for another file.</summary>

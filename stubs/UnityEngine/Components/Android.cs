@@ -24,9 +24,10 @@ namespace UnityEngine
 	/// <summary>The handheld device. The stand-in has no screen to play a movie on.</summary>
 	public static class Handheld
 	{
-		/// <summary>Plays a movie full screen until it ends; here it ends at once. Returns true.</summary>
+		/// <summary>Plays a movie full screen until it ends; here it prints the path and ends at once. Returns true.</summary>
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
 		{
+			Console.WriteLine("[engine] movie " + path);
 			return true;
 		}
 	}
@@ -40,13 +41,15 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A reference to a Java object. The stand-in runs no Java machine: no Java class exists, so
-	/// reaching one throws <see cref="AndroidJavaException"/>.
+	/// A reference to a Java object. The stand-in runs no Java machine: only the classes of the
+	/// billing stand-in exist (Billing.cs); reaching any other throws <see cref="AndroidJavaException"/>.
 	/// </summary>
 	public class AndroidJavaObject : IDisposable
 	{
 		/// <summary>The Java class name of the object.</summary>
 		protected readonly string className_;
+		/// <summary>The stand-in's side of the object, or null.</summary>
+		internal readonly JavaStandIn standIn_;
 
 		/// <summary>Creates an object of the Java class; throws, as the class is not found.</summary>
 		public AndroidJavaObject(string className, params object[] args)
@@ -55,9 +58,11 @@ namespace UnityEngine
 			throw ClassNotFound(className);
 		}
 
-		/// <summary>Only for <see cref="AndroidJavaClass"/>, which checks the class itself.</summary>
-		protected AndroidJavaObject()
+		/// <summary>An object (or class) whose members the stand-in's side answers.</summary>
+		internal AndroidJavaObject(string className, JavaStandIn standIn)
 		{
+			className_ = className;
+			standIn_ = standIn;
 		}
 
 		/// <summary>The exception for a Java class that does not exist.</summary>
@@ -72,40 +77,50 @@ namespace UnityEngine
 			return new AndroidJavaException("java.lang.NoSuchMethodError: " + className_ + "." + name);
 		}
 
+		/// <summary>Calls the method (or reads the field when args is null) on the stand-in's side; throws when it has none.</summary>
+		private object Reach(string name, object[] args)
+		{
+			object result;
+			if (standIn_ == null || !standIn_.Reach(name, args, out result)) {
+				throw MemberNotFound(name);
+			}
+			return result;
+		}
+
 		/// <summary>Calls a Java method that returns nothing.</summary>
 		public void Call(string methodName, params object[] args)
 		{
-			throw MemberNotFound(methodName);
+			Reach(methodName, args);
 		}
 
 		/// <summary>Calls a Java method that returns a value.</summary>
 		public ReturnType Call<ReturnType>(string methodName, params object[] args)
 		{
-			throw MemberNotFound(methodName);
+			return (ReturnType)Reach(methodName, args);
 		}
 
 		/// <summary>Calls a static Java method that returns nothing.</summary>
 		public void CallStatic(string methodName, params object[] args)
 		{
-			throw MemberNotFound(methodName);
+			Reach(methodName, args);
 		}
 
 		/// <summary>Calls a static Java method that returns a value.</summary>
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
 		{
-			throw MemberNotFound(methodName);
+			return (ReturnType)Reach(methodName, args);
 		}
 
 		/// <summary>Reads a Java field.</summary>
 		public FieldType Get<FieldType>(string fieldName)
 		{
-			throw MemberNotFound(fieldName);
+			return (FieldType)Reach(fieldName, null);
 		}
 
 		/// <summary>Reads a static Java field.</summary>
 		public FieldType GetStatic<FieldType>(string fieldName)
 		{
-			throw MemberNotFound(fieldName);
+			return (FieldType)Reach(fieldName, null);
 		}
 
 		/// <summary>Releases the Java reference.</summary>
@@ -114,12 +129,14 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>A reference to a Java class, for its static members; throws, as the class is not found.</summary>
+	/// <summary>A reference to a Java class, for its static members; throws when the stand-in holds no such class.</summary>
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className)
+		public AndroidJavaClass(string className) : base(className, JavaStandIn.FindClass(className))
 		{
-			throw ClassNotFound(className);
+			if (standIn_ == null) {
+				throw ClassNotFound(className);
+			}
 		}
 	}
 

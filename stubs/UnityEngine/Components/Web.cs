@@ -2,7 +2,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Net.Http;
+using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -45,9 +48,11 @@ namespace UnityEngine
 
 		private readonly CancellationTokenSource cancel_ = new CancellationTokenSource();
 		private volatile bool isDone_;
+		private int doneFrame_ = int.MaxValue;
 		private byte[] bytes_ = new byte[0];
 		private string error_;
 		private Texture2D texture_;
+		private AssetBundle assetBundle_;
 
 		/// <summary>Sends a GET.</summary>
 		public WWW(string url) : this(url, null, null)
@@ -60,32 +65,36 @@ namespace UnityEngine
 		}
 
 		/// <summary>Sends a POST of postData with the headers, or a GET when postData is null.</summary>
-		public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData, headers, -1)
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData, headers, null, 0)
 		{
 		}
 
-		/// <summary>Sends the request; a version of 0 or more is noted in <see cref="Caching"/> when it goes well.</summary>
-		private WWW(string url, byte[] postData, Dictionary<string, string> headers, int cachedVersion)
+		/// <summary>Sends the request; with a cache file (a versioned download) the answer is read from it when kept, else kept in it when it goes well.</summary>
+		private WWW(string url, byte[] postData, Dictionary<string, string> headers, string cacheFile, uint crc)
 		{
-			Task.Run(() => Send(url, postData, headers, cachedVersion));
+			Task.Run(() => Send(url, postData, headers, cacheFile, crc));
 		}
 
-		/// <summary>True once the answer or an error has come.</summary>
+		/// <summary>True once the answer or an error has come; as in the engine, it turns true only at a frame's start, so it holds through a frame.</summary>
 		public bool isDone
 		{
-			get { return isDone_; }
+			get
+			{
+				if(isDone_ && doneFrame_ == int.MaxValue) doneFrame_ = Time.frameCount + 1;
+				return Time.frameCount >= doneFrame_;
+			}
 		}
 
 		/// <summary>The error, or null when the request went well (or is not done).</summary>
 		public string error
 		{
-			get { return isDone_ ? error_ : null; }
+			get { return isDone ? error_ : null; }
 		}
 
 		/// <summary>The body of the answer (empty until done).</summary>
 		public byte[] bytes
 		{
-			get { return isDone_ ? bytes_ : new byte[0]; }
+			get { return isDone ? bytes_ : new byte[0]; }
 		}
 
 		/// <summary>The body of the answer as UTF-8 text.</summary>
@@ -99,7 +108,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if(texture_ == null && isDone_)
+				if(texture_ == null && isDone)
 				{
 					texture_ = new Texture2D(2, 2);
 					texture_.LoadImage(bytes_);
@@ -108,46 +117,84 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The body as an asset bundle: null, as the stand-in reads no asset bundle format.</summary>
+		/// <summary>The body as an asset bundle (loaded once), or null when it is none.</summary>
 		public AssetBundle assetBundle
 		{
-			get { return null; }
+			get
+			{
+				if(assetBundle_ == null && isDone && error_ == null)
+				{
+					assetBundle_ = AssetBundle.Open(bytes_);
+				}
+				return assetBundle_;
+			}
 		}
 
-		/// <summary>Downloads a versioned file (an asset bundle) and notes the version in <see cref="Caching"/>.</summary>
+		/// <summary>
+		/// Gives a versioned file (an asset bundle): from <see cref="Caching"/> when that version is
+		/// kept, else downloaded and kept. A crc other than 0 must be the file's CRC-32; a file that
+		/// fails it gives an error and its kept copy is dropped.
+		/// </summary>
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc = 0)
 		{
-			return new WWW(url, null, null, version);
+			return new WWW(url, null, null, Caching.FilePath(url, version), crc);
 		}
 
-		private async Task Send(string url, byte[] postData, Dictionary<string, string> headers, int cachedVersion)
+		private async Task Send(string url, byte[] postData, Dictionary<string, string> headers, string cacheFile, uint crc)
 		{
+			bool kept = cacheFile != null && File.Exists(cacheFile);
 			try
 			{
-				var request = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, url);
-				if(postData != null) request.Content = new ByteArrayContent(postData);
-				if(headers != null)
+				if(kept)
 				{
-					foreach(var header in headers)
-					{
-						if(!request.Headers.TryAddWithoutValidation(header.Key, header.Value) && request.Content != null)
-						{
-							request.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
-						}
-					}
+					bytes_ = File.ReadAllBytes(cacheFile);
 				}
-				using(var response = await client_.SendAsync(request, cancel_.Token))
+				else
 				{
-					bytes_ = await response.Content.ReadAsByteArrayAsync(cancel_.Token);
-					if(!response.IsSuccessStatusCode) error_ = (int)response.StatusCode + " " + response.ReasonPhrase;
+					await Download(url, postData, headers);
+				}
+				if(cacheFile != null && error_ == null)
+				{
+					if(crc != 0 && Caching.Crc32(bytes_) != crc)
+					{
+						// A file that fails its check is not kept.
+						error_ = "CRC mismatch";
+						File.Delete(cacheFile);
+					}
+					else if(!kept)
+					{
+						Directory.CreateDirectory(Path.GetDirectoryName(cacheFile));
+						File.WriteAllBytes(cacheFile + ".part", bytes_);
+						File.Move(cacheFile + ".part", cacheFile, true);
+					}
 				}
 			}
 			catch(Exception e)
 			{
 				error_ = e.Message;
 			}
-			if(error_ == null && cachedVersion >= 0) Caching.Add(url, cachedVersion);
 			isDone_ = true;
+		}
+
+		private async Task Download(string url, byte[] postData, Dictionary<string, string> headers)
+		{
+			var request = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, url);
+			if(postData != null) request.Content = new ByteArrayContent(postData);
+			if(headers != null)
+			{
+				foreach(var header in headers)
+				{
+					if(!request.Headers.TryAddWithoutValidation(header.Key, header.Value) && request.Content != null)
+					{
+						request.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
+					}
+				}
+			}
+			using(var response = await client_.SendAsync(request, cancel_.Token))
+			{
+				bytes_ = await response.Content.ReadAsByteArrayAsync(cancel_.Token);
+				if(!response.IsSuccessStatusCode) error_ = (int)response.StatusCode + " " + response.ReasonPhrase;
+			}
 		}
 
 		/// <summary>Stops the request if it still runs.</summary>
@@ -164,7 +211,7 @@ namespace UnityEngine
 
 		bool IEnumerator.MoveNext()
 		{
-			return !isDone_;
+			return !isDone;
 		}
 
 		void IEnumerator.Reset()
@@ -172,11 +219,12 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>The cache of downloaded versioned files. It is always ready.</summary>
+	/// <summary>
+	/// The cache of downloaded versioned files: each kept as a file under the folder for saved data
+	/// (Caching/&lt;url's hash&gt;/&lt;version&gt;), so it stays across a restart. It is always ready.
+	/// </summary>
 	public static class Caching
 	{
-		private static readonly HashSet<string> versions_ = new HashSet<string>();
-
 		/// <summary>Whether the cache is used.</summary>
 		public static bool enabled { get; set; } = true;
 		/// <summary>Whether cached files are compressed (kept only).</summary>
@@ -188,30 +236,112 @@ namespace UnityEngine
 			get { return true; }
 		}
 
-		/// <summary>True when that version of the url was downloaded.</summary>
+		/// <summary>True when that version of the url is kept.</summary>
 		public static bool IsVersionCached(string url, int version)
 		{
-			lock(versions_) return versions_.Contains(version + " " + url);
+			return File.Exists(FilePath(url, version));
 		}
 
-		internal static void Add(string url, int version)
+		/// <summary>The file that keeps that version of the url.</summary>
+		internal static string FilePath(string url, int version)
 		{
-			lock(versions_) versions_.Add(version + " " + url);
+			string folder = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(url)), 0, 16);
+			return Path.Combine(Application.persistentDataPath, "Caching", folder, version.ToString());
+		}
+
+		/// <summary>The CRC-32 of the data (the zip/PNG polynomial).</summary>
+		internal static uint Crc32(byte[] data)
+		{
+			uint crc = 0xFFFFFFFFu;
+			foreach(byte b in data)
+			{
+				crc ^= b;
+				for(int bit = 0; bit < 8; ++bit) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320u : crc >> 1;
+			}
+			return ~crc;
 		}
 	}
 
-	/// <summary>A bundle of assets. The stand-in reads none, so a bundle holds no asset.</summary>
+	/// <summary>
+	/// A bundle of assets. The stand-in's format is a zip of files named by their paths (such as
+	/// "Assets/ExternalAssets/UI/Icon.png"), each in a format <see cref="Resources"/> reads. A
+	/// loaded bundle stays loaded (the engine holds it) until <see cref="Unload"/>.
+	/// </summary>
 	public class AssetBundle : Object
 	{
-		/// <summary>The names of the assets in the bundle.</summary>
-		public string[] GetAllAssetNames()
+		private static readonly List<AssetBundle> loaded_ = new List<AssetBundle>();
+
+		private readonly Dictionary<string, byte[]> files_ = new Dictionary<string, byte[]>();
+		private readonly Dictionary<string, Object> assets_ = new Dictionary<string, Object>();
+
+		/// <summary>The bundle in the data, loaded; null when the data is no bundle.</summary>
+		internal static AssetBundle Open(byte[] data)
 		{
-			return new string[0];
+			var bundle = new AssetBundle();
+			try
+			{
+				using(var zip = new ZipArchive(new MemoryStream(data), ZipArchiveMode.Read))
+				{
+					foreach(ZipArchiveEntry entry in zip.Entries)
+					{
+						if(entry.Name.Length == 0) continue;
+						var content = new MemoryStream();
+						using(Stream stream = entry.Open()) stream.CopyTo(content);
+						bundle.files_[entry.FullName] = content.ToArray();
+					}
+				}
+			}
+			catch(InvalidDataException)
+			{
+				return null;
+			}
+			loaded_.Add(bundle);
+			return bundle;
 		}
 
-		/// <summary>The named asset, or null.</summary>
+		/// <summary>The paths of the assets in the bundle, in lower case.</summary>
+		public string[] GetAllAssetNames()
+		{
+			var names = new List<string>();
+			foreach(string path in files_.Keys) names.Add(path.ToLowerInvariant());
+			return names.ToArray();
+		}
+
+		/// <summary>The named asset (by path, file name, or file name without extension; any case), or null.</summary>
 		public Object LoadAsset(string name)
 		{
+			return LoadAsset(name, typeof(Object));
+		}
+
+		/// <summary>The named asset of the type, read once by the reader of its extension, or null.</summary>
+		private Object LoadAsset(string name, Type type)
+		{
+			foreach(KeyValuePair<string, byte[]> file in files_)
+			{
+				string fileName = Path.GetFileName(file.Key);
+				if(!string.Equals(file.Key, name, StringComparison.OrdinalIgnoreCase)
+					&& !string.Equals(fileName, name, StringComparison.OrdinalIgnoreCase)
+					&& !string.Equals(Path.GetFileNameWithoutExtension(fileName), name, StringComparison.OrdinalIgnoreCase)) continue;
+				Object asset;
+				string key = file.Key + "|" + type.FullName;
+				if(!assets_.TryGetValue(key, out asset))
+				{
+					// The readers read files, so the asset's file is written out for them.
+					DirectoryInfo folder = Directory.CreateTempSubdirectory("assetbundle");
+					try
+					{
+						string path = Path.Combine(folder.FullName, fileName);
+						File.WriteAllBytes(path, file.Value);
+						asset = Resources.LoadFile(path, type);
+					}
+					finally
+					{
+						folder.Delete(true);
+					}
+					assets_[key] = asset;
+				}
+				return asset;
+			}
 			return null;
 		}
 
@@ -224,13 +354,19 @@ namespace UnityEngine
 		/// <summary>Loads the named asset of the type.</summary>
 		public AssetBundleRequest LoadAssetAsync(string name, Type type)
 		{
-			Object asset = LoadAsset(name);
-			return new AssetBundleRequest(type.IsInstanceOfType(asset) ? asset : null);
+			return new AssetBundleRequest(LoadAsset(name, type));
 		}
 
-		/// <summary>Frees the bundle (and its loaded assets when unloadAllLoadedObjects).</summary>
+		/// <summary>Frees the bundle (it then equals null), and its loaded assets too when unloadAllLoadedObjects.</summary>
 		public void Unload(bool unloadAllLoadedObjects)
 		{
+			loaded_.Remove(this);
+			destroyed_ = true;
+			if(!unloadAllLoadedObjects) return;
+			foreach(Object asset in assets_.Values)
+			{
+				if(asset != null) asset.destroyed_ = true;
+			}
 		}
 	}
 

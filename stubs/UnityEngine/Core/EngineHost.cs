@@ -124,7 +124,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Destroys every object (with OnDisable/OnDestroy) and forgets all state: scenes, log handlers, input, loaded assets and player prefs read.</summary>
+		/// <summary>Destroys every object (with OnDisable/OnDestroy) and forgets all state: scenes, log handlers, input, loaded assets, player prefs read and billing.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in gameObjects_.ToArray()) {
@@ -148,6 +148,7 @@ namespace UnityEngine
 			Time.time = 0f;
 			Input.Reset();
 			PlayerPrefs.Reset();
+			BillingStandIn.Reset();
 			// Setting the folder again forgets the loaded assets.
 			Resources.Root = Resources.Root;
 		}

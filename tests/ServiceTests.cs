@@ -1,0 +1,333 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
+using Prirobex;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The framework's screen and system services, each started from its public call on the running
+/// engine stand-in with the resources the game ships.
+/// </summary>
+public class ServiceTests : IDisposable
+{
+	private readonly string dataDir_ = Directory.CreateTempSubdirectory("service-tests").FullName;
+
+	public ServiceTests()
+	{
+		EngineHost.Start(ResourcesDir(), dataDir_);
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Reset();
+		Directory.Delete(dataDir_, true);
+	}
+
+	/// <summary>The game's resources folder, found from this source file's place in the repository.</summary>
+	private static string ResourcesDir([CallerFilePath] string sourceFile = "")
+	{
+		return Path.Combine(Path.GetDirectoryName(sourceFile), "..", "002_Prirobex", "Resources");
+	}
+
+	/// <summary>Puts a prefab of the resources in the scene, as a scene file holding it would.</summary>
+	private static GameObject Place(string path)
+	{
+		return UnityEngine.Object.Instantiate(Resources.Load<GameObject>(path));
+	}
+
+	/// <summary>The object at the path of names below parent, or null.</summary>
+	private static GameObject FindUnder(Transform parent, string path)
+	{
+		foreach(string name in path.Split('/'))
+		{
+			Transform next = null;
+			for(int i = 0; i < parent.childCount && next == null; i++)
+			{
+				if(parent.GetChild(i).name == name) next = parent.GetChild(i);
+			}
+			if(next == null) return null;
+			parent = next;
+		}
+		return parent.gameObject;
+	}
+
+	//---------------------------------------------------------------------------
+	// Dialogs
+	//---------------------------------------------------------------------------
+	[Fact]
+	public void MgrDialog_OpensQueuedRequestsInOrderAndAButtonAnswersWithItsLabel()
+	{
+		Place("UI/Dialog");
+		Transform canvas = MgrUI.Instance.Canvas_.transform;
+		GameObject panel = FindUnder(canvas, "CommonDialog/Panel");
+		Assert.False(panel.activeSelf);
+
+		var answers = new List<string>();
+		Assert.True(MgrDialog.Instance.Show(DialogType.COMMON, new DialogInformation("First", "Go on?", new[] { "Yes", "No" }), answers.Add));
+		Assert.False(MgrDialog.Instance.Show(DialogType.COMMON, new DialogInformation("Second", "Sure?", new[] { "OK" }), answers.Add));
+		EngineHost.RunSeconds(0.5f);
+
+		Assert.True(panel.activeSelf);
+		Assert.Equal("First", FindUnder(canvas, "CommonDialog/Panel/Title").GetComponent<Text>().text);
+		Assert.Equal("Go on?", FindUnder(canvas, "CommonDialog/Panel/Description").GetComponent<Text>().text);
+		Assert.Equal("No", FindUnder(canvas, "CommonDialog/Panel/Button1").GetComponent<Text>().text);
+
+		UIHost.Click(FindUnder(canvas, "CommonDialog/Panel/Button1"));
+		Assert.Equal(new[] { "No" }, answers);
+		EngineHost.RunSeconds(0.5f);
+
+		// The second request opens once the first has closed.
+		Assert.True(panel.activeSelf);
+		Assert.Equal("Second", FindUnder(canvas, "CommonDialog/Panel/Title").GetComponent<Text>().text);
+		Assert.Equal("OK", FindUnder(canvas, "CommonDialog/Panel/Button0").GetComponent<Text>().text);
+
+		MgrDialog.Instance.Hide(DialogType.COMMON);
+		EngineHost.RunSeconds(0.5f);
+		Assert.False(panel.activeSelf);
+		Assert.Equal(new[] { "No" }, answers);
+	}
+
+	//---------------------------------------------------------------------------
+	// Screen transitions
+	//---------------------------------------------------------------------------
+	[Fact]
+	public void MgrScreenTransition_ShowsAndHidesScreenUIsAndCompletesItsFades()
+	{
+		Place("UI/ScreenUI");
+		MgrUI.Instance.CreateUIFadeController(10);
+		MgrScreenTransition transition = MgrScreenTransition.Instance;
+		GameObject loading = FindUnder(MgrUI.Instance.Canvas_.transform, "LoadingScreen/Panel");
+
+		Assert.True(transition.Show(ScreenUIType.Loading));
+		Assert.True(loading.activeSelf);
+		EngineHost.RunSeconds(0.5f);
+		Assert.True(transition.Hide(ScreenUIType.Loading));
+		EngineHost.RunSeconds(0.5f);
+		Assert.False(loading.activeSelf);
+
+		transition.OuterTransition(ScreenTransitionType.FadeBlack);
+		Assert.False(transition.IsComplete());
+		EngineHost.RunSeconds(1f);
+		Assert.True(transition.IsComplete());
+		Assert.True(MgrUI.Instance.UIFaceInstance.IsVisible);
+
+		transition.InnerTransition(ScreenTransitionType.FadeWhite);
+		EngineHost.RunSeconds(1f);
+		Assert.True(transition.IsComplete());
+
+		transition.OuterTransition(ScreenTransitionType.Animation);
+		Assert.True(transition.IsComplete());
+	}
+
+	//---------------------------------------------------------------------------
+	// Stage and effects
+	//---------------------------------------------------------------------------
+	[Fact]
+	public void MgrStageAndMgrEffect_PlaceAndRemoveBackgroundsAndEffects()
+	{
+		MgrStage stage = MgrStage.Instance;
+		Assert.True(stage.Load("Model/cake", new Vector3(0f, 1f, 0f)));
+		Assert.Equal(new Vector3(0f, 1f, 0f), stage.BackgroundObject.transform.position);
+		Assert.True(stage.Load2D("UI/Blank", new Vector2(5f, 0f)));
+		Assert.Equal(new Vector2(5f, 0f), ((RectTransform)stage.Background2DObject.transform).anchoredPosition);
+		Assert.Equal(4, stage.Background2DObject.GetComponent<RawImage>().texture.width);
+
+		GameObject model = stage.BackgroundObject;
+		stage.DestroyBackground();
+		Assert.True(stage.LoadAsync("Model/cake", Vector3.zero));
+		EngineHost.Step();
+		Assert.True(model == null);
+		Assert.True(stage.IsLoadAlready);
+		Assert.NotNull(stage.BackgroundObject);
+
+		var target = new GameObject("Target").transform;
+		target.position = new Vector3(1f, 2f, 3f);
+		WeakReference follow = MgrEffect.Play("Model/cake", target, new Vector3(0f, 1f, 0f), true);
+		WeakReference once = MgrEffect.Play("Model/cake", new Vector3(9f, 0f, 0f));
+		EffectBase followEffect = MgrEffect.GetWeakReferenceToEffectBase(follow);
+		target.position = new Vector3(2f, 2f, 3f);
+		EngineHost.Step();
+		Assert.Equal(new Vector3(2f, 3f, 3f), followEffect.transform.position);
+		Assert.Equal(new Vector3(9f, 0f, 0f), MgrEffect.GetWeakReferenceToEffectBase(once).transform.position);
+
+		// The effect that does not loop ends by itself; the looping one stays until destroyed.
+		EngineHost.RunSeconds(1.5f);
+		Assert.True(MgrEffect.GetWeakReferenceToEffectBase(once) == null);
+		Assert.True(followEffect != null);
+		Assert.True(MgrEffect.Destroy(follow, 0.5f));
+		EngineHost.RunSeconds(1f);
+		Assert.True(followEffect == null);
+
+		EffectBase last = MgrEffect.GetWeakReferenceToEffectBase(MgrEffect.Play("Model/cake", Vector3.zero, true));
+		MgrEffect.DestroyAll();
+		EngineHost.Step();
+		Assert.True(last == null);
+	}
+
+	//---------------------------------------------------------------------------
+	// Movie
+	//---------------------------------------------------------------------------
+	[Fact]
+	public void MgrMovie_PlaysThroughTheFullScreenPlayerAndStops()
+	{
+		var output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		try
+		{
+			MgrMovie movie = MgrMovie.Instance;
+			Assert.False(movie.Play("Movie/opening"));
+			Assert.True(movie.Play("Movie/opening.mp4"));
+			EngineHost.Step();
+			Assert.True(movie.IsPlaying);
+			EngineHost.Step();
+			EngineHost.Step();
+			Assert.False(movie.IsPlaying);
+
+			Assert.True(movie.Play("Movie/ending.mp4"));
+			movie.Stop();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.Contains("[engine] movie Movie/opening.mp4", output.ToString());
+	}
+
+	//---------------------------------------------------------------------------
+	// Screenshot
+	//---------------------------------------------------------------------------
+	[Fact]
+	public void ScreenShotController_StoresThePngOfTheRenderTextureSize()
+	{
+		var go = new GameObject("ShotCamera");
+		go.AddComponent<Camera>();
+		var shot = go.AddComponent<ScreenShotController>();
+		EngineHost.Step();
+
+		shot.Begin();
+		string path = shot.Storage("shots/shot.png");
+		shot.End();
+
+		Assert.Equal(Path.Combine(dataDir_, "shots", "shot.png"), Path.GetFullPath(path));
+		byte[] png = File.ReadAllBytes(path);
+		Assert.Equal(new byte[] { 137, 80, 78, 71 }, png[0..4]);
+		Assert.Equal(Screen.width, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19]);
+		Assert.Equal(Screen.height, (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23]);
+		Assert.Null(go.GetComponent<Camera>().targetTexture);
+	}
+
+	//---------------------------------------------------------------------------
+	// Input and camera
+	//---------------------------------------------------------------------------
+	/// <summary>Records the gestures it is handed, under its name.</summary>
+	private class Recorder : IInputGesture
+	{
+		private readonly string name_;
+		private readonly List<string> log_;
+
+		public Recorder(string name, List<string> log)
+		{
+			name_ = name;
+			log_ = log;
+		}
+
+		public int Order { get { return 0; } }
+		public bool IsGestureProcess(InputGesture inputGesture) { return true; }
+		public void OnGestureDown(InputGesture inputGesture) { log_.Add(name_ + " down " + inputGesture.ScreenPosition); }
+		public void OnGestureUp(InputGesture inputGesture) { log_.Add(name_ + " up"); }
+		public void OnGestureDrag(InputGesture inputGesture) { log_.Add(name_ + " drag"); }
+		public void OnGestureFlick(InputGesture inputGesture) { log_.Add(name_ + " flick " + inputGesture.DragDir); }
+	}
+
+	[Fact]
+	public void MgrInput_DeliversButtonsTouchesAndGesturesAndMgrCameraMovesTheMainCamera()
+	{
+		MgrInput input = MgrInput.Instance;
+		UnityEngine.Input.PressKey("space");
+		EngineHost.Step();
+		Assert.True(MgrInput.GetButtonDown(MgrInput.ButtonType.Jump));
+		Assert.True(MgrInput.GetButton(MgrInput.ButtonType.Jump));
+		UnityEngine.Input.ReleaseKey("space");
+		EngineHost.Step();
+		Assert.True(MgrInput.GetButtonUp(MgrInput.ButtonType.Jump));
+
+		var log = new List<string>();
+		input.AddGesture(new Recorder("a", log));
+		input.AddGesture(new Recorder("b", log));
+		UnityEngine.Input.BeginTouch(3, new Vector2(100f, 100f));
+		EngineHost.Step();
+		int finger;
+		Assert.Equal(new Vector2(100f, 100f), MgrInput.GetSingleTouch(out finger).position);
+		Assert.Equal(3, finger);
+		for(int i = 1; i <= 6; i++)
+		{
+			UnityEngine.Input.MoveTouch(3, new Vector2(100f + 40f * i, 100f));
+			EngineHost.Step();
+		}
+		UnityEngine.Input.EndTouch(3, new Vector2(380f, 100f));
+		EngineHost.Step();
+
+		Assert.Equal(new[] { "a down (100.0, 100.0)", "b down (100.0, 100.0)", "a drag", "b drag" }, log.GetRange(0, 4));
+		Assert.Equal(new[] { "a up", "b up", "a flick (1.0, 0.0)", "b flick (1.0, 0.0)" }, log.GetRange(log.Count - 4, 4));
+
+		// Locked, no gesture reaches the handlers; unlocked, they do again.
+		log.Clear();
+		MgrInput.Lock();
+		Assert.True(MgrInput.IsLock);
+		UnityEngine.Input.BeginTouch(4, new Vector2(10f, 10f));
+		EngineHost.Step();
+		Assert.Empty(log);
+		UnityEngine.Input.EndTouch(4, new Vector2(10f, 10f));
+		EngineHost.Step();
+		MgrInput.Unlock();
+		UnityEngine.Input.BeginTouch(5, new Vector2(10f, 10f));
+		EngineHost.Step();
+		Assert.Equal(new[] { "a down (10.0, 10.0)", "b down (10.0, 10.0)" }, log);
+
+		var cam = new GameObject("Main").AddComponent<Camera>();
+		cam.gameObject.tag = "MainCamera";
+		MgrCamera.Instance.SetEulerAngleY(90f);
+		MgrCamera.Instance.MovePos(2f);
+		Assert.True((cam.transform.position - new Vector3(2f, 0f, 0f)).magnitude < 1e-4f);
+		MgrCamera.Instance.SetEulerAngleX(30f);
+		Assert.True(Mathf.Abs(cam.transform.eulerAngles.x - 30f) < 1e-3f);
+		Assert.True(Mathf.Abs(cam.transform.eulerAngles.y - 90f) < 1e-3f);
+	}
+
+	//---------------------------------------------------------------------------
+	// Save slots
+	//---------------------------------------------------------------------------
+	[Fact]
+	public void MgrPlayerPrefs_KeepsSlotsAndFlagsAcrossARestart()
+	{
+		var auto = new SaveBlock();
+		var slot = new SaveBlock();
+		MgrPlayerPrefs prefs = MgrPlayerPrefs.Instance;
+		prefs.InitializeOnce(2, true, new List<Block> { auto, slot });
+		auto.Days = 3;
+		slot.Favor = 7;
+		prefs.SetFlag(1, (int)SaveBlock.Flag.ReaScenarioUnlock);
+		prefs.AutoSave();
+		prefs.SaveBlock(1);
+		prefs.Flush();
+		Assert.False(slot.IsSave());
+
+		EngineHost.Start(ResourcesDir(), dataDir_);
+		var auto2 = new SaveBlock();
+		var slot2 = new SaveBlock();
+		prefs = MgrPlayerPrefs.Instance;
+		prefs.InitializeOnce(2, true, new List<Block> { auto2, slot2 });
+		Assert.Equal(2, prefs.LoadAll().Count);
+		prefs.AutoLoad();
+		Assert.True(prefs.LoadBlock(1));
+		Assert.Equal(3, auto2.Days);
+		Assert.Equal(7, slot2.Favor);
+		Assert.True(prefs.IsFlag(1, (int)SaveBlock.Flag.ReaScenarioUnlock));
+		Assert.False(prefs.IsFlag(0, (int)SaveBlock.Flag.ReaScenarioUnlock));
+	}
+}
