@@ -285,7 +285,7 @@ public class VrTests : IDisposable
 		Assert.Equal(1, UserData.Instance.Days);
 		Nod();
 		Assert.False(Scene().retryWait);
-		Assert.True(RunUntil(() => DayScript().Path.EndsWith("rea_day_2"), 6f));
+		Assert.True(RunUntil(() => DayScript() != null && DayScript().Path.EndsWith("rea_day_2"), 6f));
 
 		PlayDayToEnd(() => Scene().retryWait);
 		Assert.Equal(2, UserData.Instance.Days);

@@ -127,9 +127,12 @@ namespace UnityEngine
 		/// <summary>Destroys every object (with OnDisable/OnDestroy) and forgets all state: scenes, log handlers, input, loaded assets, player prefs read and billing.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in gameObjects_.ToArray()) {
-				if (go.IsLive && go.transform.parent_ == null) {
-					DestroyNow(go);
+			// An OnDestroy may create objects (a manager looked up again): they go too, in a few passes.
+			for (int pass = 0; pass < 4 && gameObjects_.Exists(g => g.IsLive); pass++) {
+				foreach (GameObject go in gameObjects_.ToArray()) {
+					if (go.IsLive && go.transform.parent_ == null) {
+						DestroyNow(go);
+					}
 				}
 			}
 			gameObjects_.Clear();
