@@ -115,19 +115,19 @@ public static class SceneBuilders
 	// Parts
 	//====================================================
 
-	static GameObject CreateObject(string name, GameObject parent)
+	internal static GameObject CreateObject(string name, GameObject parent)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.SetParent(parent.transform, false);
 		return go;
 	}
 
-	static Text CreateText(string name, GameObject parent)
+	internal static Text CreateText(string name, GameObject parent)
 	{
 		return CreateObject(name, parent).AddComponent<Text>();
 	}
 
-	static Button CreateButton(string name, GameObject parent)
+	internal static Button CreateButton(string name, GameObject parent)
 	{
 		return CreateObject(name, parent).AddComponent<Button>();
 	}

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using static SceneBuilders;
 
 /// <summary>
 /// The Shop scene as the engine's scene file would hold it: only the objects, components, field
@@ -38,18 +39,6 @@ public static class ShopSceneBuilder
 	//====================================================
 	// Parts
 	//====================================================
-
-	static GameObject CreateObject(string name, GameObject parent)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
-	}
-
-	static Text CreateText(string name, GameObject parent)
-	{
-		return CreateObject(name, parent).AddComponent<Text>();
-	}
 
 	/// <summary>A button that plays the shop's click sound.</summary>
 	static Button CreateButton(string name, GameObject parent, Shop shop)

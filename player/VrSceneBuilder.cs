@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static SceneBuilders;
 
 /// <summary>
 /// The VR scene as the engine's scene file would hold it: only the objects, components, field
@@ -149,23 +150,6 @@ public static class VrSceneBuilder
 	//====================================================
 	// Parts
 	//====================================================
-
-	static GameObject CreateObject(string name, GameObject parent)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
-	}
-
-	static Text CreateText(string name, GameObject parent)
-	{
-		return CreateObject(name, parent).AddComponent<Text>();
-	}
-
-	static Button CreateButton(string name, GameObject parent)
-	{
-		return CreateObject(name, parent).AddComponent<Button>();
-	}
 
 	static Animator CreateAnimator(string name, GameObject parent)
 	{

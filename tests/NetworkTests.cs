@@ -6,7 +6,7 @@ using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -21,10 +21,8 @@ using Xunit;
 /// The framework's network services, each started from its public call and pointed through its
 /// config at a small HTTP server of the test's own on 127.0.0.1.
 /// </summary>
-public class NetworkTests : IDisposable
+public class NetworkTests : EngineTest
 {
-	private readonly string dataDir_ = Directory.CreateTempSubdirectory("network-tests").FullName;
-
 	/// <summary>Keys under which a test registers its config text asset.</summary>
 	private enum Setting
 	{
@@ -42,21 +40,9 @@ public class NetworkTests : IDisposable
 
 	public NetworkTests()
 	{
-		EngineHost.Start(ResourcesDir(), dataDir_);
+		StartEngine();
 		// The server's URL is static, and the config is read only while it is unset.
 		typeof(MgrHttpRequest).GetField("url_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, string.Empty);
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Reset();
-		Directory.Delete(dataDir_, true);
-	}
-
-	/// <summary>The game's resources folder, found from this source file's place in the repository.</summary>
-	private static string ResourcesDir([CallerFilePath] string sourceFile = "")
-	{
-		return Path.Combine(Path.GetDirectoryName(sourceFile), "..", "002_Prirobex", "Resources");
 	}
 
 	/// <summary>A small HTTP server on 127.0.0.1 at a free port; the answer function gives each body (null: no answer).</summary>
@@ -145,22 +131,13 @@ public class NetworkTests : IDisposable
 	/// <summary>Waits for the network dialog to open with the text (in real time, or at full speed to run out a timeout) and presses its button.</summary>
 	private static void AnswerNetworkDialog(string title, string text, bool realTime = true)
 	{
-		Transform panel = Child(UnityEngine.Object.FindObjectOfType<NetworkDialogController>().transform, "Panel");
-		Func<bool> open = () => panel.gameObject.activeSelf && Child(panel, "Description").GetComponent<Text>().text == text;
+		GameObject panel = FindUnder(UnityEngine.Object.FindObjectOfType<NetworkDialogController>().transform, "Panel");
+		Func<bool> open = () => panel.activeSelf && FindUnder(panel.transform, "Description").GetComponent<Text>().text == text;
 		for(int i = 0; i < 1200 && !realTime && !open(); ++i) EngineHost.Step();
 		StepUntil(open);
 		EngineHost.RunSeconds(0.5f);
-		Assert.Equal(title, Child(panel, "Title").GetComponent<Text>().text);
-		UIHost.Click(Child(panel, "Button0").gameObject);
-	}
-
-	private static Transform Child(Transform parent, string name)
-	{
-		for(int i = 0; i < parent.childCount; ++i)
-		{
-			if(parent.GetChild(i).name == name) return parent.GetChild(i);
-		}
-		return null;
+		Assert.Equal(title, FindUnder(panel.transform, "Title").GetComponent<Text>().text);
+		UIHost.Click(FindUnder(panel.transform, "Button0"));
 	}
 
 	//---------------------------------------------------------------------------
@@ -192,6 +169,57 @@ public class NetworkTests : IDisposable
 		Assert.Equal(new object[] { "Text:got json={\"id\":7}", "ByteArray:1,2,3", "Texture:4x2" }, results);
 		Assert.Equal(new[] { "POST /api/Echo.php json=%7B%22id%22%3A7%7D", "GET /api/Data.php ", "GET /api/Image.php " }, server.Seen());
 		Assert.Equal("Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes("user:pass")), auth);
+	}
+
+	[Fact]
+	public void MgrHttpRequest_TimeoutAndServerErrorOpenTheNetworkDialogAndRetrySendsTheSameRequest()
+	{
+		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/Dialog"));
+		int calls = 0;
+		using var server = new LocalServer((request, body) => ++calls == 1 ? null : calls == 2 ? new byte[0] : Encoding.UTF8.GetBytes("ok"));
+		InitializeServer("{ \"URL\": \"" + server.Url + "\" }");
+
+		string result = null;
+		MgrHttpRequest.SendRequest(Page.Slow, (value, type) => result = (string)value, new Dictionary<string, object> { { "n", 1 } });
+		// Once the request has reached the server, which never answers it, frames run on until the
+		// code's 15 s of game time are up.
+		StepUntil(() => server.Seen().Length == 1);
+		AnswerNetworkDialog("Connecting Error", "Crient Timeout", false);
+		AnswerNetworkDialog("Connecting Error", "500 Internal Server Error");
+		StepUntil(() => result != null);
+
+		Assert.Equal("ok", result);
+		Assert.Equal(3, server.Seen().Length);
+		Assert.All(server.Seen(), seen => Assert.Equal("POST /Slow json=%7B%22n%22%3A1%7D", seen));
+	}
+
+	[Fact]
+	public void MgrHttpRequest_WithKeysSetTheBodyAndTheAnswerGoThroughAes()
+	{
+		const string key = "0123456789abcdef0123456789abcdef";
+		string posted = null;
+		using var server = new LocalServer((request, body) => {
+			posted = WebUtility.UrlDecode(body.Substring("json=".Length));
+			return Encoding.UTF8.GetBytes(Convert.ToBase64String(Aes(true, key, Encoding.UTF8.GetBytes("a secret answer longer than one block of the cipher"))));
+		});
+		InitializeServer("{ \"URL\": \"" + server.Url + "\", \"EncryptKey\": \"" + key + "\", \"DecryptKey\": \"" + key + "\" }");
+
+		string result = null;
+		Assert.True(MgrHttpRequest.SendRequest(Page.Echo, (value, type) => result = (string)value, new Dictionary<string, object> { { "message", "a request long enough to fill two blocks" } }));
+		StepUntil(() => result != null);
+
+		Assert.Equal("a secret answer longer than one block of the cipher", result.TrimEnd('\0'));
+		// The first block goes out under a vector of the cipher's own choosing; the blocks after it
+		// read back plain.
+		Assert.EndsWith("to fill two blocks\"}", Encoding.UTF8.GetString(Aes(false, key, Convert.FromBase64String(posted))));
+	}
+
+	/// <summary>Rijndael with the framework's 256-bit key and block and a zero vector, as the server's side.</summary>
+	private static byte[] Aes(bool encrypt, string key, byte[] data)
+	{
+		var rijndael = new RijndaelManaged { BlockSize = 256, KeySize = 256, Key = Encoding.UTF8.GetBytes(key), IV = new byte[32] };
+		ICryptoTransform transform = encrypt ? rijndael.CreateEncryptor() : rijndael.CreateDecryptor(rijndael.Key, rijndael.IV);
+		return transform.TransformFinalBlock(data, 0, data.Length);
 	}
 
 	//---------------------------------------------------------------------------

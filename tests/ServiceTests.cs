@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using Prirobex;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -12,47 +11,17 @@ using Xunit;
 /// The framework's screen and system services, each started from its public call on the running
 /// engine stand-in with the resources the game ships.
 /// </summary>
-public class ServiceTests : IDisposable
+public class ServiceTests : EngineTest
 {
-	private readonly string dataDir_ = Directory.CreateTempSubdirectory("service-tests").FullName;
-
 	public ServiceTests()
 	{
-		EngineHost.Start(ResourcesDir(), dataDir_);
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Reset();
-		Directory.Delete(dataDir_, true);
-	}
-
-	/// <summary>The game's resources folder, found from this source file's place in the repository.</summary>
-	private static string ResourcesDir([CallerFilePath] string sourceFile = "")
-	{
-		return Path.Combine(Path.GetDirectoryName(sourceFile), "..", "002_Prirobex", "Resources");
+		StartEngine();
 	}
 
 	/// <summary>Puts a prefab of the resources in the scene, as a scene file holding it would.</summary>
 	private static GameObject Place(string path)
 	{
 		return UnityEngine.Object.Instantiate(Resources.Load<GameObject>(path));
-	}
-
-	/// <summary>The object at the path of names below parent, or null.</summary>
-	private static GameObject FindUnder(Transform parent, string path)
-	{
-		foreach(string name in path.Split('/'))
-		{
-			Transform next = null;
-			for(int i = 0; i < parent.childCount && next == null; i++)
-			{
-				if(parent.GetChild(i).name == name) next = parent.GetChild(i);
-			}
-			if(next == null) return null;
-			parent = next;
-		}
-		return parent.gameObject;
 	}
 
 	//---------------------------------------------------------------------------
@@ -317,7 +286,7 @@ public class ServiceTests : IDisposable
 		prefs.Flush();
 		Assert.False(slot.IsSave());
 
-		EngineHost.Start(ResourcesDir(), dataDir_);
+		StartEngine();
 		var auto2 = new SaveBlock();
 		var slot2 = new SaveBlock();
 		prefs = MgrPlayerPrefs.Instance;

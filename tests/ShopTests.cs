@@ -1,7 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Runtime.CompilerServices;
 using Prirobex;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -13,43 +10,29 @@ using Xunit;
 /// The Shop, entered from the title as the player does, on the billing stand-in: it answers
 /// unpaid unless a test says otherwise, and the receipt validator refuses every receipt.
 /// </summary>
-public class ShopTests : IDisposable
+public class ShopTests : EngineTest
 {
 	private const string ReaSku = "jp.co.prirobex.vrcafe.scenario.rea";
 
-	private readonly string dataDir_ = Directory.CreateTempSubdirectory("shop-tests").FullName;
 	private readonly List<string> log_ = new List<string>();
-
-	public void Dispose()
-	{
-		EngineHost.Reset();
-		Directory.Delete(dataDir_, true);
-	}
-
-	/// <summary>The game's resources folder, found from this source file's place in the repository.</summary>
-	private static string ResourcesDir([CallerFilePath] string sourceFile = "")
-	{
-		return Path.Combine(Path.GetDirectoryName(sourceFile), "..", "002_Prirobex", "Resources");
-	}
 
 	/// <summary>Starts the engine on the save folder, loads the title and clicks the shop button; returns once the Shop is built.</summary>
 	private Shop EnterShop()
 	{
-		EngineHost.Start(ResourcesDir(), dataDir_);
+		StartEngine();
 		Application.logMessageReceived += (message, stackTrace, type) => log_.Add(message);
 		SceneBuilders.RegisterAll();
 		SceneManager.LoadScene("Title");
 		EngineHost.RunSeconds(1f);
 		Assert.True(UIHost.Click(GameObject.Find("ShopButton")));
-		for (int frame = 0; frame < 120 && GameObject.Find("Shop") == null; frame++) {
-			EngineHost.Step();
-		}
+		RunUntil(() => GameObject.Find("Shop") != null, 2f);
 		return GameObject.Find("Shop").GetComponent<Shop>();
 	}
 
-	private static void Click(string name)
+	/// <summary>Clicks the named button, then runs half a second.</summary>
+	private static void ClickAndWait(string name)
 	{
-		Assert.True(UIHost.Click(GameObject.Find(name)), name);
+		Click(name);
 		EngineHost.RunSeconds(0.5f);
 	}
 
@@ -93,17 +76,17 @@ public class ShopTests : IDisposable
 	{
 		Shop shop = EnterShop();
 		EngineHost.RunSeconds(1f);
-		Click("BuyButton");
+		ClickAndWait("BuyButton");
 		Assert.Contains("Buy status:Failure", log_);
 		Assert.True(shop.dialog.gameObject.activeSelf);
 		Assert.Equal(MgrLocalization.Instance.Get("PurchaseResult"), shop.dialog.title.text);
 		Assert.Equal(MgrLocalization.Instance.Get("PurchaseFailed"), shop.dialog.message.text);
 		Assert.NotEqual(string.Empty, shop.dialog.message.text);
-		Click("DialogCloseButton");
+		ClickAndWait("DialogCloseButton");
 		Assert.False(shop.dialog.gameObject.activeSelf);
 
 		BillingStandIn.SetBuyAnswer(ReaSku, "c2lnbmF0dXJl", "{\"orderId\":\"GPA.0000-0000\",\"productId\":\"" + ReaSku + "\"}");
-		Click("BuyButton");
+		ClickAndWait("BuyButton");
 		Assert.Contains("Buy status:Success", log_);
 		Assert.Equal(MgrLocalization.Instance.Get("PurchaseFailed"), shop.dialog.message.text);
 		Assert.False(UserData.Instance.LocalSaveBlock.IsFlag((int)UserData.SaveKey.Rea));
@@ -115,7 +98,7 @@ public class ShopTests : IDisposable
 	{
 		EnterShop();
 		EngineHost.RunSeconds(1f);
-		Click("BackButton");
+		ClickAndWait("BackButton");
 		EngineHost.RunSeconds(1f);
 		Assert.Null(GameObject.Find("Shop"));
 		Assert.NotNull(GameObject.Find("Title").GetComponent<Title>());

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using Firebase.Messaging;
 using Prirobex;
 using UnityEngine;
@@ -16,24 +14,12 @@ using Xunit;
 /// resources, the player's scene builders are registered, the Logo or Title scene loads, frames
 /// run, taps and UI events are fed, and what the game computed is read back.
 /// </summary>
-public class StartTests : IDisposable
+public class StartTests : EngineTest
 {
-	private readonly string dataDir_ = Directory.CreateTempSubdirectory("start-tests").FullName;
-	private readonly TextWriter console_ = Console.Out;
-	/// <summary>What the run printed: the stand-ins' [engine] and [sdk] lines.</summary>
-	private readonly StringWriter output_ = new StringWriter();
-
 	public StartTests()
 	{
-		Console.SetOut(output_);
+		CaptureConsole();
 		Restart();
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Reset();
-		Console.SetOut(console_);
-		Directory.Delete(dataDir_, true);
 	}
 
 	//---------------------------------------------------------------------------
@@ -41,9 +27,9 @@ public class StartTests : IDisposable
 	//---------------------------------------------------------------------------
 
 	/// <summary>Starts the engine on the game's resources and this test's save folder, with the player's scenes.</summary>
-	private void Restart([CallerFilePath] string sourceFile = "")
+	private void Restart()
 	{
-		EngineHost.Start(Path.Combine(Path.GetDirectoryName(sourceFile), "..", "002_Prirobex", "Resources"), dataDir_);
+		StartEngine();
 		SceneBuilders.RegisterAll();
 	}
 
@@ -65,28 +51,6 @@ public class StartTests : IDisposable
 		Input.BeginTouch(0, new Vector2(x, y));
 		Input.EndTouch(0, new Vector2(x, y));
 		EngineHost.Step();
-	}
-
-	private static void Click(string name)
-	{
-		Assert.True(UIHost.Click(GameObject.Find(name)), name);
-	}
-
-	private static bool Loaded(string scene)
-	{
-		return SceneManager.GetSceneByName(scene).isLoaded;
-	}
-
-	/// <summary>How many printed lines contain the text.</summary>
-	private int Printed(string text)
-	{
-		int count = 0;
-		foreach (string line in output_.ToString().Split('\n')) {
-			if (line.Contains(text)) {
-				count++;
-			}
-		}
-		return count;
 	}
 
 	private static object Field(object target, string name)

@@ -12,9 +12,8 @@ using Xunit;
 /// plays a small script from tests/TextScript (seen by the engine as Resources/Test) and reads what
 /// the commands changed in the UI, the audio managers, the save data and the other managers.
 /// </summary>
-public class TextScriptTests : IDisposable
+public class TextScriptTests : EngineTest
 {
-	private readonly string dataDir_ = Directory.CreateTempSubdirectory("textscript-data").FullName;
 	private readonly string resourcesDir_ = Directory.CreateTempSubdirectory("textscript-resources").FullName;
 	/// <summary>Texts handed to MgrUI's draw callback (an array of option labels is joined by "|").</summary>
 	private readonly List<string> drawn_ = new List<string>();
@@ -40,11 +39,10 @@ public class TextScriptTests : IDisposable
 		Probe.onBegin_ = null;
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		Application.logMessageReceived -= OnLog;
-		EngineHost.Reset();
-		Directory.Delete(dataDir_, true);
+		base.Dispose();
 		Directory.Delete(resourcesDir_, true);
 	}
 
@@ -63,8 +61,7 @@ public class TextScriptTests : IDisposable
 	private static void LinkResources(string dir, [CallerFilePath] string sourceFile = "")
 	{
 		string testDir = Path.GetDirectoryName(sourceFile);
-		string gameDir = Path.Combine(testDir, "..", "002_Prirobex", "Resources");
-		foreach (string entry in Directory.GetFileSystemEntries(gameDir)) {
+		foreach (string entry in Directory.GetFileSystemEntries(ResourcesDir())) {
 			string link = Path.Combine(dir, Path.GetFileName(entry));
 			if (Directory.Exists(entry)) {
 				Directory.CreateSymbolicLink(link, Path.GetFullPath(entry));
@@ -76,15 +73,9 @@ public class TextScriptTests : IDisposable
 	}
 
 	/// <summary>Runs frames until the condition holds (fails after the given seconds).</summary>
-	private void RunUntil(Func<bool> condition, float seconds = 30f)
+	private void RunUntilOrFail(Func<bool> condition, float seconds = 30f)
 	{
-		for (int frame = 0; frame < seconds * 60f; frame++) {
-			if (condition()) {
-				return;
-			}
-			EngineHost.Step();
-		}
-		Assert.True(condition(), "timed out: " + string.Join(", ", Probe.events_) + "\n" + string.Join("\n", logs_.GetRange(Math.Max(0, logs_.Count - 40), Math.Min(40, logs_.Count))));
+		Assert.True(RunUntil(condition, seconds), "timed out: " + string.Join(", ", Probe.events_) + "\n" + string.Join("\n", logs_.GetRange(Math.Max(0, logs_.Count - 40), Math.Min(40, logs_.Count))));
 	}
 
 	private static bool Idle()
@@ -155,8 +146,8 @@ public class TextScriptTests : IDisposable
 		};
 
 		Assert.NotNull(MgrTextScript.Instance.Play("Test/structure"));
-		RunUntil(() => Probe.events_.Contains("begin 5"));
-		RunUntil(Idle);
+		RunUntilOrFail(() => Probe.events_.Contains("begin 5"));
+		RunUntilOrFail(Idle);
 
 		Assert.Equal(new[] {
 			"preload 0", "preload 1", "preload 4",
@@ -188,7 +179,7 @@ public class TextScriptTests : IDisposable
 		};
 
 		mgr.Play("Test/text");
-		RunUntil(() => times.ContainsKey(3));
+		RunUntilOrFail(() => times.ContainsKey(3));
 		Assert.Contains("Plain line", drawn_);
 		Assert.Equal("<b></b><i></i><color=\"red\"></color><size=\"40\"></size>|Rea|left|True", seen[1]);
 		Assert.Equal("|||False", seen[2]);
@@ -200,13 +191,13 @@ public class TextScriptTests : IDisposable
 		EngineHost.RunSeconds(3f);
 		Assert.False(times.ContainsKey(4));
 		mgr.Touch = true;
-		RunUntil(() => times.ContainsKey(4), 0.5f);
+		RunUntilOrFail(() => times.ContainsKey(4), 0.5f);
 
 		// Skip play: a timed wait lasts the config's skip time (0.1 s).
 		mgr.Skip = true;
-		RunUntil(() => times.ContainsKey(5), 0.5f);
+		RunUntilOrFail(() => times.ContainsKey(5), 0.5f);
 		Assert.InRange(times[5] - times[4], 0.05f, 0.2f);
-		RunUntil(Idle);
+		RunUntilOrFail(Idle);
 		mgr.Skip = false;
 		Assert.Equal(new[] { true, false }, windowVisible_);
 
@@ -224,7 +215,7 @@ public class TextScriptTests : IDisposable
 		float volume = MgrBGM.Instance.Volume;
 		mgr.SetupReadSkip("Test/readskip", "Test/readskip", 6);
 		mgr.RequestPlay();
-		RunUntil(Idle);
+		RunUntilOrFail(Idle);
 		Assert.True(skipping);
 		Assert.False(canvasDuringSkip);
 		Assert.Equal(0f, volumeDuringSkip);
@@ -244,14 +235,14 @@ public class TextScriptTests : IDisposable
 		MgrPlayerPrefs.Instance.SetFlag(5);
 
 		mgr.Play("Test/choices");
-		RunUntil(() => drawn_.Contains("Go left|Go right"));
+		RunUntilOrFail(() => drawn_.Contains("Go left|Go right"));
 		EngineHost.RunSeconds(1f);
 		Assert.False(mgr.CmdSelectMgr.IsSelected);
 		Assert.DoesNotContain("begin 1", Probe.events_);
 
 		// The host wires each option's button to the manager's functions; the player taps the first.
 		mgr.CmdSelectMgr.GetFunctions()[0]();
-		RunUntil(Idle);
+		RunUntilOrFail(Idle);
 
 		Assert.Equal("left", mgr.CmdSelectMgr.Selected);
 		Assert.True(MgrPlayerPrefs.Instance.IsFlag(3));
@@ -296,7 +287,7 @@ public class TextScriptTests : IDisposable
 		Console.SetOut(output);
 		try {
 			MgrTextScript.Instance.Play("Test/media");
-			RunUntil(() => Probe.events_.Contains("begin 1"));
+			RunUntilOrFail(() => Probe.events_.Contains("begin 1"));
 			Assert.True(bgm && se && voice);
 			Assert.Equal(2, images.Length);
 			Assert.All(images, image => Assert.StartsWith("blank", image.sprite.texture.name));
@@ -306,7 +297,7 @@ public class TextScriptTests : IDisposable
 			Assert.NotNull(effect);
 			Assert.Equal(new Vector3(1f, 2f, 3f), effect.transform.position);
 			Assert.True(fadeVisible);
-			RunUntil(Idle);
+			RunUntilOrFail(Idle);
 		}
 		finally {
 			Console.SetOut(console);

@@ -1,10 +1,7 @@
 using System;
-using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using Prirobex;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -14,24 +11,12 @@ using Xunit;
 /// the player's scene builders are registered, the VR scene loads, frames run, clicks and head
 /// turns are fed, and the script state, the save and the scene's objects are read back.
 /// </summary>
-public class VrTests : IDisposable
+public class VrTests : EngineTest
 {
-	private readonly string dataDir_ = Directory.CreateTempSubdirectory("vr-tests").FullName;
-	private readonly TextWriter console_ = Console.Out;
-	/// <summary>What the run printed: the stand-ins' [engine] and [sdk] lines.</summary>
-	private readonly StringWriter output_ = new StringWriter();
-
 	public VrTests()
 	{
-		Console.SetOut(output_);
+		CaptureConsole();
 		Restart();
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Reset();
-		Console.SetOut(console_);
-		Directory.Delete(dataDir_, true);
 	}
 
 	//---------------------------------------------------------------------------
@@ -39,20 +24,11 @@ public class VrTests : IDisposable
 	//---------------------------------------------------------------------------
 
 	/// <summary>Starts the engine on the game's resources and this test's save folder, with the player's scenes, the head looking ahead.</summary>
-	private void Restart([CallerFilePath] string sourceFile = "")
+	private void Restart()
 	{
-		EngineHost.Start(Path.Combine(Path.GetDirectoryName(sourceFile), "..", "002_Prirobex", "Resources"), dataDir_);
+		StartEngine();
 		SceneBuilders.RegisterAll();
 		GvrViewer.Instance.SetHeadRotation(0f, 0f);
-	}
-
-	/// <summary>Steps frames until the condition holds, at most the given seconds; tells whether it held.</summary>
-	private static bool RunUntil(Func<bool> done, float seconds)
-	{
-		for (int frame = 0; frame < seconds * 60f && !done(); frame++) {
-			EngineHost.Step();
-		}
-		return done();
 	}
 
 	/// <summary>Loads the VR scene and runs through the goggles countdown and the loading until the day's script plays.</summary>
@@ -85,11 +61,6 @@ public class VrTests : IDisposable
 		return MgrVoice.Instance.IsPlaying(MgrVoice.Instance.EnumNameToInt(id));
 	}
 
-	private static void Click(string name)
-	{
-		Assert.True(UIHost.Click(GameObject.Find(name)), name);
-	}
-
 	/// <summary>Tips the head down and back up over frames, as the player's head lines do.</summary>
 	private static void Nod()
 	{
@@ -120,23 +91,6 @@ public class VrTests : IDisposable
 			}
 			return end();
 		}, 120f));
-	}
-
-	private static bool Loaded(string scene)
-	{
-		return SceneManager.GetSceneByName(scene).isLoaded;
-	}
-
-	/// <summary>How many printed lines contain the text.</summary>
-	private int Printed(string text)
-	{
-		int count = 0;
-		foreach (string line in output_.ToString().Split('\n')) {
-			if (line.Contains(text)) {
-				count++;
-			}
-		}
-		return count;
 	}
 
 	//---------------------------------------------------------------------------

@@ -89,7 +89,7 @@ namespace Prirobex
 					using (CryptoStream cs = new CryptoStream(ms, from, CryptoStreamMode.Read))
 					{
 						// バイナリ形式に変換
-						cs.Read(retText, 0, retText.Length);
+						cs.ReadAtLeast(retText, retText.Length, false);
 					}
 				}
 			}
