@@ -208,10 +208,8 @@ public class NetworkTests : EngineTest
 		Assert.True(MgrHttpRequest.SendRequest(Page.Echo, (value, type) => result = (string)value, new Dictionary<string, object> { { "message", "a request long enough to fill two blocks" } }));
 		StepUntil(() => result != null);
 
-		Assert.Equal("a secret answer longer than one block of the cipher", result.TrimEnd('\0'));
-		// The first block goes out under a vector of the cipher's own choosing; the blocks after it
-		// read back plain.
-		Assert.EndsWith("to fill two blocks\"}", Encoding.UTF8.GetString(Aes(false, key, Convert.FromBase64String(posted))));
+		Assert.Equal("a secret answer longer than one block of the cipher", result);
+		Assert.Equal("{\"message\":\"a request long enough to fill two blocks\"}", Encoding.UTF8.GetString(Aes(false, key, Convert.FromBase64String(posted))));
 	}
 
 	/// <summary>Rijndael with the framework's 256-bit key and block and a zero vector, as the server's side.</summary>
@@ -230,9 +228,14 @@ public class NetworkTests : EngineTest
 		using var server = new LocalServer((request, body) => {
 			switch(request.Url.AbsolutePath)
 			{
-			case "/ab/Android/assetbundleversion.unity": return Bundle("AssetBundleVersion.txt", Encoding.UTF8.GetBytes("{ \"pictures\": " + version + " }"));
-			case "/ab/Android/assetbundlemapping.txt.unity": return Bundle("AssetBundleMapping.txt", Encoding.UTF8.GetBytes("{ \"pictures\": [ \"Pictures/Photo\" ] }"));
+			case "/ab/Android/assetbundleversion.unity": return Bundle("AssetBundleVersion.txt", Encoding.UTF8.GetBytes("{ \"pictures\": " + version + ", \"holder\": 1 }"));
+			case "/ab/Android/assetbundlemapping.txt.unity": return Bundle("AssetBundleMapping.txt", Encoding.UTF8.GetBytes("{ \"pictures\": [ \"Pictures/Photo\" ], \"holder\": [ \"Prefabs/Holder\" ] }"));
 			case "/ab/Android/pictures.unity": return Bundle("Assets/ExternalAssets/Pictures/Photo.png", Png(version * 10, 8));
+			case "/ab/Android/holder.unity": return Bundle("Assets/ExternalAssets/Prefabs/Holder.prefab", Encoding.UTF8.GetBytes("""
+				{ "components": [ { "type": "RawImage" },
+					{ "type": "ResourceSwitcher", "fields": { "switchTargetList_": [ { "resourceName_": "Photo", "componentList_": [ { "ref": "", "component": "RawImage" } ] } ] } },
+					{ "type": "AssetBundleLoader", "fields": { "loadPaths_": [ "Pictures/Photo" ] } } ] }
+				"""));
 			default: return Encoding.UTF8.GetBytes("");
 			}
 		});
@@ -244,16 +247,8 @@ public class NetworkTests : EngineTest
 		Assert.True(Caching.IsVersionCached(bundleUrl, 1));
 		Assert.Equal(10, MgrResource.Instance.Load<Texture2D>("Pictures/Photo").width);
 
-		// A loader asks for the mapped path; its switcher puts the asset on the components named for it.
-		var holder = new GameObject("Holder");
-		holder.SetActive(false);
-		var image = holder.AddComponent<RawImage>();
-		var switcher = holder.AddComponent<ResourceSwitcher>();
-		Type target = typeof(ResourceSwitcher).GetNestedType("TargetProperty", BindingFlags.NonPublic);
-		var targets = (IList)typeof(ResourceSwitcher).GetField("switchTargetList_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(switcher);
-		targets.Add(Activator.CreateInstance(target, "Photo", new List<Component> { image }));
-		holder.AddComponent<AssetBundleLoader>().loadPaths_ = new[] { "Pictures/Photo" };
-		holder.SetActive(true);
+		// A prefab's loader asks for the mapped path; its switcher puts the asset on the components named for it.
+		var image = UnityEngine.Object.Instantiate(MgrResource.Instance.Load<GameObject>("Prefabs/Holder")).GetComponent<RawImage>();
 		StepUntil(() => image.texture != null);
 		Assert.Equal(10, image.texture.width);
 

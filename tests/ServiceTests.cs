@@ -158,7 +158,9 @@ public class ServiceTests : EngineTest
 			Assert.False(movie.IsPlaying);
 
 			Assert.True(movie.Play("Movie/ending.mp4"));
+			EngineHost.Step();
 			movie.Stop();
+			Assert.False(movie.IsPlaying);
 		}
 		finally
 		{
@@ -233,26 +235,28 @@ public class ServiceTests : EngineTest
 		int finger;
 		Assert.Equal(new Vector2(100f, 100f), MgrInput.GetSingleTouch(out finger).position);
 		Assert.Equal(3, finger);
-		for(int i = 1; i <= 6; i++)
+		for(int i = 1; i <= 7; i++)
 		{
-			UnityEngine.Input.MoveTouch(3, new Vector2(100f + 40f * i, 100f));
+			UnityEngine.Input.MoveTouch(3, new Vector2(100f + 30f * i, 100f - 10f * i));
 			EngineHost.Step();
 		}
-		UnityEngine.Input.EndTouch(3, new Vector2(380f, 100f));
+		// The finger lifts where it last moved: the flick's direction is the whole stroke's.
+		UnityEngine.Input.EndTouch(3, new Vector2(310f, 30f));
 		EngineHost.Step();
 
 		Assert.Equal(new[] { "a down (100.0, 100.0)", "b down (100.0, 100.0)", "a drag", "b drag" }, log.GetRange(0, 4));
-		Assert.Equal(new[] { "a up", "b up", "a flick (1.0, 0.0)", "b flick (1.0, 0.0)" }, log.GetRange(log.Count - 4, 4));
+		Assert.Equal(new[] { "a up", "b up", "a flick (0.9, -0.3)", "b flick (0.9, -0.3)" }, log.GetRange(log.Count - 4, 4));
 
-		// Locked, no gesture reaches the handlers; unlocked, they do again.
+		// Locked, no gesture reaches the handlers, and a finger lifted meanwhile is let go; unlocked,
+		// the next tap comes through.
+		UnityEngine.Input.BeginTouch(4, new Vector2(10f, 10f));
+		EngineHost.Step();
 		log.Clear();
 		MgrInput.Lock();
 		Assert.True(MgrInput.IsLock);
-		UnityEngine.Input.BeginTouch(4, new Vector2(10f, 10f));
-		EngineHost.Step();
-		Assert.Empty(log);
 		UnityEngine.Input.EndTouch(4, new Vector2(10f, 10f));
 		EngineHost.Step();
+		Assert.Empty(log);
 		MgrInput.Unlock();
 		UnityEngine.Input.BeginTouch(5, new Vector2(10f, 10f));
 		EngineHost.Step();

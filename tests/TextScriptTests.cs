@@ -308,6 +308,30 @@ public class TextScriptTests : EngineTest
 		Assert.Contains("[engine] movie Test/opening.mp4", output.ToString());
 	}
 
+	//---------------------------------------------------------------------------
+	// 5. Character positions
+	//---------------------------------------------------------------------------
+	[Fact]
+	public void CharacterPositions_AreFoundByNameInAnyCaseAndTakeNewOnesAfterStopAll()
+	{
+		CommandCharacterManager characters = MgrTextScript.Instance.CmdCharaMgr;
+		var charas = new List<GameObject>();
+		for (int i = 0; i < 16; i++) {
+			charas.Add(new GameObject("Chara" + i));
+			characters.SetTarget("Position" + i, charas[i]);
+		}
+		for (int i = 0; i < 16; i++) {
+			Assert.Same(charas[i], characters.GetTarget("POSITION" + i));
+		}
+		Assert.True(characters.ClearTarget("position3"));
+		Assert.Null(characters.GetTarget("position3"));
+
+		MgrTextScript.Instance.StopAll();
+		Assert.Null(characters.GetTarget("position1"));
+		characters.SetTarget("left", charas[0]);
+		Assert.Same(charas[0], characters.GetTarget("left"));
+	}
+
 	/// <summary>An image a script names by id; MgrUI gets its path registered.</summary>
 	private enum TestImage
 	{

@@ -43,9 +43,11 @@ public class RijndaelManaged
 
 		public Transform(bool encrypt, byte[] key, byte[] iv, int blockSize)
 		{
-			// A shorter vector is filled up with zeros.
+			// A vector shorter than the block is refused, as the engine's own does.
+			if (iv.Length < blockSize / 8)
+				throw new CryptographicException("The initial vector is shorter than the block.");
 			byte[] fullIv = new byte[blockSize / 8];
-			Array.Copy(iv, fullIv, Math.Min(iv.Length, fullIv.Length));
+			Array.Copy(iv, fullIv, fullIv.Length);
 			cipher_ = new PaddedBufferedBlockCipher(new CbcBlockCipher(new RijndaelEngine(blockSize)), new Pkcs7Padding());
 			cipher_.Init(encrypt, new ParametersWithIV(new KeyParameter(key), fullIv));
 			InputBlockSize = OutputBlockSize = blockSize / 8;

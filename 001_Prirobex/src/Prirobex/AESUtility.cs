@@ -18,6 +18,7 @@ namespace Prirobex
 					cachedRijndaelManaged_.Mode = CipherMode.CBC;                //!< 暗号の種類
 					cachedRijndaelManaged_.KeySize = 256;                        //!< 鍵のサイズ
 					cachedRijndaelManaged_.BlockSize = 256;                        //!< 暗号化するブロックサイズ
+					cachedRijndaelManaged_.IV = new byte[cachedRijndaelManaged_.BlockSize / 8];  //!< 初期化ベクトル (zeros, as the server uses)
 				}
 
 				return cachedRijndaelManaged_;
@@ -80,7 +81,7 @@ namespace Prirobex
 
 			// 暗号化インスタンスの生成
 			byte[] keys = Encoding.UTF8.GetBytes(key);
-			byte[] iv = new byte[0];
+			byte[] iv = CachedRijndaelManaged.IV;
 
 			using (ICryptoTransform from = CachedRijndaelManaged.CreateDecryptor(keys, iv))
 			{
@@ -89,7 +90,7 @@ namespace Prirobex
 					using (CryptoStream cs = new CryptoStream(ms, from, CryptoStreamMode.Read))
 					{
 						// バイナリ形式に変換
-						cs.ReadAtLeast(retText, retText.Length, false);
+						Array.Resize(ref retText, cs.ReadAtLeast(retText, retText.Length, false));
 					}
 				}
 			}

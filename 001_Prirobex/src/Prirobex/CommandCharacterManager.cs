@@ -18,7 +18,6 @@ namespace Prirobex
 			{
 				dict_.Clear();
 			}
-			dict_ = null;
 		}
 
 		// 対象の挿入
@@ -27,7 +26,7 @@ namespace Prirobex
 			int hashCode = GetHashCode( position );
 			// A second object at the same position is refused with a warning and the first one
 			// stays.
-			if( 0 <= hashCode && dict_.ContainsKey( hashCode ) )
+			if( ! string.IsNullOrEmpty( position ) && dict_.ContainsKey( hashCode ) )
 			{
 				Debug.SysLogWarning( string.Format( "target posision({0}) regist already!!}}", position ) );
 				return;
@@ -41,7 +40,7 @@ namespace Prirobex
 		public object GetTarget( string position )
 		{
 			int hashCode = GetHashCode( position );
-			if( 0 <= hashCode && dict_.ContainsKey( hashCode ) )
+			if( ! string.IsNullOrEmpty( position ) && dict_.ContainsKey( hashCode ) )
 			{
 				return dict_[ hashCode ];
 			}
@@ -76,7 +75,7 @@ namespace Prirobex
 		public bool ClearTarget( string position )
 		{
 			int hashCode = GetHashCode( position );
-			if( 0 <= hashCode && dict_.ContainsKey( hashCode ) )
+			if( ! string.IsNullOrEmpty( position ) && dict_.ContainsKey( hashCode ) )
 			{
 				dict_.Remove( hashCode );
 				return true;

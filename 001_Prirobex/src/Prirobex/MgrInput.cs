@@ -362,6 +362,9 @@ public class MgrInput : MgrBase<MgrInput>
         }
         else
         {
+            // Uses OldScreenPosition, which the ScreenPosition assignment above has just filled.
+            inputGesture.DeltaPosition = inputGesture.ScreenPosition - inputGesture.OldScreenPosition;
+
             //ドラッグか、アップを検知.
             if (t.phase == TouchPhase.Moved || t.phase == TouchPhase.Stationary)
 			{
@@ -381,9 +384,6 @@ public class MgrInput : MgrBase<MgrInput>
 			{
 				Debug.LogError("unknown touch.phase:" + t.phase);
 			}
-
-            // Uses OldScreenPosition, which the ScreenPosition assignment above has just filled.
-            inputGesture.DeltaPosition = inputGesture.ScreenPosition - inputGesture.OldScreenPosition;
         }
 		
 
@@ -519,7 +519,12 @@ public class MgrInput : MgrBase<MgrInput>
 
 	protected override void OnUpdate()
 	{
-		if (lock_) return;
+		if (lock_)
+		{
+			currentFingerId_ = -1;
+			inputPositionList_.Clear();
+			return;
+		}
 		UpdateInputGesture();
 	}
 

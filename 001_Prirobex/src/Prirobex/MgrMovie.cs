@@ -160,12 +160,12 @@ public class MgrMovie : MgrBase <MgrMovie>
 	/// </summary>
 	public void Stop()
 	{
-		// Stopping here leaves isPlaying_ as it was if the coroutine was stopped mid-wait.
 		if (movieCoroutine_ != null)
 		{
 			StopCoroutine(movieCoroutine_);
 			movieCoroutine_ = null;
 		}
+		isPlaying_ = false;
     }
 }
 }

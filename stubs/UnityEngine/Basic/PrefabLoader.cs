@@ -227,7 +227,9 @@ namespace UnityEngine
 				}
 				return list;
 			}
-			object instance = Activator.CreateInstance(type, true);
+			object instance = type.GetConstructor(InstanceMembers, Type.EmptyTypes) != null
+				? Activator.CreateInstance(type, true)
+				: System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 			SetMembers(instance, value, build);
 			return instance;
 		}
