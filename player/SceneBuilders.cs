@@ -41,12 +41,14 @@ public static class SceneBuilders
 		title.admob = CreateObject("AdMobBanner", root).AddComponent<AdMobBanner>();
 		CreateButton("TapToStart", root).onClick.AddListener(title.TapToStart);
 		CreateButton("ShopButton", root).onClick.AddListener(title.TapShop);
-		CreateButton("ConfigButton", root).onClick.AddListener(title.TapConfig);
+		Button configButton = CreateButton("ConfigButton", root);
+		configButton.onClick.AddListener(title.TapConfig);
+		configButton.onClick.AddListener(() => title.SetBannerActive(false));
 
 		GameObject configRoot = CreateObject("TitleConfig", root);
 		TitleConfig config = configRoot.AddComponent<TitleConfig>();
 		title.config = config;
-		BuildTitleConfig(config);
+		BuildTitleConfig(config, title);
 		configRoot.SetActive(false);
 	}
 
@@ -59,8 +61,8 @@ public static class SceneBuilders
 	// Title config
 	//====================================================
 
-	/// <summary>The config screen: the config page (VR mode, subtitle position, language, the three volumes), the credit and disclaimer pages and the help dialog.</summary>
-	static void BuildTitleConfig(TitleConfig config)
+	/// <summary>The config screen: the config page (VR mode, subtitle position, language, the three volumes), the credit and disclaimer pages and the help dialog; closing it shows the title's banner again.</summary>
+	static void BuildTitleConfig(TitleConfig config, Title title)
 	{
 		GameObject root = config.gameObject;
 		config.Config = CreateObject("Config", root);
@@ -93,6 +95,7 @@ public static class SceneBuilders
 		config.SeSlider.onValueChanged.AddListener(value => config.SEVolum(config.SeSlider));
 		config.VoiceSlider = CreateSlider("VoiceSlider", config.Config);
 		config.VoiceSlider.onValueChanged.AddListener(value => config.VoiceVolum(config.VoiceSlider));
+		config.VoiceSlider.gameObject.AddComponent<VoiceVolumCheck>();
 		config.BgmText = CreateText("BgmText", config.Config);
 		config.SeText = CreateText("SeText", config.Config);
 		config.VoiceText = CreateText("VoiceText", config.Config);
@@ -100,7 +103,9 @@ public static class SceneBuilders
 		CreateButton("CreditButton", config.Config).onClick.AddListener(config.CreditOpen);
 		CreateButton("DisclaimerButton", config.Config).onClick.AddListener(config.DisclaimerOpen);
 		CreateButton("HelpButton", config.Config).onClick.AddListener(() => config.HelpButton(true));
-		CreateButton("CloseButton", config.Config).onClick.AddListener(config.ConfigClose);
+		Button closeButton = CreateButton("CloseButton", config.Config);
+		closeButton.onClick.AddListener(config.ConfigClose);
+		closeButton.onClick.AddListener(() => title.SetBannerActive(true));
 
 		CreateButton("CreditCloseButton", config.Credit).onClick.AddListener(config.CreditClose);
 		CreateButton("DisclaimerCloseButton", config.Disclaimer).onClick.AddListener(config.DisclaimerClose);

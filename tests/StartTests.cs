@@ -164,6 +164,7 @@ public class StartTests : EngineTest
 		Assert.True(UIHost.SetSlider(GameObject.Find("VoiceSlider"), 7f));
 		Assert.Equal(new[] { 0.8f, 0.3f, 0.7f }, new[] { MgrBGM.Instance.Volume, MgrSE.Instance.Volume, MgrVoice.Instance.Volume });
 		Assert.Equal(3, Printed("audio play se_click"));
+		Assert.Equal(1, Printed("audio play vo_config_001"));
 		Assert.True(UIHost.SetToggle(GameObject.Find("Subtitles1"), true));
 		Assert.True(UIHost.SetToggle(GameObject.Find("English"), true));
 		Assert.True(UIHost.SetToggle(GameObject.Find("VrMode"), true));
@@ -197,17 +198,16 @@ public class StartTests : EngineTest
 	// Ad banner
 	//---------------------------------------------------------------------------
 	[Fact]
-	public void AdBanner_ShownWhileUnpurchased_HiddenAndShownOnRequest_DestroyedWithItsObject()
+	public void AdBanner_ShownWhileUnpurchased_HiddenWhileTheConfigIsOpen_DestroyedWithItsObject()
 	{
 		Load("Title");
 		AdMobBanner banner = UnityEngine.Object.FindObjectOfType<AdMobBanner>();
 		Assert.NotNull(Field(banner, "bannerView"));
 		Assert.Equal(1, Printed("BannerView.LoadAd"));
 		Assert.Equal(1, Printed("BannerView.Show"));
-		Title title = UnityEngine.Object.FindObjectOfType<Title>();
-		title.SetBannerActive(false);
+		Click("ConfigButton");
 		Assert.Equal(1, Printed("BannerView.Hide"));
-		title.SetBannerActive(true);
+		Click("CloseButton");
 		Assert.Equal(2, Printed("BannerView.Show"));
 
 		// With the purchase flag set, the next title requests no banner; the old one goes with its scene.

@@ -83,13 +83,15 @@ namespace UnityEngine.EventSystems
 			return true;
 		}
 
-		/// <summary>The user moves the Slider on the object to a value (a change invokes its onValueChanged).</summary>
+		/// <summary>The user drags the Slider on the object to a value: pointer down, the value (a change invokes its onValueChanged), pointer up.</summary>
 		public static bool SetSlider(GameObject target, float value)
 		{
 			Slider slider = CanDeliver(target) ? target.GetComponent<Slider>() : null;
 			if(slider == null || !slider.isActiveAndEnabled || !slider.interactable) return false;
+			Vector2 position = target.transform.position;
+			PointerDown(target, position);
 			slider.value = value;
-			return true;
+			return PointerUp(target, position);
 		}
 
 		private static bool CanDeliver(GameObject target)
