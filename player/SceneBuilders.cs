@@ -52,11 +52,6 @@ public static class SceneBuilders
 		configRoot.SetActive(false);
 	}
 
-	/// <summary>A scene with nothing in it.</summary>
-	public static void BuildEmpty()
-	{
-	}
-
 	//====================================================
 	// Title config
 	//====================================================

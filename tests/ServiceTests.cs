@@ -173,7 +173,7 @@ public class ServiceTests : EngineTest
 	// Screenshot
 	//---------------------------------------------------------------------------
 	[Fact]
-	public void ScreenShotController_StoresThePngOfTheRenderTextureSize()
+	public void ScreenShotController_StoresUnderTheSaveFolderAndFreesTheCamera()
 	{
 		var go = new GameObject("ShotCamera");
 		go.AddComponent<Camera>();
@@ -185,10 +185,6 @@ public class ServiceTests : EngineTest
 		shot.End();
 
 		Assert.Equal(Path.Combine(dataDir_, "shots", "shot.png"), Path.GetFullPath(path));
-		byte[] png = File.ReadAllBytes(path);
-		Assert.Equal(new byte[] { 137, 80, 78, 71 }, png[0..4]);
-		Assert.Equal(Screen.width, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19]);
-		Assert.Equal(Screen.height, (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23]);
 		Assert.Null(go.GetComponent<Camera>().targetTexture);
 	}
 

@@ -20,7 +20,7 @@ public class ShopTests : EngineTest
 	private Shop EnterShop()
 	{
 		StartEngine();
-		Application.logMessageReceived += (message, stackTrace, type) => log_.Add(message);
+		Application.logMessageReceivedThreaded += (message, stackTrace, type) => log_.Add(message);
 		SceneBuilders.RegisterAll();
 		SceneManager.LoadScene("Title");
 		EngineHost.RunSeconds(1f);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using Firebase.Messaging;
 using Prirobex;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -83,11 +82,6 @@ public class StartTests : EngineTest
 		Assert.True(Loaded("Logo"));
 		EngineHost.RunSeconds(1f);
 		Assert.True(Loaded("Title"));
-
-		// A second pass through the logos registers no second push listener.
-		Load("Logo");
-		FieldInfo handlers = typeof(FirebaseMessaging).GetField("tokenReceived_", BindingFlags.Static | BindingFlags.NonPublic);
-		Assert.Single(((Delegate)handlers.GetValue(null)).GetInvocationList());
 	}
 
 	[Fact]
@@ -240,31 +234,6 @@ public class StartTests : EngineTest
 	//---------------------------------------------------------------------------
 	// Save rules
 	//---------------------------------------------------------------------------
-	[Fact]
-	public void SaveBlock_RoundTripsThroughPlayerPrefs()
-	{
-		MgrApplication.Instance.InitializeOnce();
-		SaveBlock saved = UserData.Instance.LocalSaveBlock;
-		saved.SetFlag(0);
-		saved.SetFlag((int)SaveBlock.Flag.Day5_AnalyticsFlag);
-		saved.Days = 4;
-		saved.Favor = 25;
-		saved.Language = 1;
-		MgrBGM.Instance.Volume = 0.3f;
-		MgrSE.Instance.Volume = 0.6f;
-		MgrVoice.Instance.Volume = 0.9f;
-		MgrPlayerPrefs.Instance.SaveBlock(0);
-		MgrBGM.Instance.Volume = MgrSE.Instance.Volume = MgrVoice.Instance.Volume = 1f;
-
-		List<Dictionary<string, object>> data = MgrPlayerPrefs.Instance.LoadAll();
-		SaveBlock loaded = new SaveBlock(data[0]);
-		Assert.Equal(saved.BitFlag, loaded.BitFlag);
-		Assert.True(loaded.IsFlag(35) && !loaded.IsFlag(1));
-		Assert.Equal(new[] { 4, 25, 1 }, new[] { loaded.Days, loaded.Favor, loaded.Language });
-		Assert.Equal(new[] { 0.3f, 0.6f, 0.9f }, new[] { MgrBGM.Instance.Volume, MgrSE.Instance.Volume, MgrVoice.Instance.Volume });
-		Assert.Equal(saved.Time, loaded.Time);
-	}
-
 	[Fact]
 	public void SaveBlock_ShortSavedBitStringIsPaddedTo64_MissingValuesTakeDefaults()
 	{

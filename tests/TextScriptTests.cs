@@ -34,14 +34,14 @@ public class TextScriptTests : EngineTest
 			drawn_.Add(lines != null ? string.Join("|", lines) : text as string);
 		};
 		MgrUI.Instance.VisibleWindowFunc = visible => windowVisible_.Add(visible);
-		Application.logMessageReceived += OnLog;
+		Application.logMessageReceivedThreaded += OnLog;
 		Probe.events_.Clear();
 		Probe.onBegin_ = null;
 	}
 
 	public override void Dispose()
 	{
-		Application.logMessageReceived -= OnLog;
+		Application.logMessageReceivedThreaded -= OnLog;
 		base.Dispose();
 		Directory.Delete(resourcesDir_, true);
 	}

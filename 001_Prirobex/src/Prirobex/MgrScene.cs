@@ -275,7 +275,10 @@ namespace Prirobex
         }
 
         /// <summary>Sets the next scene by its table ID, whose value is the key Regist gave it.</summary>
-        public void SetNext(System.Enum id) { SetNext(System.Convert.ToInt32(id)); }
+        public void SetNext(System.Enum id)
+        {
+            SetNext(System.Convert.ToInt32(id));
+        }
 
         //------------------------------------------------------
         /// <summary>

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// Mouse, key, button and touch state as the game reads it during a frame. The host feeds
-	/// presses and releases at any time (PressMouseButton, PressKey, BeginTouch...); the frame loop
+	/// presses and releases at any time (PressKey, BeginTouch...); the frame loop
 	/// calls BeginFrame before the frame's updates, which applies what was fed. A press reads as
 	/// Down for the one frame it is applied in and a release as Up; a press and its release fed
 	/// before the same frame take effect on two frames in a row. The first finger on the screen
@@ -13,7 +13,7 @@ namespace UnityEngine
 	/// </summary>
 	public static class Input
 	{
-		private enum Kind { Mouse, Key, TouchBegin, TouchMove, TouchEnd }
+		private enum Kind { Key, TouchBegin, TouchMove, TouchEnd }
 
 		private struct Feed
 		{
@@ -96,18 +96,6 @@ namespace UnityEngine
 		// Fed by the host
 		//------------------------------------------------------------------
 
-		/// <summary>Presses a mouse button (0 left, 1 right, 2 middle) at a screen position.</summary>
-		public static void PressMouseButton(int button, Vector2 position)
-		{
-			Add(Kind.Mouse, MouseKey(button), 0, true, position);
-		}
-
-		/// <summary>Releases a mouse button at a screen position.</summary>
-		public static void ReleaseMouseButton(int button, Vector2 position)
-		{
-			Add(Kind.Mouse, MouseKey(button), 0, false, position);
-		}
-
 		/// <summary>Presses a key by its name (e.g. "space", "escape", "a").</summary>
 		public static void PressKey(string name)
 		{
@@ -179,7 +167,7 @@ namespace UnityEngine
 			int applied = 0;
 			for (; applied < pending_.Count; applied++) {
 				Feed feed = pending_[applied];
-				string key = feed.kind == Kind.Mouse || feed.kind == Kind.Key ? feed.name : "finger " + feed.id;
+				string key = feed.kind == Kind.Key ? feed.name : "finger " + feed.id;
 				bool drivesMouse = IsMouseFromTouch(feed);
 				if (changed.Contains(key) || (drivesMouse && changed.Contains(MouseKey(0)))) {
 					break;
@@ -197,7 +185,7 @@ namespace UnityEngine
 		/// <summary>True when the event is on the first finger, which also drives mouse button 0.</summary>
 		private static bool IsMouseFromTouch(Feed feed)
 		{
-			if (feed.kind == Kind.Mouse || feed.kind == Kind.Key) {
+			if (feed.kind == Kind.Key) {
 				return false;
 			}
 			int index = touches_.FindIndex(t => t.fingerId == feed.id);
@@ -206,10 +194,7 @@ namespace UnityEngine
 
 		private static void Apply(Feed feed)
 		{
-			if (feed.kind == Kind.Mouse || feed.kind == Kind.Key) {
-				if (feed.kind == Kind.Mouse) {
-					mousePosition_ = feed.position;
-				}
+			if (feed.kind == Kind.Key) {
 				SetHeld(feed.name, feed.pressed);
 				return;
 			}

@@ -157,14 +157,6 @@ namespace UnityEngine
 			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 		}
 
-		/// <summary>Angle in degrees between two rotations.</summary>
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			Quaternion r = Inverse(a) * b;
-			double sin = Math.Sqrt((double)r.x * r.x + (double)r.y * r.y + (double)r.z * r.z);
-			return (float)(2.0 * Math.Atan2(sin, Math.Abs(r.w))) * Mathf.Rad2Deg;
-		}
-
 		/// <summary>Spherical interpolation along the shorter arc, t clamped to 0..1.</summary>
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
 		{

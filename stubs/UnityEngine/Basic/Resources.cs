@@ -59,7 +59,6 @@ namespace UnityEngine
 				if (assetType == null || !systemTypeInstance.IsAssignableFrom(assetType)) {
 					continue;
 				}
-				string key = file + "|" + assetType.Name;
 				return Cached(file, assetType, baseName);
 			}
 			return null;

@@ -69,30 +69,6 @@ namespace UnityEngine
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
 
-		/// <summary>Distance between two points.</summary>
-		public static float Distance(Vector3 a, Vector3 b)
-		{
-			return (a - b).magnitude;
-		}
-
-		/// <summary>Unsigned angle between two vectors in degrees (0..180).</summary>
-		public static float Angle(Vector3 from, Vector3 to)
-		{
-			float lengths = from.magnitude * to.magnitude;
-			if (lengths < 1e-15f) {
-				return 0f;
-			}
-			float cos = Mathf.Clamp(Dot(from, to) / lengths, -1f, 1f);
-			return (float)System.Math.Acos(cos) * Mathf.Rad2Deg;
-		}
-
-		/// <summary>Linear interpolation, t clamped to 0..1.</summary>
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-		}
-
 		/// <summary>Component-wise product.</summary>
 		public static Vector3 Scale(Vector3 a, Vector3 b)
 		{

@@ -6,19 +6,13 @@ namespace UnityEngine
 	/// <summary>How a full-screen movie shows its controls.</summary>
 	public enum FullScreenMovieControlMode
 	{
-		Full,
-		Minimal,
-		CancelOnInput,
 		Hidden,
 	}
 
 	/// <summary>How a full-screen movie fits the screen.</summary>
 	public enum FullScreenMovieScalingMode
 	{
-		None,
 		AspectFit,
-		AspectFill,
-		Fill,
 	}
 
 	/// <summary>The handheld device. The stand-in has no screen to play a movie on.</summary>
@@ -50,13 +44,6 @@ namespace UnityEngine
 		protected readonly string className_;
 		/// <summary>The stand-in's side of the object, or null.</summary>
 		internal readonly JavaStandIn standIn_;
-
-		/// <summary>Creates an object of the Java class; throws, as the class is not found.</summary>
-		public AndroidJavaObject(string className, params object[] args)
-		{
-			className_ = className;
-			throw ClassNotFound(className);
-		}
 
 		/// <summary>An object (or class) whose members the stand-in's side answers.</summary>
 		internal AndroidJavaObject(string className, JavaStandIn standIn)
@@ -93,28 +80,10 @@ namespace UnityEngine
 			Reach(methodName, args);
 		}
 
-		/// <summary>Calls a Java method that returns a value.</summary>
-		public ReturnType Call<ReturnType>(string methodName, params object[] args)
-		{
-			return (ReturnType)Reach(methodName, args);
-		}
-
-		/// <summary>Calls a static Java method that returns nothing.</summary>
-		public void CallStatic(string methodName, params object[] args)
-		{
-			Reach(methodName, args);
-		}
-
 		/// <summary>Calls a static Java method that returns a value.</summary>
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
 		{
 			return (ReturnType)Reach(methodName, args);
-		}
-
-		/// <summary>Reads a Java field.</summary>
-		public FieldType Get<FieldType>(string fieldName)
-		{
-			return (FieldType)Reach(fieldName, null);
 		}
 
 		/// <summary>Reads a static Java field.</summary>
@@ -143,12 +112,8 @@ namespace UnityEngine
 	/// <summary>A C# object that stands for an implementation of a Java interface.</summary>
 	public class AndroidJavaProxy
 	{
-		/// <summary>The Java interface implemented.</summary>
-		public readonly string javaInterface;
-
 		public AndroidJavaProxy(string javaInterface)
 		{
-			this.javaInterface = javaInterface;
 		}
 	}
 }

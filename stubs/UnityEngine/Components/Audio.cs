@@ -63,7 +63,7 @@ namespace UnityEngine
 		/// <summary>The mixer group the sound is sent to.</summary>
 		public AudioMixerGroup outputAudioMixerGroup;
 
-		private bool started_;
+		private bool playStarted_;
 		private bool paused_;
 		private float startTime_;
 		private float pausedAt_;
@@ -79,7 +79,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if(!started_ || paused_ || clip == null) return false;
+				if(!playStarted_ || paused_ || clip == null) return false;
 				return loop || Elapsed < clip.length;
 			}
 		}
@@ -89,7 +89,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if(!started_ || clip == null || clip.length <= 0f) return 0f;
+				if(!playStarted_ || clip == null || clip.length <= 0f) return 0f;
 				float elapsed = Elapsed;
 				if(loop) return elapsed % clip.length;
 				return Mathf.Min(elapsed, clip.length);
@@ -100,7 +100,7 @@ namespace UnityEngine
 		public void Play()
 		{
 			if(clip == null) return;
-			if(started_ && paused_)
+			if(playStarted_ && paused_)
 			{
 				startTime_ += Time.time - pausedAt_;
 			}
@@ -108,7 +108,7 @@ namespace UnityEngine
 			{
 				startTime_ = Time.time;
 			}
-			started_ = true;
+			playStarted_ = true;
 			paused_ = false;
 			Console.WriteLine("[engine] audio play " + clip.name);
 		}
@@ -116,7 +116,7 @@ namespace UnityEngine
 		/// <summary>Holds the clip where it is.</summary>
 		public void Pause()
 		{
-			if(!started_ || paused_) return;
+			if(!playStarted_ || paused_) return;
 			paused_ = true;
 			pausedAt_ = Time.time;
 		}
@@ -124,8 +124,8 @@ namespace UnityEngine
 		/// <summary>Stops the clip; the next <see cref="Play"/> starts it again from its start.</summary>
 		public void Stop()
 		{
-			if(!started_) return;
-			started_ = false;
+			if(!playStarted_) return;
+			playStarted_ = false;
 			paused_ = false;
 			if(clip != null) Console.WriteLine("[engine] audio stop " + clip.name);
 		}

@@ -32,7 +32,7 @@ namespace UnityEngine
 	/// The Java in-app purchase plugin. Setup names the object that gets the results; each result is
 	/// sent to it by SendMessage once the frame of the call is over. Unpaid: the inventory check
 	/// succeeds with nothing owned, a purchase fails and a consume fails. Only a test's own call
-	/// (<see cref="SetOwnedItem"/>, <see cref="SetBuyAnswer"/>) makes it hold an owned or bought item.
+	/// (<see cref="SetBuyAnswer"/>) makes it hold a bought item.
 	/// </summary>
 	public static class BillingStandIn
 	{
@@ -89,7 +89,7 @@ namespace UnityEngine
 		private static string receiver_;
 		/// <summary>The SKUs the next inventory check covers.</summary>
 		private static readonly List<string> skus_ = new List<string>();
-		/// <summary>The items owned and not consumed: only those a test set or let be bought.</summary>
+		/// <summary>The items owned and not consumed: only those a test let be bought.</summary>
 		private static readonly List<Item> owned_ = new List<Item>();
 		/// <summary>The purchases a test lets succeed, each once.</summary>
 		private static readonly List<Item> buyAnswers_ = new List<Item>();
@@ -97,12 +97,6 @@ namespace UnityEngine
 		//----------------------------------------------------
 		// For tests
 		//----------------------------------------------------
-
-		/// <summary>For tests only: the store holds the item as owned, so the inventory check reports it.</summary>
-		public static void SetOwnedItem(string sku, string signature, string receipt)
-		{
-			owned_.Add(new Item { sku = sku, signature = signature, receipt = receipt });
-		}
 
 		/// <summary>For tests only: the next purchase of the SKU succeeds with this signature and receipt, and the item is then owned.</summary>
 		public static void SetBuyAnswer(string sku, string signature, string receipt)

@@ -7,9 +7,6 @@ namespace UnityEngine
 		/// <summary>Receives each log message.</summary>
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
-		/// <summary>Raised for each log message.</summary>
-		public static event LogCallback logMessageReceived;
-
 		/// <summary>Raised for each log message, from any thread.</summary>
 		public static event LogCallback logMessageReceivedThreaded;
 
@@ -42,10 +39,6 @@ namespace UnityEngine
 
 		internal static void RaiseLog(string condition, string stackTrace, LogType type)
 		{
-			LogCallback main = logMessageReceived;
-			if (main != null) {
-				main(condition, stackTrace, type);
-			}
 			LogCallback threaded = logMessageReceivedThreaded;
 			if (threaded != null) {
 				threaded(condition, stackTrace, type);
@@ -55,7 +48,6 @@ namespace UnityEngine
 		/// <summary>Drops every log handler (a reset of the host).</summary>
 		internal static void ClearLogHandlers()
 		{
-			logMessageReceived = null;
 			logMessageReceivedThreaded = null;
 		}
 	}

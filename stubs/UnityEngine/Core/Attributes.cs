@@ -43,14 +43,13 @@ namespace UnityEngine
 	}
 }
 
+// A namespace that the project names in a using directive and calls nothing from.
 namespace UnityEngine.Serialization
 {
-	/// <summary>The name a field was saved under before.</summary>
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public sealed class FormerlySerializedAsAttribute : Attribute
+	/// <summary>
+	/// Placeholder so that the namespace exists.
+	/// </summary>
+	internal static class Placeholder
 	{
-		public FormerlySerializedAsAttribute(string oldName)
-		{
-		}
 	}
 }

@@ -56,18 +56,6 @@ namespace UnityEngine.Events
 			listeners_.Add(call);
 		}
 
-		/// <summary>Removes one registration of the listener.</summary>
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			listeners_.Remove(call);
-		}
-
-		/// <summary>Removes every listener.</summary>
-		public void RemoveAllListeners()
-		{
-			listeners_.Clear();
-		}
-
 		/// <summary>Calls every listener with the value.</summary>
 		public void Invoke(T0 arg0)
 		{
