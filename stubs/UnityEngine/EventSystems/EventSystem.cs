@@ -24,10 +24,6 @@ namespace UnityEngine.EventSystems
 	{
 		/// <summary>The pointer's position on the screen.</summary>
 		public Vector2 position;
-		/// <summary>How far the pointer moved since the last event.</summary>
-		public Vector2 delta;
-		/// <summary>Where the pointer was pressed.</summary>
-		public Vector2 pressPosition;
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
 		{

@@ -30,7 +30,6 @@ namespace UnityEngine.EventSystems
 			if(!CanDeliver(target)) return false;
 			pointer_ = new PointerEventData(EventSystem.current);
 			pointer_.position = position;
-			pointer_.pressPosition = position;
 			pressed_ = target;
 			dragging_ = false;
 			Execute<IPointerDownHandler>(target, handler => handler.OnPointerDown(pointer_));
@@ -41,7 +40,6 @@ namespace UnityEngine.EventSystems
 		public static bool Drag(GameObject target, Vector2 position)
 		{
 			if(pointer_ == null || !CanDeliver(target)) return false;
-			pointer_.delta = position - pointer_.position;
 			pointer_.position = position;
 			if(!dragging_)
 			{
@@ -58,7 +56,6 @@ namespace UnityEngine.EventSystems
 			if(pointer_ == null || !CanDeliver(target)) return false;
 			PointerEventData pointer = pointer_;
 			pointer_ = null;
-			pointer.delta = position - pointer.position;
 			pointer.position = position;
 			Execute<IPointerUpHandler>(target, handler => handler.OnPointerUp(pointer));
 			if(dragging_)
