@@ -28,7 +28,7 @@ public class ScriptRulesTests
 
 	[Theory]
 	[InlineData("\"", "\"")]
-	[InlineData("“", "“")]
+	[InlineData("“", "”")]
 	[InlineData("”", "”")]
 	public void Attributes_AreReadInTurnWithEachQuoteKind(string open, string close)
 	{

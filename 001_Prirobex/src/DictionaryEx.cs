@@ -45,10 +45,8 @@ public class DictionaryEx<TKey, TValue> : Dictionary<TKey, TValue>
 
 		for ( int i = 0 ; i < this.Count ; i++ ) {
 
-			// A null value throws NullReferenceException here, so a dictionary holding null values
-			// cannot be printed.
 			key = keyObjs[i].ToString();
-			val = valObjs[i].ToString();
+			val = valObjs[i] != null ? valObjs[i].ToString() : "null";
 
 			retval.Append( "{key:" );
 			retval.Append( key );

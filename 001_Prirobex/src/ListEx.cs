@@ -30,8 +30,8 @@ public class ListEx<T> : List<T>
 		this.CopyTo( objs, 0 );
 
 		for ( int i = 0 ; i < this.Count ; i++ ) {
-			// A null item throws here; the output format is [0]:{item}.
-			retval.AppendLine( "[" + i + "]:{" + objs[i].ToString() + "}" );
+			// The output format is [0]:{item}, and a null item prints empty.
+			retval.AppendLine( "[" + i + "]:{" + objs[i] + "}" );
 		}
 
 		retval.AppendLine("------------ ListEx End   ---------------------");

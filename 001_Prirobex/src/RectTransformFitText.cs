@@ -63,12 +63,11 @@ public class RectTransformFitText : MonoBehaviour {
 		this.rectTransform_.sizeDelta = new Vector2(this.label_.preferredWidth * this.rateVector_.x, this.label_.preferredHeight * this.rateVector_.y);
 	}
 	private void AdjustWidth() {
-		// Height is scaled by RateY every frame, so any RateY other than 1 makes it grow or shrink
-		// without bound.
-		this.rectTransform_.sizeDelta = new Vector2(this.label_.preferredWidth * this.rateVector_.x, this.rectTransform_.sizeDelta.y * this.rateVector_.y);
+		// The height is left as it is.
+		this.rectTransform_.sizeDelta = new Vector2(this.label_.preferredWidth * this.rateVector_.x, this.rectTransform_.sizeDelta.y);
 	}
 	private void AdjustHeight() {
-		this.rectTransform_.sizeDelta = new Vector2(this.rectTransform_.sizeDelta.x * this.rateVector_.x, this.label_.preferredHeight * this.rateVector_.y);
+		this.rectTransform_.sizeDelta = new Vector2(this.rectTransform_.sizeDelta.x, this.label_.preferredHeight * this.rateVector_.y);
 	}
 	[SerializeField] private RectTransform rectTransform_;
 	[SerializeField] private UnityEngine.UI.Text label_;
@@ -84,8 +83,10 @@ public class RectTransformFitText : MonoBehaviour {
 			return;
 		}
 
-		// Only the single flags are keys; a combined value such as Width | Height finds no entry
-		// and throws.
-		this.AdjustCallback[this.type_].Invoke();
+		// Only the single flags are keys; a combined value such as Width | Height runs each of its
+		// flags.
+		foreach(var adjust in this.AdjustCallback) {
+			if((this.type_ & adjust.Key) != 0) adjust.Value.Invoke();
+		}
 	}
 }

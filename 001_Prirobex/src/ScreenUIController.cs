@@ -112,8 +112,7 @@ public class ScreenUIController : MonoBehaviour
 			// アニメーションを更新中.
 			if(this.state_ == State.Opening || this.state_ == State.Open)	return true;
 
-			// After closing, state_ is None, but openComplete_ stays true from the last open, so
-			// this still reports true.
+			// Closing clears openComplete_ once it completes.
 			return this.openComplete_;
 		}
 	}
@@ -257,6 +256,7 @@ public class ScreenUIController : MonoBehaviour
 
 		// 閉じたのを完了した.
 		this.closeComplete_ = true;
+		this.openComplete_ = false;
 		// The state goes back to None, not Close; the Close value is never assigned anywhere in
 		// this class.
 		this.state_			= State.None;

@@ -104,7 +104,7 @@ public class CommandRandomHello : CommandVoice3D
             }
             else if( favorRank == 1 )
             {
-                SingletonMonoBehaviour<ScriptConfig>.Instance.GirlAnim.CrossFadeInFixedTime( "FACE01", 0.3f, 0 );
+                SingletonMonoBehaviour<ScriptConfig>.Instance.GirlAnim.CrossFadeInFixedTime( "FACE01", 0.3f, 1 );
             }
             else if( favorRank == 2 )
             {

@@ -61,6 +61,7 @@ public class CommandVoice3D : CommandBase
 		waitTime_ = WAIT_TIME;
 
 		playVoiceKey = 0;
+		voice = null;
 
 		anime = false;
 

@@ -18,7 +18,8 @@ public class FaceTest : MonoBehaviour {
 
   // Use this for initialization
   void Start () {
-    target = GameObject.Find(meshName).GetComponent<SkinnedMeshRenderer>();
+    var meshObject = GameObject.Find(meshName);
+    if (meshObject != null) target = meshObject.GetComponent<SkinnedMeshRenderer>();
   }
 	
 	// Update is called once per frame

@@ -105,11 +105,11 @@ public class MgrApplication : MgrBase<MgrApplication> {
 				if (null == managerList_[i]) {
 					continue;
 				}
-				// Only entries that cast to this base type are flagged and destroyed; others are
-				// left as they are.
-				var temp = managerList_[i] as Prirobex.MgrBase<MonoBehaviour>;
+				// Every manager's object is flagged (MgrBase.SetDestroyFlag by message, as the
+				// managers share no non-generic base) and destroyed.
+				var temp = managerList_[i];
 				if (null != temp) {
-					temp.SetDestroyFlag();
+					temp.gameObject.SendMessage("SetDestroyFlag", SendMessageOptions.DontRequireReceiver);
 					UnityEngine.Object.Destroy(managerList_[i].gameObject);
 				}
 			}

@@ -58,9 +58,10 @@ public class MgrLocalization : MgrBase<MgrLocalization> {
 		var text = MgrResource.Instance.Load<TextAsset>("Language/" + value.ToString());
 		var sr = new StringReader(text.text);
 		while(sr.Peek() > -1){
-			// Each line must be key=value; a line without '=' throws on element[1], a repeated key
-			// throws on Add, and text after a second '=' is dropped.
-			var element = sr.ReadLine().Split('=');
+			// Each line is key=value, and the value may hold '='; a line without '=', such as a
+			// blank one, is skipped, and a repeated key throws on Add.
+			var element = sr.ReadLine().Split(new char[] { '=' }, 2);
+			if (element.Length < 2) continue;
 			// Literal \n sequences in the file become real newlines.
 			localizeDict_.Add(element[0].Trim(), element[1].Replace("\\n", "\n").Trim());
 		}

@@ -1650,9 +1650,9 @@ public class VoiceTable
                 bool exists = System.Array.Exists(actual_id_array as VoiceTable.ID[],
                     (obj) => { return obj == regist; });
 
-                // Positions that no member uses, the padding slots in nameArray_, are skipped so
-                // they are never registered.
-                if (exists == false)
+                // Positions that no member uses and those with an empty name (INVALID and the padding
+                // slots in nameArray_) are skipped so they are never registered.
+                if (exists == false || string.IsNullOrEmpty(VoiceTable.nameArray_[i]))
                 {
                     continue;
                 }

@@ -68,6 +68,8 @@ namespace Prirobex
 		{
 			get { return paused_; }
 			set	{
+				// Unpausing what was never paused leaves the clip playing where it is.
+				if(paused_ == value) return;
 				paused_ = value;
 				if(audioSource_ != null)
 				{
@@ -214,8 +216,11 @@ namespace Prirobex
 			}
 			else
 			{
-				// Without a fade-out, the current clip is cut and any queued fades stay in the
-				// list.
+				// Without a fade-out, the current clip is cut and any queued fades, stop and
+				// waiting clip are dropped.
+				fadeCtrlList_.Clear();
+				requestStop_ = false;
+				requestClip_ = null;
 				StopImpl();
 				PlayImpl(audioClip, float.Epsilon < fadeinSec ? 0f : maxVolume_);
 				if(float.Epsilon < fadeinSec) fadeCtrlList_.Add(new FadeController(fadeinSec, FadeType.FADEIN));
@@ -254,8 +259,7 @@ namespace Prirobex
 			if(paused_) return true;
 			
 			progressTime_ += deltaTime;
-			// progressTime_ is never reset here, so it keeps counting across clips played on the
-			// same controller.
+			// progressTime_ counts from the start of the current clip.
 			if(!Loop && clipLength_ < progressTime_) return false;
 			
 			if(fadeCtrlList_ == null) return true;
@@ -352,6 +356,7 @@ namespace Prirobex
 				audioSource_.clip = audioClip;
 				// audioClip must not be null, since its length is read here.
 				clipLength_ = audioClip.length;
+				progressTime_ = 0f;
 				audioSource_.volume = volume;
 				audioSource_.Play();
 			}

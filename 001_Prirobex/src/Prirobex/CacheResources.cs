@@ -28,7 +28,7 @@ namespace Prirobex {
 			public void OnLoadAsyncComplete(Object res) {
 				Debug.Log("call OnLoadAsyncComplete res.name:" + (res != null ? res.name : string.Empty));
 				// Marked so unused-asset unloading leaves it alone until Release clears the flag.
-				res.hideFlags = HideFlags.DontUnloadUnusedAsset;
+				if(res != null) res.hideFlags = HideFlags.DontUnloadUnusedAsset;
 
 				this.resource_ = res;
 
@@ -47,8 +47,8 @@ namespace Prirobex {
 			}
 
 			public void Release() {
-				// Throws if called before the load finished, since resource_ is still null then.
-				this.resource_.hideFlags = HideFlags.None;
+				// resource_ is still null when called before the load finished.
+				if(this.resource_ != null) this.resource_.hideFlags = HideFlags.None;
 				this.resource_ = null;
 				this.hashCode_ = 0;
 				this.count_ = 0;

@@ -140,7 +140,7 @@ namespace Prirobex
 		private bool BeginLinkText(ScriptContext context, CommandElement element, string path)
 		{
 			target_ = string.Empty;
-			if(!element.HasElementName("target")) return false;
+			if(!element.HasElementName("target") || string.IsNullOrEmpty(path)) return false;
 
 			target_ = element.GetValue("target") as string;
 
@@ -149,10 +149,11 @@ namespace Prirobex
 			findHashCode_ = path.GetHashCode();
 
 			context.StartLoadAsync(findHashCode_);
+			// Kept for the callback, since a later link may change the fields before it runs.
+			int hashCode = findHashCode_;
+			string target = target_;
 			MgrResource.Instance.LoadAsync(path, (UnityEngine.Object res) => {
-				// The callback writes target_ and findHashCode_ on whichever instance built the
-				// shared table, as these delegates are bound to it.
-				context.AddExternalFile(findHashCode_, target_, res);
+				context.AddExternalFile(hashCode, target, res);
 				target_ = string.Empty;
 			}, false);
 			

@@ -310,8 +310,8 @@ namespace Prirobex
 			TextPosition = string.Empty;
 			TalkName = string.Empty;
 
-			// The text was just emptied, so this only drops any pending rich-text end tag.
-			EndRichText();
+			// The text was just emptied, so only the pending rich-text end tag is dropped.
+			richTextEnd_ = string.Empty;
 		}
 		/// <summary>
 		/// テキストリッチの開始処理.

@@ -69,8 +69,6 @@ namespace Prirobex {
       }
     }
 
-    private float progressTimeout_ = 0f;
-
     private Dictionary<string, int> versionDict_ = new Dictionary<string, int>();
     private Dictionary<int, int> resourceToAssetBundleDict_ = new Dictionary<int, int>();
     private List<string> assetBundleNameList_ = new List<string>();
@@ -111,19 +109,18 @@ namespace Prirobex {
     private Coroutine updateVersionCoroutine_;
 
     /// <summary>
-    /// Shares one countdown across all downloads, so each caller must reset progressTimeout_ before
-    /// polling or it inherits another request's remaining time.
+    /// Each download passes its own countdown, which it sets to TimeOutSec before polling.
     /// </summary>
-    private bool IsErrorOrTimeout(WWW wwwObject, ref string errorText) {
+    private bool IsErrorOrTimeout(WWW wwwObject, ref string errorText, ref float progressTimeout) {
       if(!string.IsNullOrEmpty(wwwObject.error)) {
         errorText = wwwObject.error;
         return true;
       }
       // Counts down per polled frame, so the budget is game time: a paused or slowed timescale
       // stretches it.
-      progressTimeout_ -= Time.deltaTime;
-      if(progressTimeout_ <= 0f) {
-        progressTimeout_ = 0f;
+      progressTimeout -= Time.deltaTime;
+      if(progressTimeout <= 0f) {
+        progressTimeout = 0f;
         errorText = "Timeout";
         return true;        
       }
@@ -314,9 +311,8 @@ namespace Prirobex {
     }
 
     public bool LoadAsync(string resName, UnityAction<UnityEngine.Object> callback=null) {
-      // Indexes the dictionary directly, so an unmapped name throws instead of returning false;
-      // check IsExistMapping first.
-      var refIndex = resourceToAssetBundleDict_[resName.GetHashCode()];
+      // An unmapped name gives -1 and so returns false.
+      var refIndex = resourceToAssetBundleDict_.TryGetValue(resName.GetHashCode(), out int mappedIndex) ? mappedIndex : -1;
       if((refIndex < 0) || (assetBundleNameList_.Count <= refIndex)) {
         Debug.SysLogError("refIndex:" + refIndex + " is Array Index Out Of Bounds!!");
         return false;
@@ -394,10 +390,10 @@ namespace Prirobex {
       }
       RemoveCachedReference(url);
       using(var wwwObject = WWW.LoadFromCacheOrDownload(url, version)) {
-        progressTimeout_ = TimeOutSec;
+        float progressTimeout = TimeOutSec;
         while (!wwwObject.isDone) {
           yield return null;
-          if(IsErrorOrTimeout(wwwObject, ref errorText)) {
+          if(IsErrorOrTimeout(wwwObject, ref errorText, ref progressTimeout)) {
             ShowErrorDialog(errorText);
             // After an error or timeout the loop exits and the bundle is still read; a null result
             // is then logged and the name stays in the downloading list.
@@ -410,7 +406,8 @@ namespace Prirobex {
           yield break;
         }
         int urlhashCode = url.GetHashCode();
-        this.referenceDict_.Add(urlhashCode, new AssetBundleReference(assetBundle, url, version));
+        // A load of the same bundle may have added it meanwhile; this reference replaces that one.
+        this.referenceDict_[urlhashCode] = new AssetBundleReference(assetBundle, url, version);
 
         // Removal happens only on success, so IsDownloading stays true while any bundle failed.
         downloadingFileNameList_.Remove(assetBundleFileName);
@@ -431,14 +428,16 @@ namespace Prirobex {
         yield return null;
       }
       int urlhashCode = url.GetHashCode();
-      // Any entry under this hash, even one whose weak target was collected, skips the download
-      // and can leave assetBundle2 null below.
+      // An entry whose weak target was collected is dropped, so the bundle is loaded again.
+      if(referenceDict_.ContainsKey(urlhashCode) && !referenceDict_[urlhashCode].IsValidate()) {
+        RemoveCachedReference(url);
+      }
       if(!referenceDict_.ContainsKey(urlhashCode)) {
         using(var wwwObject = WWW.LoadFromCacheOrDownload(url, version)) {
-          progressTimeout_ = TimeOutSec;
+          float progressTimeout = TimeOutSec;
           while (!wwwObject.isDone) {
             yield return null;
-            if(IsErrorOrTimeout(wwwObject, ref errorText)) {
+            if(IsErrorOrTimeout(wwwObject, ref errorText, ref progressTimeout)) {
               ShowErrorDialog(errorText);
               yield break;
             }
@@ -482,10 +481,10 @@ namespace Prirobex {
     private IEnumerator LoadVersionImpl(string url, UnityAction<string> callback) {
       string errorText = string.Empty;
       using(WWW www = new WWW(url)) {
-        progressTimeout_ = TimeOutSec;
+        float progressTimeout = TimeOutSec;
         while (!www.isDone) {
           yield return null;
-          if(IsErrorOrTimeout(www, ref errorText)) {
+          if(IsErrorOrTimeout(www, ref errorText, ref progressTimeout)) {
             Debug.SysLogError("error:" + errorText);
             yield break;
           }
@@ -505,10 +504,10 @@ namespace Prirobex {
 
         url = GetURL(ASSETBUNDLE_MAPPING_FILENAME);
         using(WWW www3 = new WWW(url)) {
-          progressTimeout_ = TimeOutSec;
+          progressTimeout = TimeOutSec;
           while (!www3.isDone) {
             yield return null;
-            if(IsErrorOrTimeout(www3, ref errorText)) {
+            if(IsErrorOrTimeout(www3, ref errorText, ref progressTimeout)) {
               Debug.SysLogError("error:" + errorText);
               yield break;
             }
@@ -548,10 +547,10 @@ namespace Prirobex {
     private IEnumerator UpdateVersion(string url) {
       string errorText = string.Empty;
       using(WWW www = new WWW(url)) {
-        progressTimeout_ = TimeOutSec;
+        float progressTimeout = TimeOutSec;
         while (!www.isDone) {
           yield return null;
-          if(IsErrorOrTimeout(www, ref errorText)) {
+          if(IsErrorOrTimeout(www, ref errorText, ref progressTimeout)) {
             Debug.SysLogError("error:" + errorText);
             yield break;
           }

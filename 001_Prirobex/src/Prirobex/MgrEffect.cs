@@ -287,9 +287,9 @@ namespace Prirobex {
         //Effectの登録解除
         public bool RemoveList( EffectBase effect ) {
             if ( true == this.effectList_.Contains( effect ) ) {
-                this.effectList_.Remove( effect );
+                return this.effectList_.Remove( effect );
             }
-            // Returns false whether or not the effect was removed.
+            // Returns false when the effect was not registered.
             return false;
         }
 

@@ -570,8 +570,9 @@ public class MgrHttpRequest : MgrBase <MgrHttpRequest>
 				}
 			}
 
-			// On retry the token stays at the head of the list and is sent again on the next loop.
-			if (!property_.requestRetry_)
+			// On retry of a failed send the token stays at the head of the list and is sent again on
+			// the next loop.
+			if (complete || !property_.requestRetry_)
 			{
 			    requestList_.Remove(token);
 				token = null;

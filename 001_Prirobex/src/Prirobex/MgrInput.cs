@@ -293,7 +293,7 @@ public class MgrInput : MgrBase<MgrInput>
 	/// <summary>
 	/// Flick is set when the direction over the first 5 frames matches the last 5 frames (cosine
 	/// above 0.9, roughly 25 degrees). Needs at least 6 samples and always clears the samples
-	/// afterwards.
+	/// afterwards, also when there are fewer.
 	/// </summary>
 	protected void UpdateFlick(InputGesture inputGesture)
 	{
@@ -301,6 +301,7 @@ public class MgrInput : MgrBase<MgrInput>
 		if(inputPositionList_.Count < JUDGMENT_FRAME_INTERVAL + 1)
 		{
 			Debug.Log("inputPositionList_.Count < JUDGMENT_FRAME_INTERVAL + 1");
+			inputPositionList_.Clear();
 			return;
 		}
 
@@ -428,8 +429,8 @@ public class MgrInput : MgrBase<MgrInput>
 		}
 		
 
-		//Drag.
-		if (Input.GetMouseButton(0))
+		//Drag (the frame of the press is not one).
+		if (Input.GetMouseButton(0) && !Input.GetMouseButtonDown(0))
 		{
 			inputGesture.IsDrag					= true;
 			

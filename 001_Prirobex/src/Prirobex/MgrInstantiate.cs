@@ -35,13 +35,13 @@ public class MgrInstantiate : MgrBase<MgrInstantiate>
 	}
 
 	/// <summary>
-	/// The original must be a GameObject, otherwise null is returned; the component is added when
-	/// missing, so a non-null result always has T.
+	/// The original is a GameObject or one of its components (its object is cloned); the component
+	/// is added when missing, so a non-null result always has T.
 	/// </summary>
 	public T Instantiate<T>(Object original) where T : Component
 	{
 		Debug.SysLog("Instantiate<T>.Start!! original:" + original);
-        var obj = Instantiate(original) as GameObject;
+        var obj = Instantiate(original is Component ? ((Component)original).gameObject : original) as GameObject;
         if (obj != null)
         {
 			T found = obj.GetComponent<T>();

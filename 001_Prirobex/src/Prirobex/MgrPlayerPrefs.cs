@@ -301,8 +301,7 @@ namespace Prirobex
 				bool isFlush = false;
 				// 書き込みチェック
 				for (int i = 0; i < blockList_.Count; i++) {
-					// Null entries are skipped here, but the ForEach below calls IsSave on every
-					// entry.
+					// Null entries are skipped here and in the ForEach below.
 					if (blockList_ [i] == null || blockList_ [i].IsSave() == false) {
 						continue;
 					}
@@ -314,7 +313,7 @@ namespace Prirobex
 					// save flag is cleared.
 					PlayerPrefs.Save ();
 					blockList_.ForEach (block => {
-						if (block.IsSave ()) {
+						if (block != null && block.IsSave ()) {
 							block.ReserveSave (false);
 						}
 					});

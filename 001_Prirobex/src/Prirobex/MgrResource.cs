@@ -142,7 +142,7 @@ namespace Prirobex
                 if (IsComplete())
                 {
                     //クローンを作る
-                    if (clone_)
+                    if (clone_ && request_.asset != null)
                     {
                         // The copy is made before the callback so the caller owns an independent
                         // instance and never mutates the loaded asset.
@@ -290,7 +290,7 @@ namespace Prirobex
                 //パスでハッシュ生成
                 int code = token.Path.GetHashCode();
                 //辞書に登録
-                if (!cacheDict_.ContainsKey(code))
+                if (!cacheDict_.ContainsKey(code) && token.Asset != null)
                 {
                     // The flag keeps cached assets from being freed by
                     // Resources.UnloadUnusedAssets while they sit in the dictionary.
@@ -342,9 +342,8 @@ namespace Prirobex
                 // A preload that has started but not finished yields null rather than a half-ready
                 // token resource.
                 Object ret = cache.IsValidate() ? cache.resource_ : null;
-                // With instantiate set and ret null, Object.Instantiate receives null; the generic
-                // overload guards this, this one does not.
-                return instantiate ? Object.Instantiate(ret) : ret;
+                // As in the generic overload, a null ret is returned without instantiating.
+                return ret != null && instantiate ? Object.Instantiate(ret) : ret;
             }
             //ランタイムキャッシュから取得する
             else if(MgrAssetBundle.Instance.HasCache(path))
@@ -414,10 +413,8 @@ namespace Prirobex
 
             return MgrAssetBundle.Instance.LoadAsync(path, (res) =>
             {
-                // Matches on the loaded asset's name, so removal only succeeds when the asset name
-                // equals the file name without directory; with an extension in path the names
-                // differ and the entry stays.
-                int findCode = res.name.GetHashCode();
+                // Matches on the file name the entry was added under, also when the load gave null.
+                int findCode = fileName.GetHashCode();
                 int removeIndex = loadingAsyncList_.FindIndex((code) =>
                 {
                     return findCode == code;
@@ -829,9 +826,8 @@ namespace Prirobex
                     if (cacheDict_[code] != null && cacheDict_.TryGetValue(code, out src))
                     {
                         obj = src as T;
-                        // A cached object of the wrong type makes obj null and Instantiate
-                        // receives null.
-                        return Object.Instantiate(obj);
+                        // A cached object of the wrong type makes obj null, and null is returned.
+                        return obj != null ? Object.Instantiate(obj) : null;
                     }
 
                     Debug.SysLogWarning(string.Format("Dictionary.TryGetValue({0}) == false", code));

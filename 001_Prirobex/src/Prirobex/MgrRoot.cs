@@ -19,9 +19,10 @@ namespace Prirobex {
 
         public static void DestroyManagerRootObject() {
             if (null != mgrRootObject_) {
-                // The static reference is not cleared here; Unity's null check reports a destroyed
-                // object as null, so the next access builds a new root.
+                // Destroy takes effect at the frame's end, so the reference is cleared now and the
+                // next access builds a new root.
                 GameObject.Destroy(mgrRootObject_);
+                mgrRootObject_ = null;
             }
         }
 

@@ -102,6 +102,8 @@ namespace Prirobex
                 return false;
             }
 
+            // 古いバックグラウンド系は破棄
+            DestroyBackground();
             // The offset is added to the position the model was instantiated at, not assigned, so
             // it shifts the model relative to its prefab position.
             loadGameObj.transform.position += offset;

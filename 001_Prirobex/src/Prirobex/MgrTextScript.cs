@@ -480,8 +480,9 @@ namespace Prirobex
 				if (UpdateWait())
 				{
 					// UpdateWait has already subtracted this frame's delta, so only the time left
-					// is waited here.
+					// is waited here, and then the wait is over.
 					yield return new WaitForSeconds(waitTime_);
+					waitTime_ = 0f;
 				}
 				else
 				{
@@ -1168,6 +1169,7 @@ namespace Prirobex
 				if (UpdateWait())
 				{
 					yield return new WaitForSeconds(waitTime_);
+					waitTime_ = 0f;
 				}
 				else
 				{

@@ -484,8 +484,8 @@ public class MgrUI : MgrBase<MgrUI>
 		}
 		if (imageObject != null)
 		{
-			// The element is attached and ordered before the texture is loaded, so it is already
-			// parented to the canvas when the texture path fails and null is returned.
+			// The element is attached and ordered before the texture is loaded, and destroyed again
+			// when the texture path fails and null is returned.
 			SetParentCanvas(imageObject.gameObject, priority, false);
 
 			// With a null or empty path, no sprite is set, and position and size are applied
@@ -496,6 +496,7 @@ public class MgrUI : MgrBase<MgrUI>
 				if (tex == null)
 				{
 					Debug.SysLogWarning(string.Format("loadTex({0}) = null, Error!!", texPath));
+					GameObject.Destroy(imgObject);
 					return null;
 				}
 				Rect r = new Rect(0, 0, tex.width, tex.height);
@@ -573,6 +574,7 @@ public class MgrUI : MgrBase<MgrUI>
 				if (tex == null)
 				{
 					Debug.SysLogWarning(string.Format("loadTex({0}) = null, Error!!", texPath));
+					GameObject.Destroy(imgObject);
 					return null;
 				}
 				Rect r = new Rect(0, 0, tex.width, tex.height);
@@ -644,6 +646,7 @@ public class MgrUI : MgrBase<MgrUI>
 				if (tex == null)
 				{
 					Debug.SysLogWarning(string.Format("loadTex({0}) = null, Error!!", texPath));
+					GameObject.Destroy(imgObject);
 					return null;
 				}
 
@@ -699,10 +702,9 @@ public class MgrUI : MgrBase<MgrUI>
 			PREFAB_RAWIMAGE_PATH,
 			(asset) =>
 			{
-				// The element is built inside the load callback, so the caller gets it only
-				// through callback. The return value only reflects whether the load request was
-				// started.
-				var imgObject = MgrResource.Instance.LoadAndInstantiate(PREFAB_RAWIMAGE_PATH, true) as GameObject;
+				// The element is the instance the load made, and the caller gets it only through
+				// callback. The return value only reflects whether the load request was started.
+				var imgObject = asset as GameObject;
 				if (imgObject == null)
 				{
 					Debug.SysLogWarning("prefab = null, Error!!");
@@ -725,6 +727,9 @@ public class MgrUI : MgrBase<MgrUI>
 						if (tex == null)
 						{
 							Debug.SysLogWarning(string.Format("loadTex({0}) = null, Error!!", texPath));
+							GameObject.Destroy(imgObject);
+							// As when the prefab fails, the callback receives null.
+							callback(null);
 							return;
 						}
 
@@ -788,11 +793,10 @@ public class MgrUI : MgrBase<MgrUI>
 		if (tex == null)
 		{
 			Debug.SysLogWarning(string.Format("loadTex({0}) = null, Error!!", texPath));
+			GameObject.Destroy(objButton);
 			return null;
 		}
 
-		// The button instance is created before the texture is checked, so it stays in the scene
-		// when null is returned on texture failure.
 		Button theButton = objButton.GetComponentInChildren<Button>();
 		if (theButton == null) {
 			theButton = objButton.AddComponent<Button>();

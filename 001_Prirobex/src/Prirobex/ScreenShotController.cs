@@ -99,13 +99,13 @@ namespace Prirobex {
 			switch(Application.platform) {
 			case RuntimePlatform.IPhonePlayer:
 			case RuntimePlatform.Android:
-				// Mobile builds can only write under persistentDataPath.
+			case RuntimePlatform.WebGLPlayer:
+				// Mobile and WebGL builds can only write under persistentDataPath.
 				path = Application.persistentDataPath + "/" + name;
 				break;
 			case RuntimePlatform.WindowsEditor:
 			case RuntimePlatform.OSXEditor:
-			case RuntimePlatform.WebGLPlayer:
-				// Editor and WebGL saves go inside the project's Editor/SS folder.
+				// Editor saves go inside the project's Editor/SS folder.
 				path = Application.dataPath + "/Editor/SS/" + name;
 				break;
 			default:
@@ -143,10 +143,11 @@ namespace Prirobex {
 			this.ReadTexture.Apply();
 
 			var bytes = this.ReadTexture.EncodeToPNG();
-			// The folder is created first so WriteAllBytes does not fail on a new path.
+			// The folder is created first so WriteAllBytes does not fail on a new path; a bare file
+			// name has none.
 			var folder = Path.GetDirectoryName(path);
 			//フォルダを作成する
-			Directory.CreateDirectory(folder);
+			if (!string.IsNullOrEmpty(folder)) Directory.CreateDirectory(folder);
 			//保存する
 			File.WriteAllBytes(path, bytes);
 			this.StorageTexturePath = path;

@@ -70,8 +70,8 @@ namespace Prirobex
 			set
 			{ 
 				lineArray_ = value;
-				// Setting the lines resets the body end to the full length, which also happens in
-				// ReplaceLines.
+				// Setting the lines resets the body end to the full length; ReplaceLines moves it
+				// back to the body's end.
 				bodyEndIndex_ = (uint)lineArray_.Length;
 			}
 		}
@@ -177,6 +177,7 @@ namespace Prirobex
 
 			// 現在行を削って再構築する.
 			int currentIndex = (int)CurrentLineIndex;
+			uint bodyEndIndex = bodyEndIndex_;
 			List<string> textList = new List<string>();
 			textList.AddRange( LineArray );
 			// The current line is swapped for newLines, and currentLineIndex_ now points at the
@@ -184,6 +185,7 @@ namespace Prirobex
 			textList.RemoveAt( currentIndex );
 			textList.InsertRange( currentIndex, newLines );
 			LineArray = textList.ToArray();
+			bodyEndIndex_ = bodyEndIndex + (uint)newLines.Length - 1;
 
 			sb.Remove( 0, sb.Length );
 			Array.ForEach( LineArray, ( string text ) =>

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 
@@ -16,7 +17,8 @@ namespace Prirobex
 			string str = string.Empty;
 
 			for( int i = 0; i < lines.Length; ++i ) {
-				index = lines[ i ].IndexOf( "//" );
+				// The comment's "//" is the first one outside a string value.
+				index = Regex.Match( lines[ i ], "^(?:[^\"/]|\"(?:\\\\.|[^\"\\\\])*\"|/(?!/))*//" ).Length - 2;
 				if( index < 0 ) {
 					list.Add( lines[ i ] );
 					continue;

@@ -24,7 +24,7 @@ namespace Prirobex
         public static GameObject Find( string name )
         {
             string findName = name.ToLowerInvariant();
-            return instanceList_.Find( ( GameObject go ) => 0 <= findName.IndexOf( go.name.ToLowerInvariant() ) );
+            return instanceList_.Find( ( GameObject go ) => 0 <= go.name.ToLowerInvariant().IndexOf( findName ) );
         }
 
         /// <summary> 特定のコンポーネントを所持するインスタンス取得 </summary>

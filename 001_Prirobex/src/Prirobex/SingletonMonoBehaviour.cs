@@ -30,7 +30,8 @@ namespace Prirobex
         protected void OnDestroy()
         {
             OnFinalize();
-            instance_ = null;
+            // Another component of the type being destroyed leaves the singleton alone.
+            if( instance_ == this ) instance_ = null;
         }
 
         /// <summary> 初期化処理 </summary>

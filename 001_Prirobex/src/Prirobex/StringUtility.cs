@@ -158,6 +158,8 @@ namespace Prirobex
                 var index = text.LastIndexOf( splitKey );
                 if( 0 <= index && index == text.Length - splitKey.Length ) {
                     text = text.Substring( 0, text.Length - splitKey.Length );
+                    // Only the last line feed goes.
+                    break;
                 }
             }
 

@@ -34,7 +34,7 @@ namespace Prirobex
         /// </summary>
         public TextAssetAnalysis()
         {
-            // Defaults to the shared line-break keys; SplitText(text, splitKey) overwrites this
+            // Defaults to the shared line-break keys; the SplitKeys setter overwrites this
             // singleton value for every later caller.
             this.splitKeys_ = StringUtility.LINE_FEED_CODE_SPLIT_KEYS;
         }
@@ -180,8 +180,8 @@ namespace Prirobex
                 {
                     spaceEnd = equalStart;
                 }
-                // If none of the four terminators exists spaceEnd stays -1 and Substring throws.
-                tag = buf.Substring(0, spaceEnd);
+                // If none of the four terminators exists the tag runs to the end of the line.
+                tag = spaceEnd < 0 ? buf : buf.Substring(0, spaceEnd);
             }
             return tag;
         }
@@ -265,9 +265,9 @@ namespace Prirobex
             // With no elementName given, the tag name is parsed from the line and the first
             // attribute after it is taken.
             string tagName = string.IsNullOrEmpty(elementName) ? AnalysisTag(line) : elementName;
-            // Matches the first occurrence anywhere, so a name that also appears earlier in the
-            // line shifts where the body starts.
-            int parenthesisStart = line.IndexOf(tagName);
+            // A requested element is matched as " name=", so the same letters inside the tag name
+            // or an earlier attribute do not count.
+            int parenthesisStart = line.IndexOf(string.IsNullOrEmpty(elementName) ? tagName : _COMMAND_PARENTHESIS_SPACE + tagName + _ELEMENT_EQUAL);
             if(parenthesisStart < 0)
             {
                 elementName = string.Empty;
@@ -276,7 +276,7 @@ namespace Prirobex
             }
             int index = 0;
             // 現在行が"途中"なので、TAG名以外の部分取得
-            string elementBody = line.Substring(parenthesisStart + tagName.Length);
+            string elementBody = line.Substring(parenthesisStart + (string.IsNullOrEmpty(elementName) ? tagName.Length : _COMMAND_PARENTHESIS_SPACE.Length));
             // Splitting on single spaces leaves empty entries for repeated spaces; they are
             // skipped so the first real token is used.
             string[] eleArray = elementBody.Split(new string[] { _COMMAND_PARENTHESIS_SPACE }, StringSplitOptions.None);
@@ -318,10 +318,8 @@ namespace Prirobex
             if(0 <= index)
             {
                 elementBody = elementBody.Substring(index + _ELEMENT_EQUAL.Length + doubleQuat.Length);
-                // The closing quote must be the same character as the opening one, so a value
-                // opened with a typographic quote ends at the matching typographic quote variant
-                // only when identical.
-                int parenthesisEnd = elementBody.IndexOf(doubleQuat);
+                // A value opened with the typographic opening quote ends at the closing one.
+                int parenthesisEnd = elementBody.IndexOf(doubleQuat == _ELEMENT_DOUBLE_QUAT_MAC_BEGIN ? _ELEMENT_DOUBLE_QUAT_MAC_END : doubleQuat);
                 if (0 <= parenthesisEnd)
                 {
                     value = elementBody.Substring(0, parenthesisEnd);
@@ -377,16 +375,16 @@ namespace Prirobex
         /// <returns></returns>
         public static string[] SplitText(string text, StringSplitOptions options = StringSplitOptions.None)
         {
-            // Uses the shared SplitKeys, so the result depends on any earlier SplitText(text,
-            // splitKey) call.
+            // Uses the shared SplitKeys, so the result depends on any earlier SplitKeys
+            // assignment.
             if (!string.IsNullOrEmpty(text) && TextAssetAnalysis.SplitKeys != null && 0 < TextAssetAnalysis.SplitKeys.Length)
             {
                 List<string> textList = new List<string>();
                 string[] textArray = text.Split(TextAssetAnalysis.SplitKeys, options);
                 textList.AddRange(textArray);
-                // The last piece is always dropped, so text without a trailing separator loses its
-                // final line; "a\nb\n" gives ["a","b"].
-                textList.RemoveAt(textList.Count - 1);//最終部分は\0が入る
+                // The last piece is dropped when it is empty or only \0, so "a\nb\n" and "a\nb"
+                // both give ["a","b"].
+                if (textList[textList.Count - 1].TrimEnd('\0').Length == 0) textList.RemoveAt(textList.Count - 1);//最終部分は\0が入る
                 return textList.ToArray();
             }
             return null;
@@ -401,14 +399,11 @@ namespace Prirobex
         /// <returns></returns>
         public static string[] SplitText(string text, string splitKey, StringSplitOptions options = StringSplitOptions.None)
         {
-            // Requires the key to appear after index 0; text starting with the key, or lacking it,
-            // returns null.
-            if (!string.IsNullOrEmpty(text) && 0 < text.IndexOf(splitKey))
+            // Text lacking the key returns null.
+            if (!string.IsNullOrEmpty(text) && 0 <= text.IndexOf(splitKey))
             {
-                // Replaces the shared keys used by the one-argument SplitText and SplitKeys for
-                // all later callers.
-                TextAssetAnalysis.SplitKeys = new string[] { splitKey };
-                return text.Split(TextAssetAnalysis.SplitKeys, options);
+                // The shared SplitKeys of the one-argument SplitText are left as they are.
+                return text.Split(new string[] { splitKey }, options);
             }
             return null;
         }
@@ -552,13 +547,15 @@ namespace Prirobex
             if (0 <= index)
             {
                 line = line.Substring(index + doubleQuat.Length);
-                int end = line.IndexOf(doubleQuat);
+                // A value opened with the typographic opening quote ends at the closing one.
+                string endQuat = doubleQuat == _ELEMENT_DOUBLE_QUAT_MAC_BEGIN ? _ELEMENT_DOUBLE_QUAT_MAC_END : doubleQuat;
+                int end = line.IndexOf(endQuat);
                 if (0 <= end)
                 {
                     val = line.Substring(0, end);
                     // The line is advanced past the closing quote so the next attribute can be
                     // read from it.
-                    line = line.Substring(end + doubleQuat.Length);
+                    line = line.Substring(end + endQuat.Length);
                 }
             }
 

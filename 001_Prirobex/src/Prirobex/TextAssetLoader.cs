@@ -50,8 +50,8 @@ namespace Prirobex
         /// <returns></returns>
         public static TextAsset Load(string path, bool cached = false)
         {
-            // Cached loads use untyped Resources.Load; a non-TextAsset asset at the path returns
-            // null and is not cached.
+            // Cached loads ask for a TextAsset as uncached ones do; nothing else at the path is
+            // cached.
             if(cached)
             {
                 if(TextAssetLoader.Instance != null)
@@ -59,7 +59,7 @@ namespace Prirobex
                     TextAsset ret = TextAssetLoader.Instance.GetCache(path);
                     if(ret == null)
                     {
-                        UnityEngine.Object srcObj = Resources.Load(path);
+                        UnityEngine.Object srcObj = Resources.Load(path, typeof(TextAsset));
                         if(srcObj == null)
                         {
                             Debug.SysLog(string.Format("srcObj({0}) = null, Error!!", path));
@@ -133,9 +133,8 @@ namespace Prirobex
         {
             if(this.cachedDict_!= null)
             {
-                // Add throws on an existing key, which can happen when two paths share a hash
-                // code.
-                this.cachedDict_.Add(path.GetHashCode(),textAsset);
+                // An existing entry, such as one whose asset was unloaded, is replaced.
+                this.cachedDict_[path.GetHashCode()] = textAsset;
             }
         }
         #endregion	// システムメソッド
