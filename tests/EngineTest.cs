@@ -45,6 +45,25 @@ public abstract class EngineTest : IDisposable
 		return Path.Combine(Path.GetDirectoryName(sourceFile), "..", "002_Prirobex", "Resources");
 	}
 
+	/// <summary>
+	/// The engine reads one resources folder: this one links into dir every entry of the game's
+	/// resources but the one named except.
+	/// </summary>
+	protected static void LinkResources(string dir, string except = null)
+	{
+		foreach (string entry in Directory.GetFileSystemEntries(ResourcesDir())) {
+			string link = Path.Combine(dir, Path.GetFileName(entry));
+			if (Path.GetFileName(entry) == except) {
+				continue;
+			}
+			if (Directory.Exists(entry)) {
+				Directory.CreateSymbolicLink(link, Path.GetFullPath(entry));
+			} else {
+				File.CreateSymbolicLink(link, Path.GetFullPath(entry));
+			}
+		}
+	}
+
 	/// <summary>Starts the engine clean on the game's resources and the test's save folder.</summary>
 	protected void StartEngine()
 	{

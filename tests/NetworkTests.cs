@@ -194,6 +194,29 @@ public class NetworkTests : EngineTest
 	}
 
 	[Fact]
+	public void MgrHttpRequest_RetryOnAFailedAsyncRequest_LeavesAQueuedRequestThatSucceededMeanwhile()
+	{
+		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/Dialog"));
+		using var server = new LocalServer((request, body) => {
+			if(request.Url.AbsolutePath == "/Data") return new byte[0];
+			Thread.Sleep(1500);
+			return Encoding.UTF8.GetBytes("ok");
+		});
+		InitializeServer("{ \"URL\": \"" + server.Url + "\" }");
+
+		int results = 0;
+		MgrHttpRequest.SendRequestAsync(Page.Data, (value, type) => { });
+		StepUntil(() => server.Seen().Length == 1);
+		MgrHttpRequest.SendRequest(Page.Slow, (value, type) => ++results);
+		AnswerNetworkDialog("Connecting Error", "500 Internal Server Error");
+		StepUntil(() => results == 1, 300);
+		// A second send of it would reach the server at once.
+		for(int i = 0; i < 30; ++i) { EngineHost.Step(); Thread.Sleep(1000 / 60); }
+
+		Assert.Equal(new[] { "GET /Data ", "GET /Slow " }, server.Seen());
+	}
+
+	[Fact]
 	public void MgrHttpRequest_WithKeysSetTheBodyAndTheAnswerGoThroughAes()
 	{
 		const string key = "0123456789abcdef0123456789abcdef";
@@ -226,6 +249,8 @@ public class NetworkTests : EngineTest
 	{
 		int version = 1;
 		using var server = new LocalServer((request, body) => {
+			// Each bundle takes half a second, one after the other.
+			if(request.Url.AbsolutePath == "/ab/Android/pictures.unity" || request.Url.AbsolutePath == "/ab/Android/holder.unity") Thread.Sleep(500);
 			switch(request.Url.AbsolutePath)
 			{
 			case "/ab/Android/assetbundleversion.unity": return Bundle("AssetBundleVersion.txt", Encoding.UTF8.GetBytes("{ \"pictures\": " + version + ", \"holder\": 1 }"));
@@ -242,6 +267,8 @@ public class NetworkTests : EngineTest
 		InitializeServer("{ \"AssetBundleURL\": \"" + server.Url + "ab/\" }");
 		string bundleUrl = server.Url + "ab/Android/pictures.unity";
 
+		// Both downloads run at once, each within its own time limit.
+		MgrAssetBundle.Instance.TimeOutSec = 1.2f;
 		MgrAssetBundle.Instance.DownloadAll();
 		StepUntil(() => MgrAssetBundle.Instance.IsDownloadComplete);
 		Assert.True(Caching.IsVersionCached(bundleUrl, 1));

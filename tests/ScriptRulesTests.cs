@@ -19,6 +19,7 @@ public class ScriptRulesTests
 		Assert.Equal("bgm", TextAssetAnalysis.GetTag("<bgm id=\"10\"/>"));
 		Assert.Equal("b", TextAssetAnalysis.GetTag("<b>text</b>"));
 		Assert.Equal("fin", TextAssetAnalysis.GetTag("<fin/>"));
+		Assert.Equal("fin", TextAssetAnalysis.GetTag("<fin"));
 		Assert.Equal(string.Empty, TextAssetAnalysis.GetTag("plain text"));
 
 		string line = "<voice3D id=\"v1\" wait=\"NO\"/>";
@@ -39,6 +40,20 @@ public class ScriptRulesTests
 		Assert.Equal("loop", TextAssetAnalysis.GetElementName(ref line));
 		Assert.Equal("1", TextAssetAnalysis.GetValue(ref line));
 		Assert.True(TextAssetAnalysis.IsAnalysisTagEnd(line));
+
+		// A value asked for by name, as the config reads "int" and "float", is that attribute's.
+		line = "<point float=" + open + "1.5" + close + " int=" + open + "2" + close + "/>";
+		Assert.Equal("2", TextAssetAnalysis.GetValue(line, "int"));
+		Assert.Null(TextAssetAnalysis.GetValue("<print float=" + open + "1.5" + close + "/>", "int"));
+	}
+
+	[Fact]
+	public void Text_IsSplitIntoLines_WithOrWithoutAFinalBreak()
+	{
+		// A split at another key leaves the line split as it is.
+		Assert.Equal(new[] { "a", "b" }, TextAssetAnalysis.SplitText("a,b", ","));
+		Assert.Equal(new[] { "a", "b" }, TextAssetAnalysis.SplitText("a\r\nb\n"));
+		Assert.Equal(new[] { "a", "b" }, TextAssetAnalysis.SplitText("a\nb"));
 	}
 
 	[Fact]
@@ -178,6 +193,13 @@ public class ScriptRulesTests
 		Assert.Equal(string.Empty, BitArrayUtility.ToString(new BitArray(4)));
 		Assert.False(BitArrayUtility.ToBitArray("ZZ")[0]);
 		Assert.Null(BitArrayUtility.ToBitArray(string.Empty));
+	}
+
+	[Fact]
+	public void SaveJson_DropsCommentsButKeepsSlashesInsideStrings()
+	{
+		var rows = Serializer.ConvertJsonToData("// saved\n[{\"url\":\"http://example.com/a\"}] // one row\n");
+		Assert.Equal("http://example.com/a", rows[0]["url"]);
 	}
 
 	[Fact]

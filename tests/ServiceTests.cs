@@ -77,6 +77,8 @@ public class ServiceTests : EngineTest
 		Assert.True(transition.Hide(ScreenUIType.Loading));
 		EngineHost.RunSeconds(0.5f);
 		Assert.False(loading.activeSelf);
+		// Once closed it is no longer open, so hiding it again does nothing.
+		Assert.False(transition.Hide(ScreenUIType.Loading));
 
 		transition.OuterTransition(ScreenTransitionType.FadeBlack);
 		Assert.False(transition.IsComplete());
@@ -104,6 +106,15 @@ public class ServiceTests : EngineTest
 		Assert.True(stage.Load2D("UI/Blank", new Vector2(5f, 0f)));
 		Assert.Equal(new Vector2(5f, 0f), ((RectTransform)stage.Background2DObject.transform).anchoredPosition);
 		Assert.Equal(4, stage.Background2DObject.GetComponent<RawImage>().texture.width);
+
+		// A second load replaces the model; a 2D image whose texture is missing leaves nothing behind.
+		GameObject first = stage.BackgroundObject;
+		Assert.True(stage.Load("Model/cake", Vector3.zero));
+		int images = MgrUI.Instance.Canvas_.GetComponentsInChildren<RawImage>(true).Length;
+		Assert.True(stage.Load2DAsync("UI/NoSuchImage", Vector2.zero));
+		EngineHost.RunSeconds(0.5f);
+		Assert.True(first == null);
+		Assert.Equal(images, MgrUI.Instance.Canvas_.GetComponentsInChildren<RawImage>(true).Length);
 
 		GameObject model = stage.BackgroundObject;
 		stage.DestroyBackground();
@@ -135,6 +146,61 @@ public class ServiceTests : EngineTest
 		MgrEffect.DestroyAll();
 		EngineHost.Step();
 		Assert.True(last == null);
+	}
+
+	//---------------------------------------------------------------------------
+	// Resources and the managers' lifetime
+	//---------------------------------------------------------------------------
+	[Fact]
+	public void MgrResource_MissingOrOtherTypedAssetsGiveNull_EveryLoadFinishes()
+	{
+		MgrResource resource = MgrResource.Instance;
+		resource.Preload("NoSuchAsset");
+		var loaded = new List<UnityEngine.Object>();
+		Assert.True(resource.LoadAndInstantiateAsync("NoSuchPrefab", loaded.Add));
+		EngineHost.RunSeconds(0.5f);
+		Assert.True(resource.IsLoadAsyncComplete);
+		Assert.Equal(new UnityEngine.Object[] { null }, loaded);
+		resource.ReleaseTemporaryCache();
+
+		Assert.NotNull(resource.Load("Language/English", true));
+		Assert.Null(resource.LoadAndInstantiate<GameObject>("Language/English", true));
+	}
+
+	[Fact]
+	public void MgrApplication_FinalizeOnceFlagsAndDestroysTheManagers_ANewRootStays()
+	{
+		MgrApplication.Instance.InitializeOnce();
+		EngineHost.Step();
+		MgrResource resource = MgrResource.Instance;
+		MgrApplication.Instance.FinalizeOnce();
+		Assert.Null(resource.IsValidate());
+		GameObject root = MgrRoot.ManagerRootObject;
+		EngineHost.Step();
+		Assert.True(resource == null);
+		Assert.True(root != null);
+	}
+
+	//---------------------------------------------------------------------------
+	// Audio channels
+	//---------------------------------------------------------------------------
+	[Fact]
+	public void MgrVoice_ATakenOverChannelPlaysItsNewVoiceToTheEndAtFullVolume()
+	{
+		VoiceTable.RegistTable();
+		MgrVoice voice = MgrVoice.Instance;
+		var playing = new List<WeakReference>();
+		foreach (var id in new[] { VoiceTable.ID.VO_BYE_A_01, VoiceTable.ID.VO_BYE_A_02, VoiceTable.ID.VO_BYE_A_03, VoiceTable.ID.VO_BYE_B_01 }) {
+			playing.Add(voice.Play((int)id));
+		}
+		EngineHost.RunSeconds(0.3f);
+		// Every channel is in use and the last one is fading out to stop: the next voice takes it over.
+		voice.Stop(playing[3], 1f);
+		var taken = (AudioController)voice.Play((int)VoiceTable.ID.VO_CONFIG_001).Target;
+		Assert.Same(playing[3].Target, taken);
+		EngineHost.RunSeconds(0.35f);
+		Assert.True(taken.IsPlaying);
+		Assert.Equal(voice.Volume, taken.Volume);
 	}
 
 	//---------------------------------------------------------------------------
@@ -239,9 +305,24 @@ public class ServiceTests : EngineTest
 		// The finger lifts where it last moved: the flick's direction is the whole stroke's.
 		UnityEngine.Input.EndTouch(3, new Vector2(310f, 30f));
 		EngineHost.Step();
+		// A short tap just before a flick is no part of the flick.
+		UnityEngine.Input.BeginTouch(6, new Vector2(600f, 600f));
+		EngineHost.Step();
+		UnityEngine.Input.EndTouch(6, new Vector2(600f, 600f));
+		EngineHost.Step();
+		UnityEngine.Input.BeginTouch(3, new Vector2(100f, 100f));
+		for(int i = 1; i <= 7; i++)
+		{
+			EngineHost.Step();
+			UnityEngine.Input.MoveTouch(3, new Vector2(100f + 30f * i, 100f - 10f * i));
+		}
+		EngineHost.Step();
+		UnityEngine.Input.EndTouch(3, new Vector2(310f, 30f));
+		EngineHost.Step();
 
 		Assert.Equal(new[] { "a down (100.0, 100.0)", "b down (100.0, 100.0)", "a drag", "b drag" }, log.GetRange(0, 4));
 		Assert.Equal(new[] { "a up", "b up", "a flick (0.9, -0.3)", "b flick (0.9, -0.3)" }, log.GetRange(log.Count - 4, 4));
+		Assert.Equal(4, log.FindAll(entry => entry.Contains("flick")).Count);
 
 		// Locked, no gesture reaches the handlers, and a finger lifted meanwhile is let go; unlocked,
 		// the next tap comes through.

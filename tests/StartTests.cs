@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using Prirobex;
 using UnityEngine;
@@ -99,6 +100,23 @@ public class StartTests : EngineTest
 		Assert.Equal(3, UserData.Instance.Days);
 		Assert.Equal(0.2f, MgrBGM.Instance.Volume);
 		Assert.Equal("Choose a drink from the menu", MgrLocalization.Instance.Get("MenuHelp"));
+	}
+
+	[Fact]
+	public void Language_BlankLinesAreSkipped_AValueMayHoldEquals()
+	{
+		string resources = Directory.CreateTempSubdirectory("language-resources").FullName;
+		try {
+			LinkResources(resources, "Language");
+			string language = Directory.CreateDirectory(Path.Combine(resources, "Language")).FullName;
+			File.WriteAllText(Path.Combine(language, "English.txt"), "MenuHelp=Choose\n\nSum=1+1=2\n");
+			EngineHost.Start(resources, dataDir_);
+			MgrLocalization.Instance.LoadFile(MgrLocalization.Language.English);
+			Assert.Equal("Choose", MgrLocalization.Instance.Get("MenuHelp"));
+			Assert.Equal("1+1=2", MgrLocalization.Instance.Get("Sum"));
+		} finally {
+			Directory.Delete(resources, true);
+		}
 	}
 
 	//---------------------------------------------------------------------------

@@ -25,6 +25,7 @@ public class TextScriptTests : EngineTest
 	public TextScriptTests()
 	{
 		LinkResources(resourcesDir_);
+		LinkTestScripts(resourcesDir_);
 		EngineHost.Start(resourcesDir_, dataDir_);
 		MgrApplication.Instance.InitializeOnce();
 		MgrTextScript.Instance.CmdTagMgr.InitializeOnce(new CommandBase[] { new Probe(), new Greet() });
@@ -54,22 +55,10 @@ public class TextScriptTests : EngineTest
 		}
 	}
 
-	/// <summary>
-	/// The engine reads one resources folder: this one links every entry of the game's resources
-	/// and, as "Test", the test scripts and their blank placeholders.
-	/// </summary>
-	private static void LinkResources(string dir, [CallerFilePath] string sourceFile = "")
+	/// <summary>Links beside the game's resources, as "Test", the test scripts and their blank placeholders.</summary>
+	private static void LinkTestScripts(string dir, [CallerFilePath] string sourceFile = "")
 	{
-		string testDir = Path.GetDirectoryName(sourceFile);
-		foreach (string entry in Directory.GetFileSystemEntries(ResourcesDir())) {
-			string link = Path.Combine(dir, Path.GetFileName(entry));
-			if (Directory.Exists(entry)) {
-				Directory.CreateSymbolicLink(link, Path.GetFullPath(entry));
-			} else {
-				File.CreateSymbolicLink(link, Path.GetFullPath(entry));
-			}
-		}
-		Directory.CreateSymbolicLink(Path.Combine(dir, "Test"), Path.Combine(testDir, "TextScript"));
+		Directory.CreateSymbolicLink(Path.Combine(dir, "Test"), Path.Combine(Path.GetDirectoryName(sourceFile), "TextScript"));
 	}
 
 	/// <summary>Runs frames until the condition holds (fails after the given seconds).</summary>
@@ -139,9 +128,21 @@ public class TextScriptTests : EngineTest
 	public void Structure_RunsHeadReplacePreloadBodyAndLinks()
 	{
 		string note = null;
+		string child = null;
+		float secondProbeTime = 0f;
+		float thirdProbeTime = 0f;
 		Probe.onBegin_ = n => {
+			if (n == 2) {
+				// A wait set by a command holds the next line for that long.
+				MgrTextScript.Instance.WaitTime = 1f;
+				secondProbeTime = Time.time;
+			}
+			if (n == 3) {
+				thirdProbeTime = Time.time;
+			}
 			if (n == 4) {
 				note = MgrTextScript.Instance.CmdExDataMgr.Find<TextAsset>("Test/note".GetHashCode()).text;
+				child = MgrTextScript.Instance.CmdExDataMgr.Find<TextAsset>("Test/child".GetHashCode()).text;
 			}
 		};
 
@@ -161,6 +162,8 @@ public class TextScriptTests : EngineTest
 		Assert.Contains(logs_, text => text.StartsWith("title Initialize"));
 		Assert.Contains(warnings_, text => text.Contains("nosuchtag") && text.Contains("Unknown"));
 		Assert.Equal("An external text.\n", note);
+		Assert.StartsWith("<head>", child);
+		Assert.InRange(thirdProbeTime - secondProbeTime, 1f, 1.5f);
 	}
 
 	//---------------------------------------------------------------------------
