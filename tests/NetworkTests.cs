@@ -68,11 +68,19 @@ public class NetworkTests : EngineTest
 					try { context = await listener_.GetContextAsync(); } catch(Exception) { return; }
 					string body = new StreamReader(context.Request.InputStream).ReadToEnd();
 					lock(Requests) Requests.Add(context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + " " + body);
-					byte[] data = answer(context.Request, body);
-					if(data == null) continue;
-					if(data.Length == 0) context.Response.StatusCode = 500;
-					context.Response.OutputStream.Write(data);
-					context.Response.Close();
+					// Each request is answered on a thread of its own, so a slow answer holds up no other.
+					new Thread(() => {
+						byte[] data = answer(context.Request, body);
+						if(data == null) return;
+						// The client may have given up waiting meanwhile.
+						try
+						{
+							if(data.Length == 0) context.Response.StatusCode = 500;
+							context.Response.OutputStream.Write(data);
+							context.Response.Close();
+						}
+						catch(Exception) { }
+					}) { IsBackground = true }.Start();
 				}
 			});
 		}
@@ -248,9 +256,10 @@ public class NetworkTests : EngineTest
 	public void MgrAssetBundle_DownloadsAndCachesMappedBundlesAndANewerVersionReplacesTheCachedOne()
 	{
 		int version = 1;
+		int picturesAsked = 0;
 		using var server = new LocalServer((request, body) => {
-			// Each bundle takes half a second, one after the other.
-			if(request.Url.AbsolutePath == "/ab/Android/pictures.unity" || request.Url.AbsolutePath == "/ab/Android/holder.unity") Thread.Sleep(500);
+			// A bundle takes 0.9 s, but for the third request of the pictures.
+			if(request.Url.AbsolutePath == "/ab/Android/holder.unity" || (request.Url.AbsolutePath == "/ab/Android/pictures.unity" && Interlocked.Increment(ref picturesAsked) != 3)) Thread.Sleep(900);
 			switch(request.Url.AbsolutePath)
 			{
 			case "/ab/Android/assetbundleversion.unity": return Bundle("AssetBundleVersion.txt", Encoding.UTF8.GetBytes("{ \"pictures\": " + version + ", \"holder\": 1 }"));
@@ -281,10 +290,12 @@ public class NetworkTests : EngineTest
 
 		version = 2;
 		MgrAssetBundle.Instance.DownloadAll();
-		StepUntil(() => Caching.IsVersionCached(bundleUrl, 2) && !Caching.IsVersionCached(bundleUrl, 1) && MgrAssetBundle.Instance.IsDownloadComplete);
+		// While the new version downloads, a load of its asset fetches the bundle for itself and is done first.
+		StepUntil(() => picturesAsked == 2);
 		UnityEngine.Object loaded = null;
 		Assert.True(MgrAssetBundle.Instance.LoadAsync("Pictures/Photo", asset => loaded = asset));
 		StepUntil(() => loaded != null);
+		StepUntil(() => Caching.IsVersionCached(bundleUrl, 2) && !Caching.IsVersionCached(bundleUrl, 1) && MgrAssetBundle.Instance.IsDownloadComplete);
 		Assert.Equal(20, ((Texture2D)loaded).width);
 	}
 

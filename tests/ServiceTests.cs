@@ -115,6 +115,11 @@ public class ServiceTests : EngineTest
 		EngineHost.RunSeconds(0.5f);
 		Assert.True(first == null);
 		Assert.Equal(images, MgrUI.Instance.Canvas_.GetComponentsInChildren<RawImage>(true).Length);
+		// The image loaded in the background is the one placed: no second copy stays.
+		Assert.True(stage.Load2DAsync("UI/Blank", Vector2.zero));
+		EngineHost.RunSeconds(0.5f);
+		Assert.Equal("BackgroundImage", stage.Background2DObject.name);
+		Assert.Null(GameObject.Find("RawImage(Clone)"));
 
 		GameObject model = stage.BackgroundObject;
 		stage.DestroyBackground();
