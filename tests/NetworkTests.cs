@@ -287,6 +287,9 @@ public class NetworkTests : EngineTest
 		var image = UnityEngine.Object.Instantiate(MgrResource.Instance.Load<GameObject>("Prefabs/Holder")).GetComponent<RawImage>();
 		StepUntil(() => image.texture != null);
 		Assert.Equal(10, image.texture.width);
+		// Asked for while its preload is still on the way, the prefab is not there yet.
+		MgrResource.Instance.Preload("Prefabs/Holder");
+		Assert.Null(MgrResource.Instance.LoadAndInstantiate("Prefabs/Holder"));
 
 		version = 2;
 		MgrAssetBundle.Instance.DownloadAll();
