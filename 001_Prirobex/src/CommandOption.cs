@@ -12,7 +12,7 @@ public class CommandOption : CommandBase
 	/// Cached on first use from the text-script manager.
 	/// </summary>
 	private CommandSelectManager cmdSelectMgr_;
-	private CommandSelectManager CmdSeletMgr
+	private CommandSelectManager CmdSelectMgr
 	{
 		get
 		{
@@ -40,9 +40,9 @@ public class CommandOption : CommandBase
 	{
 		bool result = base.Begin(context, element);
 
-		if(CmdSeletMgr != null)
+		if(CmdSelectMgr != null)
 		{
-			CmdSeletMgr.Add(element);
+			CmdSelectMgr.Add(element);
 		}
 		
 		return result;

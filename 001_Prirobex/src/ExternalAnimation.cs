@@ -14,7 +14,7 @@ public class ExternalAnimation
     private AnimationClip animationClip_ = null;
 
     // 一時停止用のスピード退避
-    private float backupDuration_ = 0;
+    private float backupSpeed_ = 0;
 
     public string AnimationClipName
     {
@@ -71,13 +71,13 @@ public class ExternalAnimation
 
         // Only a positive saved speed counts as paused. This guard stops a second Pause from
         // overwriting the saved speed with 0.
-        if (backupDuration_ <= 0f)
+        if (backupSpeed_ <= 0f)
         {
             AnimationState state = animation_[animationClip_.name];
             if (state != null)
             {
                 // The clip's speed is saved here and set back by UnPause.
-                backupDuration_ = state.speed;
+                backupSpeed_ = state.speed;
                 state.speed = 0f;
             }
         }
@@ -91,14 +91,14 @@ public class ExternalAnimation
             return;
         }
 
-        if (0f < backupDuration_)
+        if (0f < backupSpeed_)
         {
             AnimationState state = animation_[animationClip_.name];
             if (state != null)
             {
-                state.speed = backupDuration_;
+                state.speed = backupSpeed_;
                 // Reset to 0 so the next Pause can save again.
-                backupDuration_ = 0f;
+                backupSpeed_ = 0f;
             }
         }
     }

@@ -51,7 +51,7 @@ public class RectTransformFitText : MonoBehaviour {
 			this.rateVector_ = value;
 		}
 	}
-	public Type IsType {
+	public Type CurrentType {
 		get {
 			return this.type_;
 		}

@@ -72,7 +72,7 @@ public class ResourceSwitcher : MonoBehaviour
 
 	//----------------------------------------.
 	// UnityEngine.UI.RawImage
-	private void SwtichRawImageResource( UnityEngine.Object res )
+	private void SwitchRawImageResource( UnityEngine.Object res )
 	{
 		UnityEngine.UI.RawImage rawImage = ( targetComponent_ as RawImage );
 		UnityEngine.Texture rawTexture = ( res as Texture );
@@ -82,7 +82,7 @@ public class ResourceSwitcher : MonoBehaviour
 	}
 
 	// UnityEngine.UI.Image
-	private void SwtichImageResource( UnityEngine.Object res )
+	private void SwitchImageResource( UnityEngine.Object res )
 	{
 		UnityEngine.UI.Image image = ( targetComponent_ as Image );
 		UnityEngine.Sprite sprite = ( res as Sprite );
@@ -92,7 +92,7 @@ public class ResourceSwitcher : MonoBehaviour
 	}
 
 	// UnityEngine.SpriteRenderer
-	private void SwtichSpriteRendererResource( UnityEngine.Object res )
+	private void SwitchSpriteRendererResource( UnityEngine.Object res )
 	{
 		UnityEngine.SpriteRenderer renderer = ( targetComponent_ as SpriteRenderer );
 		UnityEngine.Sprite sprite = ( res as Sprite );
@@ -122,9 +122,9 @@ public class ResourceSwitcher : MonoBehaviour
 	{
 		if( null == switchCallback_ ) {
 			switchCallback_ = new Dictionary<Type, Action<UnityEngine.Object>>();
-			switchCallback_.Add( typeof( RawImage ), SwtichRawImageResource );
-			switchCallback_.Add( typeof( Image ), SwtichImageResource );
-			switchCallback_.Add( typeof( SpriteRenderer ), SwtichSpriteRendererResource );
+			switchCallback_.Add( typeof( RawImage ), SwitchRawImageResource );
+			switchCallback_.Add( typeof( Image ), SwitchImageResource );
+			switchCallback_.Add( typeof( SpriteRenderer ), SwitchSpriteRendererResource );
 		}
 	}
 

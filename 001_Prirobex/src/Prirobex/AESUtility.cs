@@ -63,8 +63,7 @@ namespace Prirobex
 				byte[] bydata = EncryptAes(key, txt);
 
 				// 文字列にして出力
-				string ret = Convert.ToBase64String(bydata);
-				return ret;
+				return Convert.ToBase64String(bydata);
 			}
 			catch (Exception ex)
 			{
@@ -83,11 +82,11 @@ namespace Prirobex
 			byte[] keys = Encoding.UTF8.GetBytes(key);
 			byte[] iv = CachedRijndaelManaged.IV;
 
-			using (ICryptoTransform from = CachedRijndaelManaged.CreateDecryptor(keys, iv))
+			using (ICryptoTransform decryptor = CachedRijndaelManaged.CreateDecryptor(keys, iv))
 			{
 				using (MemoryStream ms = new MemoryStream(data))
 				{
-					using (CryptoStream cs = new CryptoStream(ms, from, CryptoStreamMode.Read))
+					using (CryptoStream cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Read))
 					{
 						// バイナリ形式に変換
 						Array.Resize(ref retText, cs.ReadAtLeast(retText, retText.Length, false));
@@ -108,8 +107,7 @@ namespace Prirobex
 				byte[] decodeText = DecryptAes(key, txt);
 
 				// 文字列にして出力
-				string ret = Encoding.UTF8.GetString(decodeText);
-				return ret;
+				return Encoding.UTF8.GetString(decodeText);
 			}
 			catch (Exception ex)
 			{

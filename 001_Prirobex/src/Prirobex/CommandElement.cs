@@ -382,8 +382,8 @@ namespace Prirobex
 				string elementNameLower = elementName.ToLowerInvariant();
 				int index = elementNameList_.FindIndex( (match) => 
 						{ 
-							string lowerMath = match.ToLowerInvariant();
-							return ( elementName.Equals( match ) || elementNameLower.Equals( lowerMath ) );
+							string lowerMatch = match.ToLowerInvariant();
+							return ( elementName.Equals( match ) || elementNameLower.Equals( lowerMatch ) );
 						} );
 				if( 0 <= index )
 				{
@@ -420,8 +420,8 @@ namespace Prirobex
 					string elementNameLower = elementName.ToLowerInvariant();
 					int index = elementNameList_.FindIndex( (match) => 
 							{ 
-								string lowerMath = match.ToLowerInvariant();
-								return ( elementName.Equals( match ) || elementNameLower.Equals( lowerMath ) ); 
+								string lowerMatch = match.ToLowerInvariant();
+								return ( elementName.Equals( match ) || elementNameLower.Equals( lowerMatch ) ); 
 							} );
 					if( 0 <= index )
 					{

@@ -25,9 +25,9 @@ namespace Prirobex
 				callEnd_ = ! callEnd_;
 				return cmd_.EndCall( context, element_ );
 			}
-			if( callBegtin_ )
+			if( callBegin_ )
 			{
-				callBegtin_ = ! callBegtin_;
+				callBegin_ = ! callBegin_;
 				return cmd_.BeginCall( context, element_ );
 			}
 			return cmd_.UpdateCall( context );
@@ -36,6 +36,6 @@ namespace Prirobex
 		private bool callEnd_;
 		private CommandBase cmd_;
 		private CommandElement element_;
-		private bool callBegtin_ = true;
+		private bool callBegin_ = true;
 	}
 }

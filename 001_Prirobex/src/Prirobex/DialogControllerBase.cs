@@ -428,7 +428,7 @@ namespace Prirobex
 			{
 				// Closing also runs from a click, after the user callback has fired; the close
 				// animation restarts even if one is already running.
-				this.dialogUI_.Deativate();
+				this.dialogUI_.Deactivate();
 			}
 
 			// クローズ.

@@ -113,7 +113,7 @@ namespace Prirobex
 		/// <summary>
 		/// 無効化.
 		/// </summary>
-		public virtual void Deativate(){}
+		public virtual void Deactivate(){}
 
 		/// <summary>
 		/// ボタンのコントローラを取得する.

@@ -13,8 +13,7 @@ namespace Prirobex {
 		public static T To<T>(this Dictionary<string, object> self, string key) {
 			if(self.ContainsKey(key) == false) { return default(T); }
 			// The conversion is left to ObjectUtility.TryParse; a missing key gives default(T).
-			object text = ObjectUtility.TryParse<T>(self[key]);
-			return (T) text;
+			return (T)ObjectUtility.TryParse<T>(self[key]);
 		}
 
 		/// <summary>
@@ -27,8 +26,7 @@ namespace Prirobex {
 			// the entry is added.
 			int keyId = key.GetHashCode();
 			if(self.ContainsKey(keyId) == false) { return default(T); }
-			object text = ObjectUtility.TryParse<T>(self[keyId]);
-			return (T) text;
+			return (T)ObjectUtility.TryParse<T>(self[keyId]);
 		}
 
 

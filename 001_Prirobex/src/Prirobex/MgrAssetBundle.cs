@@ -455,10 +455,10 @@ namespace Prirobex {
         }
       }
       var reference = referenceDict_[urlhashCode];
-      var assetBundle2 = reference.weakRef_.Target as AssetBundle;
+      var loadedBundle = reference.weakRef_.Target as AssetBundle;
       var assetFilePath = ASSETBUNDLE_DIRNAME + "/" + resName;
       assetFilePath = assetFilePath.ToLowerInvariant();
-      var pathList = assetBundle2.GetAllAssetNames();
+      var pathList = loadedBundle.GetAllAssetNames();
       int pathIndex = Array.FindIndex(pathList,
             delegate(string match) {
               return (0 <= match.IndexOf(assetFilePath))? true : false;
@@ -468,7 +468,7 @@ namespace Prirobex {
         Debug.SysLogError("assetFilePath:" + assetFilePath + " is not found!!");
         yield break;
       }
-      var req = assetBundle2.LoadAssetAsync(pathList[pathIndex]);
+      var req = loadedBundle.LoadAssetAsync(pathList[pathIndex]);
       while (!req.isDone) {
         yield return null;
       }
@@ -503,18 +503,18 @@ namespace Prirobex {
         assetBundle.Unload(false);
 
         url = GetURL(ASSETBUNDLE_MAPPING_FILENAME);
-        using(WWW www3 = new WWW(url)) {
+        using(WWW mappingWww = new WWW(url)) {
           progressTimeout = TimeOutSec;
-          while (!www3.isDone) {
+          while (!mappingWww.isDone) {
             yield return null;
-            if(IsErrorOrTimeout(www3, ref errorText, ref progressTimeout)) {
+            if(IsErrorOrTimeout(mappingWww, ref errorText, ref progressTimeout)) {
               Debug.SysLogError("error:" + errorText);
               yield break;
             }
           }
-          assetBundle = www3.assetBundle;
+          assetBundle = mappingWww.assetBundle;
           if(assetBundle == null) {
-            Debug.SysLogError("assetBundle = null, error:" + www3.error);
+            Debug.SysLogError("assetBundle = null, error:" + mappingWww.error);
             yield break;
           }
           asset = assetBundle.LoadAssetAsync(ASSETBUNDLE_MAPPING_FILENAME, typeof(TextAsset));

@@ -79,8 +79,7 @@ namespace Prirobex {
     private int channelNum_;
 
     private AudioClip LoadAudioClip(int targetId) {
-      var buffer = GetValue(targetId);
-      return LoadAudioClip(buffer);
+      return LoadAudioClip(GetValue(targetId));
     }
 
     private AudioClip LoadAudioClip(string path) {
@@ -202,8 +201,7 @@ namespace Prirobex {
           fadeoutSec:fadeoutSec,
           defaultSettings:(settings != null)? settings : this.audio3dSettings_        
         );
-        var result = new WeakReference(newController);
-        return result;
+        return new WeakReference(newController);
       }
       return null;
     }
@@ -232,8 +230,7 @@ namespace Prirobex {
           fadeinSec:fadeinSec,
           fadeoutSec:fadeoutSec
         );
-        var result = new WeakReference(newController);
-        return result;
+        return new WeakReference(newController);
       }
       return null;
     }

@@ -24,18 +24,18 @@ namespace Prirobex {
 
         public override System.WeakReference Play3D(int key, float fadeinTime = 0, float fadeoutTime = 0, Audio3DSettings settings = null) {
             // Routes through Play so the loop flag is set before the 3D settings are applied.
-            var weekRef = Play(key, fadeinTime, fadeoutTime, null);
-            if (null == weekRef) {
+            var weakRef = Play(key, fadeinTime, fadeoutTime, null);
+            if (null == weakRef) {
                 return null;
             }
-            var ctrl = weekRef.Target as AudioController;
+            var ctrl = weakRef.Target as AudioController;
             if (null == ctrl) {
                 return null;
             }
             ctrl.Apply3DSettings(
                 (settings != null) ? settings : this.audio3dSettings_
                 );
-            return weekRef;
+            return weakRef;
         }
 
         public override System.WeakReference Play3D(string path, float fadeinTime = 0, float fadeoutTime = 0, Audio3DSettings settings = null) {
@@ -45,17 +45,17 @@ namespace Prirobex {
         }
 
         public override System.WeakReference Play(int key, float fadeinTime = 0, float fadeoutTime = 0, GameObject parent = null) {
-            var weekRef = base.Play(key, fadeinTime, fadeoutTime, parent);
-            if (null == weekRef) {
+            var weakRef = base.Play(key, fadeinTime, fadeoutTime, parent);
+            if (null == weakRef) {
                 return null;
             }
-            var ctrl = weekRef.Target as AudioController;
+            var ctrl = weakRef.Target as AudioController;
             if (null == ctrl) {
                 return null;
             }
             // Forced after the base call, so any loop setting made inside base.Play is overridden.
             ctrl.Loop = true;
-            return weekRef;
+            return weakRef;
         }
 
         public override System.WeakReference Play(string path, float fadeinTime = 0, float fadeoutTime = 0) {

@@ -15,8 +15,7 @@ namespace Prirobex
 		protected static T instance_;
 
 		/// <summary>
-		/// Shared across every closed generic type of MgrBase, since it is static in each T
-		/// separately only by type; each manager type resolves its own copy.
+		/// Static in each closed generic type of MgrBase, so each manager type has its own copy.
 		/// </summary>
 		private static GameObject commonObject_ = null;
 
@@ -144,10 +143,10 @@ namespace Prirobex
 		}
 
 		public virtual void Unregist( Enum key ) {
-			var dictType = EnumToInt( key );
+			var id = EnumToInt( key );
 
-			if ( null != registerDict_ && registerDict_.IsValidate( dictType ) ) {
-				registerDict_.Remove( dictType );
+			if ( null != registerDict_ && registerDict_.IsValidate( id ) ) {
+				registerDict_.Remove( id );
 			}
 		}
 
@@ -185,7 +184,7 @@ namespace Prirobex
 				return registerDict_.NameToInt( enumName );
 			}
 
-			return (int)0;
+			return 0;
 		}
 
 		private int EnumToInt( Enum enumType ) {
@@ -203,7 +202,7 @@ namespace Prirobex
 
 			// 探す場所の共有レンジからは特定できない
 			Debug.SysLogError( "enumType:" + enumType + ", enumName:" + enumName + ", index:" + index );
-			return (int)-1;
+			return -1;
 		}
 
 		//=========================================

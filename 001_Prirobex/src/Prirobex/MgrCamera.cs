@@ -135,8 +135,7 @@ namespace Prirobex
 		}
 
 		private int GetCullingMask( params string[] layerNames ) {
-			int mask = LayerMask.GetMask( layerNames );
-			return mask;
+			return LayerMask.GetMask( layerNames );
 		}
 
 		protected override void OnStart() {

@@ -96,8 +96,7 @@ namespace Prirobex {
             mgrEffect.AddList( effect );
 
             // Callers get a weak reference; the manager list holds the strong one.
-            var weakRef = new WeakReference( effect );
-            return weakRef;
+            return new WeakReference( effect );
         }
 
         private static WeakReference CreateEffectBase( int targetId ) {
@@ -265,8 +264,7 @@ namespace Prirobex {
                 return null;
             }
 
-            var effect = weakRef.Target as EffectBase;
-            return effect;
+            return weakRef.Target as EffectBase;
         }
 
         protected override void OnFinalize() {
@@ -275,7 +273,7 @@ namespace Prirobex {
 
         //Effectの登録
         public bool AddList( EffectBase effect ) {
-            ( (Component)effect ).gameObject.transform.SetParent( base.gameObject.transform );
+            effect.gameObject.transform.SetParent( base.gameObject.transform );
 
             if ( null != this.effectList_ ) {
                 this.effectList_.Add( effect );

@@ -393,7 +393,7 @@ public class MgrHttpRequest : MgrBase <MgrHttpRequest>
             Debug.SysLogError("!www.isDone or error:" + error);
             MgrDialog.Instance.Show(DialogType.NETWORK,
                                     new DialogInformation("Connecting Error", error, new string[]{"Retry"}),
-                                    clickCompo => {
+                                    buttonText => {
                                         property_.openErrorDialog_ = false;
                                         property_.requestRetry_ = true;
                                     });

@@ -309,10 +309,10 @@ public class MgrInput : MgrBase<MgrInput>
 		int			index	= 0;
 
 		//ドラッグ座標の最大数.
-        int num = inputPositionList_.Count < INPUT_POSITION_SAMPLING_MAX ? 
+        int sampleCount = inputPositionList_.Count < INPUT_POSITION_SAMPLING_MAX ? 
             inputPositionList_.Count : INPUT_POSITION_SAMPLING_MAX;
 
-        int current = num - 1;
+        int current = sampleCount - 1;
         int prev = current - JUDGMENT_FRAME_INTERVAL;
 
 		//ドラッグさせた方向.
@@ -399,7 +399,7 @@ public class MgrInput : MgrBase<MgrInput>
 	{
 		// Captured before any assignment below, so the deltas are measured against the last
 		// frame's position.
-		Vector3 mousePosition = new Vector3(inputGesture.ScreenPosition.x, inputGesture.ScreenPosition.y);
+		Vector3 lastPosition = new Vector3(inputGesture.ScreenPosition.x, inputGesture.ScreenPosition.y);
 		
 		//Press.
 		if (Input.GetMouseButtonDown(0))
@@ -418,7 +418,7 @@ public class MgrInput : MgrBase<MgrInput>
 		{
 			inputGesture.IsUp					= true;
 			
-			inputGesture.DeltaPosition			= Input.mousePosition - mousePosition;
+			inputGesture.DeltaPosition			= Input.mousePosition - lastPosition;
 			
 			inputGesture.ScreenPosition			= Input.mousePosition;
 			
@@ -434,7 +434,7 @@ public class MgrInput : MgrBase<MgrInput>
 		{
 			inputGesture.IsDrag					= true;
 			
-			inputGesture.DeltaPosition			= Input.mousePosition - mousePosition;
+			inputGesture.DeltaPosition			= Input.mousePosition - lastPosition;
 			
 			inputGesture.ScreenPosition			= Input.mousePosition;
 			

@@ -121,9 +121,7 @@ public class MgrMovie : MgrBase <MgrMovie>
 	/// </summary>
 	public bool Play(int id)
 	{
-		var value = GetValue(id);
-
-		Play(value);
+		Play(GetValue(id));
 		
 		return true;
 	}

@@ -16,7 +16,7 @@ namespace Prirobex
 		//! save slot key
 		const string keySaveSlotSize = "SaveSlotSize";
 		//! デリミタ
-		const string ASSETBUNDLE_SEPALATOR = "|";
+		const string ASSETBUNDLE_SEPARATOR = "|";
 		//! セーブスロットのキー
 		const string DEFAULT_SAVE_SLOT_NAME = "saveslot{0:D2}";
 		public const int AUTO_SAVE_SLOT_NUMBER = 0;	//! autosave slot
@@ -60,7 +60,7 @@ namespace Prirobex
             PlayerPrefs.SetString(key, encodedJson);
 		}
 		//! GetString
-		protected string GetString(string key, string ret = null)
+		protected string GetString(string key, string defaultValue = null)
 		{
 			if (PlayerPrefs.HasKey (key)) {
 				string encodedJson = PlayerPrefs.GetString (key);
@@ -69,7 +69,7 @@ namespace Prirobex
 				byte[] decode = Convert.FromBase64String (encodedJson);
 				return Encoding.UTF8.GetString (decode);
 			}
-			return ret;
+			return defaultValue;
 		}
 
 		//! Save
@@ -78,12 +78,12 @@ namespace Prirobex
 			// Negative indexes are not rejected here and reach the list indexer.
 			if (blockList_ != null && index < blockList_.Count) {
 				// Networkサポート用
-				IBlockNetwork apply = blockList_[index]as IBlockNetwork;
-				if(apply != null)
+				IBlockNetwork network = blockList_[index]as IBlockNetwork;
+				if(network != null)
 				{
 					// Network blocks save through their own callback: no local key is written and
 					// no save is reserved.
-					apply.SendSave(blockList_[index], apply.ReceiveSave);
+					network.SendSave(blockList_[index], network.ReceiveSave);
 					return;
 				}
 
@@ -105,18 +105,18 @@ namespace Prirobex
 		protected void SaveImpl<T>(int index) where T:Block
 		{
 			// 総数文だけT型を保持している数を持っておく
-			List<Block> paths = blockList_.FindAll (obj => (obj as T) != null);
+			List<Block> blocks = blockList_.FindAll (obj => (obj as T) != null);
 			// The index counts only blocks of type T; after this it is mapped back to the block's
 			// real position so the key matches that position.
-			if (paths != null && index < paths.Count)
+			if (blocks != null && index < blocks.Count)
 			{
-				Block b = paths[index];
+				Block b = blocks[index];
 
 				// Networkサポート用
-				IBlockNetwork apply = b as IBlockNetwork;
-				if(apply != null)
+				IBlockNetwork network = b as IBlockNetwork;
+				if(network != null)
 				{
-					apply.SendSave(b, apply.ReceiveSave);
+					network.SendSave(b, network.ReceiveSave);
 					return;
 				}
 
@@ -158,10 +158,10 @@ namespace Prirobex
 			}
 			// Index counts only the T blocks in list order; for example, with list [A, T1, B, T2],
 			// index 1 returns T2.
-			List<T> paths = blockList_.ConvertAll (input => input as T);
-			paths.RemoveAll (obj => obj == null);
-			if (0 <= index && index < paths.Count) {
-				return paths [index];
+			List<T> blocks = blockList_.ConvertAll (input => input as T);
+			blocks.RemoveAll (obj => obj == null);
+			if (0 <= index && index < blocks.Count) {
+				return blocks [index];
 			}
 			return null;
 		}
@@ -333,10 +333,10 @@ namespace Prirobex
 			string key = GetBlockKey (index);
 			if (block != null && PlayerPrefs.HasKey (key) == true) {
 				// Networkサポート用
-				IBlockNetwork apply = block as IBlockNetwork;
-				if(apply != null)
+				IBlockNetwork network = block as IBlockNetwork;
+				if(network != null)
 				{
-					apply.SendLoad(block, apply.ReceiveLoad);
+					network.SendLoad(block, network.ReceiveLoad);
 					// Returns false because a network load finishes later, through ReceiveLoad.
 					return false;
 				}
@@ -352,12 +352,12 @@ namespace Prirobex
                 // データが場合によっては入れ替わったりすることもあるので、
                 // 先に判定してから処理するようにします。
                 var data = Serializer.ConvertJsonToData(jsonText);
-                IBlockApply i = block as IBlockApply;
-                if (i != null)
+                IBlockApply apply = block as IBlockApply;
+                if (apply != null)
                 {
                     // The data is checked before Setup so that a rejected load leaves the block's
                     // current state unchanged.
-                    if (!i.IsAvailableApply(data))
+                    if (!apply.IsAvailableApply(data))
                     {
                         return false;
                     }
@@ -376,10 +376,10 @@ namespace Prirobex
 			string key = GetBlockKey (index);
 			if (block != null && PlayerPrefs.HasKey (key) == true) {
 				// Networkサポート用
-				IBlockNetwork apply = block as IBlockNetwork;
-				if(apply != null)
+				IBlockNetwork network = block as IBlockNetwork;
+				if(network != null)
 				{
-					apply.SendLoad(block, apply.ReceiveLoad);
+					network.SendLoad(block, network.ReceiveLoad);
 					return false;
 				}
 
@@ -394,10 +394,10 @@ namespace Prirobex
                 // データが場合によっては入れ替わったりすることもあるので、
                 // 先に判定してから処理するようにします。
                 var data = Serializer.ConvertJsonToData(jsonText);
-                IBlockApply i = block as IBlockApply;
-                if (i != null)
+                IBlockApply apply = block as IBlockApply;
+                if (apply != null)
                 {
-                    if (!i.IsAvailableApply(data))
+                    if (!apply.IsAvailableApply(data))
                     {
                         return false;
                     }
@@ -430,12 +430,12 @@ namespace Prirobex
 				string key = GetBlockKey (i);
 				if (PlayerPrefs.HasKey (key) == true) {
 					Block block = GetBlock (i);
-					IBlockNetwork apply = block as IBlockNetwork;
-					if(apply != null)
+					IBlockNetwork network = block as IBlockNetwork;
+					if(network != null)
 					{
 						// Network slots contribute nothing to the returned list; their data
 						// arrives through ReceiveLoad.
-						apply.SendLoad(block, apply.ReceiveLoad);
+						network.SendLoad(block, network.ReceiveLoad);
 					}else{
 						// 受け取るデータ
 						jsonText = GetString (key,string.Empty);
@@ -480,10 +480,10 @@ namespace Prirobex
 				return;
 			}
 			// Networkサポート用
-			IBlockNetwork apply = blockList_[AUTO_SAVE_SLOT_NUMBER] as IBlockNetwork;
-			if(apply != null)
+			IBlockNetwork network = blockList_[AUTO_SAVE_SLOT_NUMBER] as IBlockNetwork;
+			if(network != null)
 			{
-				apply.SendSave(blockList_[AUTO_SAVE_SLOT_NUMBER], apply.ReceiveSave);
+				network.SendSave(blockList_[AUTO_SAVE_SLOT_NUMBER], network.ReceiveSave);
 				return;
 			}
 
@@ -506,17 +506,17 @@ namespace Prirobex
 				return;
 			}
 			// 総数文だけT型を保持している数を持っておく
-			List<T> paths = blockList_.ConvertAll (input => input as T);
-			paths.RemoveAll (obj => obj == null);
+			List<T> blocks = blockList_.ConvertAll (input => input as T);
+			blocks.RemoveAll (obj => obj == null);
 			// This throws if no block of type T exists, because the Count check above covers the
 			// whole list.
-			Block b = paths[AUTO_SAVE_SLOT_NUMBER];
+			Block b = blocks[AUTO_SAVE_SLOT_NUMBER];
 
 			// Networkサポート用
-			IBlockNetwork apply = b as IBlockNetwork;
-			if(apply != null)
+			IBlockNetwork network = b as IBlockNetwork;
+			if(network != null)
 			{
-				apply.SendSave(b, apply.ReceiveSave);
+				network.SendSave(b, network.ReceiveSave);
 				return;
 			}
 
@@ -544,10 +544,10 @@ namespace Prirobex
 			string key = GetBlockKey (AUTO_SAVE_SLOT_NUMBER);
 			if (block != null && PlayerPrefs.HasKey (key) == true) {
 				// Networkサポート用
-				IBlockNetwork apply = block as IBlockNetwork;
-				if(apply != null)
+				IBlockNetwork network = block as IBlockNetwork;
+				if(network != null)
 				{
-					apply.SendLoad(block, apply.ReceiveLoad);
+					network.SendLoad(block, network.ReceiveLoad);
 					return;
 				}
 
@@ -556,7 +556,7 @@ namespace Prirobex
 				Debug.SysLog ("key:"+key+", json:"+jsonText+", length:"+jsonText.Length);
 				if (string.IsNullOrEmpty (jsonText) == false) {
 					// ブロックに送る
-					block.Setup (jsonText, 0);
+					block.Setup (jsonText, AUTO_SAVE_SLOT_NUMBER);
 				}
 			}
 		}
@@ -573,10 +573,10 @@ namespace Prirobex
 			string key = GetBlockKey (index);
 			if (block != null && PlayerPrefs.HasKey (key) == true) {
 				// Networkサポート用
-				IBlockNetwork apply = block as IBlockNetwork;
-				if(apply != null)
+				IBlockNetwork network = block as IBlockNetwork;
+				if(network != null)
 				{
-					apply.SendLoad(block, apply.ReceiveLoad);
+					network.SendLoad(block, network.ReceiveLoad);
 					return;
 				}
 
@@ -584,7 +584,7 @@ namespace Prirobex
 				string jsonText = GetString (key,string.Empty);
 				if (string.IsNullOrEmpty (jsonText) == false) {
 					// ブロックに送る
-					block.Setup (jsonText, 0);
+					block.Setup (jsonText, AUTO_SAVE_SLOT_NUMBER);
 				}
 			}
 		}

@@ -1001,18 +1001,18 @@ namespace Prirobex
             }
 
             // The instance exists even if the cast fails, in which case it is not returned.
-            GameObject gameObject = Object.Instantiate(obj) as GameObject;
-            if (gameObject == null)
+            GameObject gameObj = Object.Instantiate(obj) as GameObject;
+            if (gameObj == null)
             {
                 return null;
             }
 
             //コンポーネントの取得を試みます.
-            T component = gameObject.GetComponent<T>();
+            T component = gameObj.GetComponent<T>();
             if (component == null)
             {
                 //現在のゲームオブジェクトにコンポーネントを追加します.
-                component = gameObject.AddComponent<T>();
+                component = gameObj.AddComponent<T>();
             }
 
             return component;

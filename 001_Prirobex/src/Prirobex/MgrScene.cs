@@ -291,8 +291,7 @@ namespace Prirobex
         {
             // キー値から名前の取得.
             string sceneName = GetValue(level);
-            bool retValue = Unload(sceneName);
-            return retValue;
+            return Unload(sceneName);
         }
 
         //------------------------------------------------------
@@ -304,13 +303,13 @@ namespace Prirobex
         //------------------------------------------------------
         public bool Unload(string sceneName)
         {
-            bool flag = false;
+            bool unloaded = false;
             //シーンを名前から見つける.
             Scene scene = SceneManager.GetSceneByName(sceneName);
             if (scene != default(Scene))
             {
                 //シーンを解放
-                flag = SceneManager.UnloadScene(scene.name);
+                unloaded = SceneManager.UnloadScene(scene.name);
             }
 
             //辞書から削除.
@@ -322,7 +321,7 @@ namespace Prirobex
                 asyncDict_.Remove(code);
             }
 
-            return flag;
+            return unloaded;
         }
 
         //------------------------------------------------------
@@ -358,13 +357,13 @@ namespace Prirobex
         /// <summary>
         /// 非同期ロードシーンのロード完了チェック.
         /// </summary>
-        /// <param name="scenaName">シーン名.</param>
+        /// <param name="sceneName">シーン名.</param>
         /// <returns>True 完了 false 途中</returns>
         //------------------------------------------------------
-        public bool IsLoadAsyncComplete(string scenaName)
+        public bool IsLoadAsyncComplete(string sceneName)
         {
             //名前から存在しているシーンを検索する.
-            Scene scene = SceneManager.GetSceneByName(scenaName);
+            Scene scene = SceneManager.GetSceneByName(sceneName);
             if (scene != default(Scene))
             {
                 //isLoadedは、現在ロードされているかどうかを示します。

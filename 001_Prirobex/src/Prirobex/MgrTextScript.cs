@@ -536,14 +536,14 @@ namespace Prirobex
 					// normal play takes over from the current line.
 					if (ReadSkip)
 					{
-						bool flag = context.NextLine();
+						bool hasNextLine = context.NextLine();
 						// The check runs after NextLine, so the matching line becomes the first
 						// line that plays normally.
 						if (context.IsEqualsReadingLine())
 						{
 							break;
 						}
-						if (!flag)
+						if (!hasNextLine)
 						{
 							context.CompleteCallback(context);
 							context.CompleteCallback = null;
@@ -587,7 +587,7 @@ namespace Prirobex
 			string tag = string.Empty;
 			string lastTag = string.Empty;
 			string line = string.Empty;
-			bool finish = false;//ボディ開始かどうか
+			bool inHeader = false;//ボディ開始かどうか
 			for (int i = 0; i < context.GetLineLength(); ++i)
 			{
 				line = context.GetLine(i);
@@ -599,17 +599,17 @@ namespace Prirobex
 					continue;
 				}
 				//タグ判定
-				lastTag = !finish ? _TAG_HEADER_START : _TAG_HEADER_END;
+				lastTag = !inHeader ? _TAG_HEADER_START : _TAG_HEADER_END;
 				if(lastTag.Equals(tag))
 				{
-					if(finish)
+					if(inHeader)
 					{
 						break;	//<head>ブロック終端
 					}
 					//<head>ブロック開始
-					finish = true;
+					inHeader = true;
 				}
-				else if(finish)
+				else if(inHeader)
 				{
 					//コマンドタグ実行
 					CmdTagMgr.Runnable(context, tag, ref line);
@@ -1104,16 +1104,16 @@ namespace Prirobex
 			//指定されたpriorityを復旧
 			targetContext.RestorePriority(ref uniquePriority_);
 			//リンクしているコンテキストの依存を解除
-			contextList_.ForEach(obj =>
+			contextList_.ForEach(context =>
 				{
-					if (obj.Link != null)
+					if (context.Link != null)
 					{
-						ScriptContext link = (obj.Link.Target) as ScriptContext;
+						ScriptContext link = (context.Link.Target) as ScriptContext;
 						// Links are matched by path hash, so every context linked to the same path
 						// is freed.
 						if (link != null && link.PathToHashCode == targetContext.PathToHashCode)
 						{
-							obj.Link = null;
+							context.Link = null;
 						}
 					}
 				});

@@ -808,7 +808,7 @@ public class MgrUI : MgrBase<MgrUI>
 			Texture2D texture = tex;
 			Rect rect = new Rect(0, 0, tex.width, tex.height);
 			if (texture != null) {
-				theButton.image.sprite = Sprite.Create(texture, rect, new Vector2(0.5f, 0.5f));
+				theButton.image.sprite = Sprite.Create(texture, rect, PivotCenter);
 			}
 
 			// 必要なら文字設定

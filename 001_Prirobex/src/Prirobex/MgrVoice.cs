@@ -37,8 +37,8 @@ public class MgrVoice : MgrAudioBase<MgrVoice>
 		}
 		// A reference whose target is not an AudioController is returned as null, so a non-null
 		// result held an AudioController when it was checked.
-		AudioController		obj = wr.Target as AudioController;
-		if(obj == null)
+		AudioController		controller = wr.Target as AudioController;
+		if(controller == null)
 		{
 			return null;
 		}
@@ -52,8 +52,8 @@ public class MgrVoice : MgrAudioBase<MgrVoice>
 		{
 			return null;
 		}
-		AudioController		obj = wr.Target as AudioController;
-		if(obj == null)
+		AudioController		controller = wr.Target as AudioController;
+		if(controller == null)
 		{
 			return null;
 		}

@@ -79,8 +79,7 @@ namespace Prirobex {
 			}
 
 			if(this.TargetCamera != null) {
-				Object res = MgrResource.Instance.LoadAndInstantiate(this.RENDER_TEXTURE_PATH, false);
-				var renderTexture = res as RenderTexture;
+				var renderTexture = MgrResource.Instance.LoadAndInstantiate(this.RENDER_TEXTURE_PATH, false) as RenderTexture;
 				if(renderTexture != null) {
 					this.TargetCamera.targetTexture = renderTexture;
 					// Resized to the screen so the capture matches the visible image.

@@ -218,10 +218,10 @@ namespace Prirobex
 			{
 				// Both branches give bodyEndIndex_, so the range is simply currentLineIndex_ below
 				// bodyEndIndex_.
-				int min = (LineArray.Length != (int)bodyEndIndex_)
+				int endIndex = (LineArray.Length != (int)bodyEndIndex_)
 					? (int)bodyEndIndex_
 						: LineArray.Length;
-				if( currentLineIndex_ < min )
+				if( currentLineIndex_ < endIndex )
 				{
 					return true;
 				}

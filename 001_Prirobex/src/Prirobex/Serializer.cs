@@ -57,8 +57,7 @@ namespace Prirobex
 			// コメントが消える
 			jsonText = RemoveCommentLines( jsonText );
 
-			object json = MiniJSON.Json.Deserialize( jsonText ) as List<object>;
-			List<object> deserialize = ( json as List<object> );
+			List<object> deserialize = MiniJSON.Json.Deserialize( jsonText ) as List<object>;
 			if( null == deserialize ) {
 				Debug.SysLog( "deserialize = null, Error!!" );
 				return null;

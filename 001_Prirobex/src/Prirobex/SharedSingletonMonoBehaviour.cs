@@ -55,8 +55,7 @@ namespace Prirobex
             }
 
             if( null != sharedObject_ ) {
-                var obj = sharedObject_.AddComponent<T>();
-                return obj;
+                return sharedObject_.AddComponent<T>();
             }
 
             return null;

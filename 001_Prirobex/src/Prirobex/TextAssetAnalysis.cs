@@ -12,14 +12,14 @@ namespace Prirobex
     {
         public const string _LINE_COMMENT = "//";
         public const string _COMMAND_PARENTHESIS_START = "<";
-        private const string _ELEMENT_DOUBLE_QUAT_WIN = "\"";
-        private const string _ELEMENT_DOUBLE_QUAT_MAC_BEGIN = "“";
-        private const string _ELEMENT_DOUBLE_QUAT_MAC_END = "”";
+        private const string _ELEMENT_DOUBLE_QUOTE_WIN = "\"";
+        private const string _ELEMENT_DOUBLE_QUOTE_MAC_BEGIN = "“";
+        private const string _ELEMENT_DOUBLE_QUOTE_MAC_END = "”";
         /// <summary>
         /// Tried in this order, so a plain ASCII quote wins over the typographic opening and
         /// closing quotes when several appear.
         /// </summary>
-        private static readonly string[] _ELEMENT_DOUBLE_QUAT_PATTERN = { _ELEMENT_DOUBLE_QUAT_WIN, _ELEMENT_DOUBLE_QUAT_MAC_BEGIN, _ELEMENT_DOUBLE_QUAT_MAC_END };
+        private static readonly string[] _ELEMENT_DOUBLE_QUOTE_PATTERN = { _ELEMENT_DOUBLE_QUOTE_WIN, _ELEMENT_DOUBLE_QUOTE_MAC_BEGIN, _ELEMENT_DOUBLE_QUOTE_MAC_END };
         public const string _COMMAND_PARENTHESIS_SPACE = " ";
         public const string _COMMAND_PARENTHESIS_SHORTCUT_END = "/>";
         public const string _COMMAND_PARENTHESIS_END = ">";
@@ -302,14 +302,14 @@ namespace Prirobex
                 elementName = tagName;
             }
 
-            string doubleQuat = string.Empty;
+            string doubleQuote = string.Empty;
             // =の後にはダブルクォートが確実にある
-            for(int patIndex = 0; patIndex < _ELEMENT_DOUBLE_QUAT_PATTERN.Length; patIndex++)
+            for(int patIndex = 0; patIndex < _ELEMENT_DOUBLE_QUOTE_PATTERN.Length; patIndex++)
             {
-                doubleQuat = _ELEMENT_DOUBLE_QUAT_PATTERN[patIndex];
+                doubleQuote = _ELEMENT_DOUBLE_QUOTE_PATTERN[patIndex];
                 // Searches for "=" joined directly to a quote; "a = \"x\"" with spaces around "="
                 // finds no value and value keeps its incoming content.
-                index = elementBody.IndexOf(_ELEMENT_EQUAL + doubleQuat);
+                index = elementBody.IndexOf(_ELEMENT_EQUAL + doubleQuote);
                 if(0 <= index)
                 {
                     break;
@@ -317,9 +317,9 @@ namespace Prirobex
             }
             if(0 <= index)
             {
-                elementBody = elementBody.Substring(index + _ELEMENT_EQUAL.Length + doubleQuat.Length);
+                elementBody = elementBody.Substring(index + _ELEMENT_EQUAL.Length + doubleQuote.Length);
                 // A value opened with the typographic opening quote ends at the closing one.
-                int parenthesisEnd = elementBody.IndexOf(doubleQuat == _ELEMENT_DOUBLE_QUAT_MAC_BEGIN ? _ELEMENT_DOUBLE_QUAT_MAC_END : doubleQuat);
+                int parenthesisEnd = elementBody.IndexOf(doubleQuote == _ELEMENT_DOUBLE_QUOTE_MAC_BEGIN ? _ELEMENT_DOUBLE_QUOTE_MAC_END : doubleQuote);
                 if (0 <= parenthesisEnd)
                 {
                     value = elementBody.Substring(0, parenthesisEnd);
@@ -532,13 +532,13 @@ namespace Prirobex
             }
             object val = null;
             int index = -1;
-            string doubleQuat = string.Empty;
+            string doubleQuote = string.Empty;
             // =の後にはダブルクォートが確実にある
-            for (int patIndex = 0; patIndex < _ELEMENT_DOUBLE_QUAT_PATTERN.Length; patIndex++)
+            for (int patIndex = 0; patIndex < _ELEMENT_DOUBLE_QUOTE_PATTERN.Length; patIndex++)
             {
-                doubleQuat = _ELEMENT_DOUBLE_QUAT_PATTERN[patIndex];
+                doubleQuote = _ELEMENT_DOUBLE_QUOTE_PATTERN[patIndex];
                 // The first quote kind present wins, even if a later quote kind opens the value.
-                index = line.IndexOf(doubleQuat);
+                index = line.IndexOf(doubleQuote);
                 if (0 <= index)
                 {
                     break;
@@ -546,16 +546,16 @@ namespace Prirobex
             }
             if (0 <= index)
             {
-                line = line.Substring(index + doubleQuat.Length);
+                line = line.Substring(index + doubleQuote.Length);
                 // A value opened with the typographic opening quote ends at the closing one.
-                string endQuat = doubleQuat == _ELEMENT_DOUBLE_QUAT_MAC_BEGIN ? _ELEMENT_DOUBLE_QUAT_MAC_END : doubleQuat;
-                int end = line.IndexOf(endQuat);
+                string endQuote = doubleQuote == _ELEMENT_DOUBLE_QUOTE_MAC_BEGIN ? _ELEMENT_DOUBLE_QUOTE_MAC_END : doubleQuote;
+                int end = line.IndexOf(endQuote);
                 if (0 <= end)
                 {
                     val = line.Substring(0, end);
                     // The line is advanced past the closing quote so the next attribute can be
                     // read from it.
-                    line = line.Substring(end + endQuat.Length);
+                    line = line.Substring(end + endQuote.Length);
                 }
             }
 

@@ -84,7 +84,7 @@ namespace Prirobex.Plugins {
 
 		// 初期化処理.
 
-		private void Initializ() {
+		private void Initialize() {
 
 	        if (usePurchase) {
 
@@ -96,7 +96,7 @@ namespace Prirobex.Plugins {
 
 		        mActivityController.Initialize();
 
-		        // Each Initializ call adds another subscription to the static listener. Only the
+		        // Each Initialize call adds another subscription to the static listener. Only the
 		        // instance that survives Awake reaches this point.
 		        ActivityController.OnActivityResultListener += OnActivityResult;
 
@@ -155,7 +155,7 @@ namespace Prirobex.Plugins {
 
 	        // 各種初期化処理.
 
-			Initializ();
+			Initialize();
 
 		}
 
@@ -163,7 +163,7 @@ namespace Prirobex.Plugins {
 
 		void Update () {
 
-			// Null until Initializ runs with usePurchase on. In that case no activity results are
+			// Null until Initialize runs with usePurchase on. In that case no activity results are
 			// dispatched.
 			if (null != mActivityController) {
 
