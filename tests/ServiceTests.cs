@@ -84,7 +84,7 @@ public class ServiceTests : EngineTest
 		Assert.False(transition.IsComplete());
 		EngineHost.RunSeconds(1f);
 		Assert.True(transition.IsComplete());
-		Assert.True(MgrUI.Instance.UIFaceInstance.IsVisible);
+		Assert.True(MgrUI.Instance.UIFadeInstance.IsVisible);
 
 		transition.InnerTransition(ScreenTransitionType.FadeWhite);
 		EngineHost.RunSeconds(1f);

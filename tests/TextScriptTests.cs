@@ -271,13 +271,13 @@ public class TextScriptTests : EngineTest
 				voice = MgrVoice.Instance.IsPlaying(MgrVoice.Instance.EnumNameToInt("VO_BYE_A_01"));
 				images = Array.FindAll(MgrUI.Instance.Canvas_.gameObject.GetComponentsInChildren<Image>(false), i => i.sprite != null);
 				effect = MgrEffect.Instance.gameObject.GetComponentInChildren<EffectBase>();
-				fadeVisible = MgrUI.Instance.UIFaceInstance.IsVisible;
+				fadeVisible = MgrUI.Instance.UIFadeInstance.IsVisible;
 			}
 			if (n == 2) {
-				fadeDone = MgrUI.Instance.UIFaceInstance.IsComplete;
+				fadeDone = MgrUI.Instance.UIFadeInstance.IsComplete;
 			}
 			if (n == 4) {
-				fadingOut = !MgrUI.Instance.UIFaceInstance.IsComplete && MgrUI.Instance.UIFaceInstance.IsVisible;
+				fadingOut = !MgrUI.Instance.UIFadeInstance.IsComplete && MgrUI.Instance.UIFadeInstance.IsVisible;
 			}
 			if (n == 3) {
 				bgm = MgrBGM.Instance.IsPlaying(MgrBGM.Instance.EnumNameToInt("BGM_010"));

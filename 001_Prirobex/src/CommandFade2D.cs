@@ -37,11 +37,11 @@ public class CommandFade2D : CommandBase
 		{
 			if(valueType == FADE_IN)
 			{
-				MgrUI.Instance.UIFaceInstance.FadeIn(time);
+				MgrUI.Instance.UIFadeInstance.FadeIn(time);
 			}
 			else
 			{
-				MgrUI.Instance.UIFaceInstance.FadeOut(time);
+				MgrUI.Instance.UIFadeInstance.FadeOut(time);
 			}
 		}
 		

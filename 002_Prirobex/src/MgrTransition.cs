@@ -52,11 +52,11 @@ public class MgrTransition : MgrBase<MgrTransition> {
   }
 
 	private void OnUpdateUIFadeOut(Type type, Action action){
-		StartCoroutine(UpdateUIFadeOut(MgrUI.Instance.UIFaceInstance, type, action));
+		StartCoroutine(UpdateUIFadeOut(MgrUI.Instance.UIFadeInstance, type, action));
 	}
 
 	private void OnUpdateUIFadeIn(Type type, Action action){
-		StartCoroutine(UpdateUIFadeIn(MgrUI.Instance.UIFaceInstance, type, action));
+		StartCoroutine(UpdateUIFadeIn(MgrUI.Instance.UIFadeInstance, type, action));
 	}
 
   private void OnUpdateImmediateComplete(Type type, Action action){

@@ -73,7 +73,7 @@ public class VrScene : SceneBase
 
         SingletonMonoBehaviour<ScriptConfig>.Instance.SetupAudio();
 
-        MgrUI.Instance.UIFaceInstance.FadeIn(0.0f);
+        MgrUI.Instance.UIFadeInstance.FadeIn(0.0f);
 
         TapEffect.Instance.Enable = false;
 
@@ -363,7 +363,7 @@ public class VrScene : SceneBase
 
         Fade.Instance.FadeIn(0.5f, () =>
         {
-            MgrUI.Instance.UIFaceInstance.FadeOut(0.0f);
+            MgrUI.Instance.UIFadeInstance.FadeOut(0.0f);
             TapEffect.Instance.Enable = true;
             // DrawTextFunc points at this scene's textWindow, so it is cleared before scene 4 is
             // loaded.
@@ -409,7 +409,7 @@ public class VrScene : SceneBase
 
         Fade.Instance.FadeIn(0.5f, () =>
         {
-            MgrUI.Instance.UIFaceInstance.FadeOut(0.0f);
+            MgrUI.Instance.UIFadeInstance.FadeOut(0.0f);
             TapEffect.Instance.Enable = true;
             MgrTextScript.Instance.StopAll();
             MgrUI.Instance.DrawTextFunc = null;
@@ -425,7 +425,7 @@ public class VrScene : SceneBase
 
         Fade.Instance.FadeIn(0.5f, () =>
         {
-            MgrUI.Instance.UIFaceInstance.FadeOut(0.0f);
+            MgrUI.Instance.UIFadeInstance.FadeOut(0.0f);
             TapEffect.Instance.Enable = true;
             MgrTextScript.Instance.StopAll();
             MgrUI.Instance.DrawTextFunc = null;

@@ -167,19 +167,19 @@ namespace Prirobex
 			{
 				// Fade-in types use the in time and fade-out types the out time; an unknown type
 				// does nothing.
-				MgrUI.Instance.UIFaceInstance.FadeIn(inTime);
+				MgrUI.Instance.UIFadeInstance.FadeIn(inTime);
 			}
 			else if(type.Equals(IMG_TYPE_FADEOUT))
 			{
-				MgrUI.Instance.UIFaceInstance.FadeOut(outTime);
+				MgrUI.Instance.UIFadeInstance.FadeOut(outTime);
 			}
 			else if(type.Equals(IMG_TYPE_WHITEIN))
 			{
-				MgrUI.Instance.UIFaceInstance.WhiteIn(inTime);
+				MgrUI.Instance.UIFadeInstance.WhiteIn(inTime);
 			}
 			else if(type.Equals(IMG_TYPE_WHITEOUT))
 			{
-				MgrUI.Instance.UIFaceInstance.WhiteOut(outTime);
+				MgrUI.Instance.UIFadeInstance.WhiteOut(outTime);
 			}
 		}
 	}

@@ -43,7 +43,7 @@ namespace Prirobex
         private void OnUpdateUIFadeOut(ScreenTransitionType type)
         {
             // Fades run on the UI face instance owned by MgrUI; that manager must be ready first.
-            StartCoroutine(UpdateUIFadeOut(MgrUI.Instance.UIFaceInstance, type));
+            StartCoroutine(UpdateUIFadeOut(MgrUI.Instance.UIFadeInstance, type));
         }
 
         //------------------------------------------------------
@@ -53,7 +53,7 @@ namespace Prirobex
         //------------------------------------------------------
         private void OnUpdateUIFadeIn(ScreenTransitionType type)
         {
-            StartCoroutine(UpdateUIFadeIn(MgrUI.Instance.UIFaceInstance, type));
+            StartCoroutine(UpdateUIFadeIn(MgrUI.Instance.UIFadeInstance, type));
         }
 
         //------------------------------------------------------

@@ -240,7 +240,7 @@ public class MgrUI : MgrBase<MgrUI>
 	// ウィンドウ表示制御用コールバック終了
 	// -------------------------------
 
-	public UIFadeController	UIFaceInstance
+	public UIFadeController	UIFadeInstance
 	{
 		get
 		{
@@ -293,7 +293,7 @@ public class MgrUI : MgrBase<MgrUI>
 
     protected override void OnUpdate()
     {
-		// The fade advances only once it exists, through either UIFaceInstance or
+		// The fade advances only once it exists, through either UIFadeInstance or
 		// CreateUIFadeController.
 		if(fadeInstance_ != null)
 		{
