@@ -13,12 +13,12 @@ public class CommandLookAtCamera : CommandBase
 
     public override bool Begin( ScriptContext context, CommandElement element )
     {
-        bool flag = false;
+        bool look = false;
         // Looking is off by default. Only the value "YES" turns it on.
         if( element.HasElementName( "flag" ) )
         {
             string str = element.GetValue( "flag" ) as string;
-            flag = ( str == "YES" ) ? true : false;
+            look = ( str == "YES" ) ? true : false;
         }
 
         float time = 0.5f;
@@ -28,7 +28,7 @@ public class CommandLookAtCamera : CommandBase
             time = 0.5f;
         }
 
-        SingletonMonoBehaviour<ScriptConfig>.Instance.SetLookingCamera( flag, time );
+        SingletonMonoBehaviour<ScriptConfig>.Instance.SetLookingCamera( look, time );
         
         base.Begin( context, element );
         return false;

@@ -40,7 +40,7 @@ public class CommandWaitCustom : CommandWait
 		voice = null;
 
 
-		var com = base.Begin(context, element);
+		var wait = base.Begin(context, element);
 
 		// 属性の取得
 		System.String attr = element.GetValue("type") as string;
@@ -58,12 +58,12 @@ public class CommandWaitCustom : CommandWait
 					// This holds the AudioSource weakly; if the source is destroyed, the base wait
 					// result is used instead.
 					voice = new System.WeakReference(controller.Source);
-					com = true;
+					wait = true;
 				}
 			}	
 		}
 
-		return com;
+		return wait;
 	}
 
 //	//=================================================
@@ -75,14 +75,14 @@ public class CommandWaitCustom : CommandWait
 		ScriptContext context
 	)
 	{
-		bool com = base.UpdateCoroutine(context);
+		bool wait = base.UpdateCoroutine(context);
 
 		var src = GetSource();
 
 		if(voiceTime && src != null)
 		{
 			// Keeps waiting while the clip position is at or before waitTime seconds.
-			com = src.time <= waitTime ;
+			wait = src.time <= waitTime ;
 		}
 
 		if(WaitSkip == true)
@@ -90,7 +90,7 @@ public class CommandWaitCustom : CommandWait
 			return false;
 		}
 
-		return com;
+		return wait;
 	}
 
 	AudioSource GetSource()

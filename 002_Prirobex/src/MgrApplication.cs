@@ -107,9 +107,9 @@ public class MgrApplication : MgrBase<MgrApplication> {
 				}
 				// Every manager's object is flagged (MgrBase.SetDestroyFlag by message, as the
 				// managers share no non-generic base) and destroyed.
-				var temp = managerList_[i];
-				if (null != temp) {
-					temp.gameObject.SendMessage("SetDestroyFlag", SendMessageOptions.DontRequireReceiver);
+				var manager = managerList_[i];
+				if (null != manager) {
+					manager.gameObject.SendMessage("SetDestroyFlag", SendMessageOptions.DontRequireReceiver);
 					UnityEngine.Object.Destroy(managerList_[i].gameObject);
 				}
 			}

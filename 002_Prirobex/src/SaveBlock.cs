@@ -35,7 +35,7 @@ public class SaveBlock : Block, IBlockFlags
 
 	const int DEFAULT_FLAG_SIZE = 64;
 	
-	bool reserverSave_;
+	bool reserveSave_;
 
 	byte number_ = 1;
 	BitArray bitArray_;
@@ -269,12 +269,12 @@ public class SaveBlock : Block, IBlockFlags
 
 	public override bool IsSave()
 	{
-		return reserverSave_;
+		return reserveSave_;
 	}
 	
 	public override void ReserveSave(bool enable)
 	{
-		reserverSave_ = enable;
+		reserveSave_ = enable;
 	}
 	
 	/// <summary>
@@ -282,13 +282,10 @@ public class SaveBlock : Block, IBlockFlags
 	/// </summary>
 	protected override List<Dictionary<string, object>> GetData()
 	{
-		List<Dictionary<string, object>> data;
-
 		var list = new List<Dictionary<string, object>>();
 		list.Add( GetDictionary() );
-		data = list;
 
-		return data;
+		return list;
 	}
 
 	public override void Setup(string json, int index)

@@ -46,7 +46,7 @@ public class SceneTable {
 		var enumArray  = Enum.GetNames(typeof(SceneTable.ID));
 		var enumValues = Enum.GetValues(typeof(SceneTable.ID));
 		// Matches an enum member name exactly and case-sensitively; unknown names return INVALID.
-		var idx = Array.FindIndex(enumArray as string[], (string match) => {
+		var idx = Array.FindIndex(enumArray, (string match) => {
 			return name.Equals(match);
 		});
 		if (0 <= idx && idx < enumValues.Length) {
@@ -64,12 +64,12 @@ public class SceneTable {
 		var mgr = MgrScene.Instance;	// 必ずマネージャが存在しているので、問い合わせすること
 		if (null != mgr) {
 			var AllenumValues = Enum.GetValues(typeof(SceneTable.ID));
-			var enumValues    = SceneTable.ID.INVALID;
+			var firstId       = SceneTable.ID.INVALID;
 
 			// Each array index is registered as the ID of the same value, skipped if no enum
 			// member has that value.
 			for (int i = 0; i < nameArray_.Length; ++i) {
-				SceneTable.ID regist = enumValues.Add((int)i);
+				SceneTable.ID regist = firstId.Add(i);
 				bool exists = Array.Exists(AllenumValues as SceneTable.ID[], (SceneTable.ID obj) => {
 					return obj == regist;
 				});

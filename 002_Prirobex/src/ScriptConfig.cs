@@ -164,8 +164,8 @@ public class ScriptConfig : SingletonMonoBehaviour<ScriptConfig>
 	}
 
 	/// <summary>The girl turns her head to the camera (or back) over time seconds.</summary>
-	public void SetLookingCamera(bool flag, float time) {
-		lookTarget_ = flag ? 1.0f : 0.0f;
+	public void SetLookingCamera(bool look, float time) {
+		lookTarget_ = look ? 1.0f : 0.0f;
 		if (time <= 0.0f) {
 			lookWeight_ = lookTarget_;
 		}

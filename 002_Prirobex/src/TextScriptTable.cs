@@ -82,12 +82,12 @@ public class TextScriptTable
 	public static ID GetID(string name)
 	{
 		// ID配列
-		var idArray = Enum.GetNames(typeof(ID));
+		var nameArray = Enum.GetNames(typeof(ID));
 		var valArray = Enum.GetValues(typeof(ID));
 		
 		// Matching is exact and case-sensitive against enum names such as "REA_DAY_1"; name must
 		// not be null.
-		int idx = Array.FindIndex(idArray as string[], match => { return name.Equals(match); } );
+		int idx = Array.FindIndex(nameArray, match => { return name.Equals(match); } );
 		
 		// This relies on GetNames and GetValues returning the same order, which holds for this
 		// enum's sequential values.
