@@ -40,7 +40,7 @@ public class Title : SceneBase
 			// The 2-second BGM fade matches the Invoke delay, so the scene only fades out after
 			// the music has stopped.
 			controller.Stop(2.0f);
-			MgrSE.Instance.Play(5);
+			MgrSE.Instance.Play((int)SETable.ID.SE_START);
 			Invoke("ToVRScene", 2.0f);
 			isSceneChange = true;
 		}

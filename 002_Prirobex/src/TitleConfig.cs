@@ -128,7 +128,7 @@ public class TitleConfig : MonoBehaviour
 			Debug.Log("ToggleSE" + value.isOn);
 
 			{
-				MgrSE.Instance.Play(4);
+				MgrSE.Instance.Play((int)SETable.ID.SE_ENTER);
 			}
 		}
 	}
@@ -140,7 +140,7 @@ public class TitleConfig : MonoBehaviour
 		if(MgrBGM.Instance.Volume * 10.0f != value.value)
 		{
 			MgrBGM.Instance.Volume = value.value / 10.0f;
-			MgrSE.Instance.Play(6);
+			MgrSE.Instance.Play((int)SETable.ID.SE_CLICK);
 		}
 
 		BgmText.text = value.value.ToString();
@@ -151,7 +151,7 @@ public class TitleConfig : MonoBehaviour
 		if(MgrSE.Instance.Volume * 10.0f != value.value)
 		{
 			MgrSE.Instance.Volume = value.value / 10.0f;
-			MgrSE.Instance.Play(6);
+			MgrSE.Instance.Play((int)SETable.ID.SE_CLICK);
 		}
 
 		SeText.text = value.value.ToString();
@@ -163,7 +163,7 @@ public class TitleConfig : MonoBehaviour
 		if(MgrVoice.Instance.Volume * 10.0f != value.value)
 		{
 			MgrVoice.Instance.Volume = value.value / 10.0f;
-			MgrSE.Instance.Play(6);
+			MgrSE.Instance.Play((int)SETable.ID.SE_CLICK);
 		}
 
 		VoiceText.text = value.value.ToString();

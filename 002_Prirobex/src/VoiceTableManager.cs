@@ -2,5 +2,5 @@ using Prirobex;
 
 public class VoiceTableManager : VoiceTable {
 	/*---- temp public member ----*/
-    public static VoiceTable.ID debugCurrentID_		= 0;
+    public static VoiceTable.ID debugCurrentID_		= VoiceTable.ID.INVALID;
 }

@@ -13,6 +13,6 @@ public class VoiceVolumCheck : MonoBehaviour , IPointerUpHandler
 
 		// Stops the previous sample before playing a new one, so repeated releases do not stack
 		// voices.
-		voice = MgrVoice.Instance.Play(25);
+		voice = MgrVoice.Instance.Play((int)VoiceTable.ID.VO_CONFIG_001);
 	}
 }

@@ -108,7 +108,7 @@ public class VrScene : SceneBase
 
             // Atan2(dx, dz) gives the yaw from the camera to the girl, measured from +z toward +x,
             // the same convention as eulerAngles.y. The result lies in -180..180 degrees.
-            var rad = (float)Mathf.Atan2(target.x - cam.x, target.z - cam.z);
+            var rad = Mathf.Atan2(target.x - cam.x, target.z - cam.z);
             var angle = ((float)(rad * 180.0f / System.Math.PI));
 
             // eulerAngles.y is 0..360, so values above 180 are shifted to -180..180 to compare
@@ -205,7 +205,7 @@ public class VrScene : SceneBase
     {
         loadingObject.SetActive(false);
         GvrViewer.Instance.Recenter();
-        MgrSE.Instance.Play(1);
+        MgrSE.Instance.Play((int)SETable.ID.SE_BELL);
     }
 
     void ScriptPlay()
@@ -223,7 +223,7 @@ public class VrScene : SceneBase
 
         // There is one flag per day, so Days 0 uses flag 31. The analytics event is sent only on
         // the first play of a day. The block is saved at once so a restart does not log it again.
-        int flag = 31 + SingletonMonoBehaviour<UserData>.Instance.Days;
+        int flag = (int)SaveBlock.Flag.Day1_AnalyticsFlag + SingletonMonoBehaviour<UserData>.Instance.Days;
         if (!SingletonMonoBehaviour<UserData>.Instance.LocalSaveBlock.IsFlag(flag))
         {
             string eventName = string.Format("day_{0}", SingletonMonoBehaviour<UserData>.Instance.Days + 1);
@@ -261,7 +261,7 @@ public class VrScene : SceneBase
     public void ChoiceStart()
     {
         BgmMute(true);
-        MgrSE.Instance.Play(7);
+        MgrSE.Instance.Play((int)SETable.ID.SE_CHOICE);
 
         waitingReply.Show();
     }
@@ -353,11 +353,11 @@ public class VrScene : SceneBase
 
     IEnumerator PlayEnd()
     {
-        MgrSE.Instance.Play(4);
+        MgrSE.Instance.Play((int)SETable.ID.SE_ENTER);
         yield return new WaitForSeconds(2.0f);
 
         playEndObject.SetActive(true);
-        MgrVoice.Instance.Play(22);
+        MgrVoice.Instance.Play((int)VoiceTable.ID.VO_CLOSE_01);
 
         yield return new WaitForSeconds(5.0f);
 
@@ -369,13 +369,13 @@ public class VrScene : SceneBase
             // loaded.
             MgrUI.Instance.DrawTextFunc = null;
             MgrTextScript.Instance.StopAll();
-            MgrScene.Instance.SetNext(4);
+            MgrScene.Instance.SetNext(SceneTable.ID.TITLE);
         });
     }
 
     IEnumerator Restart()
     {
-        MgrSE.Instance.Play(4);
+        MgrSE.Instance.Play((int)SETable.ID.SE_ENTER);
         yield return new WaitForSeconds(2.0f);
 
         StartCoroutine(Loading());
@@ -413,7 +413,7 @@ public class VrScene : SceneBase
             TapEffect.Instance.Enable = true;
             MgrTextScript.Instance.StopAll();
             MgrUI.Instance.DrawTextFunc = null;
-            MgrScene.Instance.SetNext(4);
+            MgrScene.Instance.SetNext(SceneTable.ID.TITLE);
         });
     }
 
@@ -429,7 +429,7 @@ public class VrScene : SceneBase
             TapEffect.Instance.Enable = true;
             MgrTextScript.Instance.StopAll();
             MgrUI.Instance.DrawTextFunc = null;
-            MgrScene.Instance.SetNext(4);
+            MgrScene.Instance.SetNext(SceneTable.ID.TITLE);
         });
     }
 }
